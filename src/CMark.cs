@@ -600,8 +600,8 @@ namespace QUADG
             }
 
             PTuvval Result;
-            Result.u = best_u + start_u;
-            Result.v = best_v + start_v;
+            Result.U = best_u + start_u;
+            Result.V = best_v + start_v;
             Result.value = bestError;
             return Result;
         }
@@ -995,7 +995,7 @@ namespace QUADG
             // A tee is built as a vertical bar from ticStart to ticEnd plus a horizontal arm from
             // edgeStart to ticEnd. The base form points toward +x, and the other tees are
             // rotations of it.
-            if (type == MarkType.LeftTee || type == MarkType.RightTee || type == MarkType.Up || type == MarkType.BotTee)
+            if (type == MarkType.LeftTee || type == MarkType.RightTee || type == MarkType.TopTee || type == MarkType.BotTee)
             {
 
                 // Ignoring the collar leaves only black points, so the faster intensity-sum path
@@ -1071,7 +1071,7 @@ namespace QUADG
                 {
                     AddRotation(180);
                 }
-                else if ((type == MarkType.Up))
+                else if ((type == MarkType.TopTee))
                 {
                     AddRotation(90);
                 }

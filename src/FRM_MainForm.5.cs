@@ -7,7 +7,6 @@ using System.Reflection;
 using System.IO;
 using OSGeo.GDAL;
 using OSGeo.OSR;
-using BitmapSupportNS;
 using Mapack;
 
 namespace QUADG
@@ -881,7 +880,7 @@ public sealed partial class FRM_MainForm : Form
 
     // An in-memory output writes the control-point file straight to the permanent folder under its
     // final name. A warped output keeps it in the temp folder as an intermediate file.
-    if (PS.outputType == OutputType.inmemory)
+    if (PS.outputType == OutputType.gcp)
       GCPoutputFile = PermFolder + RootFileName + CoordSystemName + compression + overviews + "_GCP.tif";
     else
       GCPoutputFile = TempFolder + RootFileName + CoordSystemName + "_GCP.tif";
@@ -905,7 +904,7 @@ public sealed partial class FRM_MainForm : Form
       }
 
     Cmds = "GDAL_Translate -co TILED=YES";
-    if (PS.outputType == OutputType.inmemory)
+    if (PS.outputType == OutputType.gcp)
       {
       Cmds += " -co COMPRESS=" + PS.compression.ToString();
       // The predictor option is only passed to GDAL when the compression is NONE or DEFLATE, never
@@ -943,7 +942,7 @@ public sealed partial class FRM_MainForm : Form
     Writer.WriteLine(Cmds);
     Writer.WriteLine("ECHO Output file: " + Quote(GCPoutputFile));
 
-    if (PS.outputType == OutputType.inmemory)
+    if (PS.outputType == OutputType.gcp)
       {
         // NOTE on overviews and HDF5 image types: these show up as subsets in ArcMap 9.2
         // because regular GIS professionals will see them as data layers.

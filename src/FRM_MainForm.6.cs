@@ -1,4 +1,3 @@
-using MapRead;
 using Mapack;
 using Microsoft.Win32;
 using OSGeo.GDAL;
@@ -774,7 +773,8 @@ namespace QUADG
 		private string ExecuteBatch(string BatchFile, out int ExitCode, bool RedirectStandardError, bool RedirectStandardOutput, bool UseShellExecute)
 		{
 			gdalProc = new Process();
-			gdalProc.StartInfo.FileName = BatchFile;
+			gdalProc.StartInfo.FileName = "cmd";
+			gdalProc.StartInfo.Arguments = "/c \"" + BatchFile + "\"";
 			gdalProc.StartInfo.RedirectStandardError = RedirectStandardError;
 			gdalProc.StartInfo.RedirectStandardOutput = RedirectStandardOutput;
 			if (RedirectStandardError || RedirectStandardOutput)

@@ -538,7 +538,7 @@ namespace QUADG
                     outputLabels[0, j].Text = SRStypeStr;
 
                     string outputTypeStr = "n/a";
-                    if (ps.outputType == OutputType.raw)
+                    if (ps.outputType == OutputType.gcp)
                     {
                         outputTypeStr = "Raw scan with GCPs";
                     }

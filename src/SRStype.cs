@@ -3,5 +3,5 @@ namespace QUADG
     /// <summary>
     /// Target spatial reference: UTM, polyconic, or one the user supplies.
     /// </summary>
-    public enum SRStype { utm, poly, userSRS }
+    public enum SRStype { utm, poly, userSRS, webmerc }
 }
