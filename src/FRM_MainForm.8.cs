@@ -157,11 +157,13 @@ namespace QUADG
             preferenceFolder = Path.GetDirectoryName(preferencesXMLFile);
             preferencesDialog = new FRM_Preferences(this);
             suiteForm = new SuiteForm(this);
+            UpdateOutputLabel();
 
             debugDialog = new DebugDialog();
             menuStrip1.Items.Add("Debug Settings", null, DebugSettingsClick);
 
             ShowTitle();
+            LBL_ThumbTitle.Text = "";
             ResetButtons(false, false);
             ModeButtonClick(this, EventArgs.Empty);
         }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
 
@@ -15,30 +16,44 @@ namespace QUADG.Tests
     static class Ui
     {
         /// <summary>
-        /// Runs action; every 100 ms each open form that is not the main form is handed to
-        /// onDialog (default: close it). The texts of message boxes that were shown are returned.
+        /// Runs action; every 100 ms each open modal dialog is handed to onDialog with its message
+        /// text (null for other dialogs), and closed when onDialog does not take it. The texts of
+        /// the message boxes shown are collected in the list handed to action.
         /// </summary>
-        public static List<string> Run(Action<List<string>> action, Func<Form, bool> onDialog = null)
+        public static List<string> Run(Action<List<string>> action, Func<Form, string, bool> onDialog = null)
         {
             List<string> messages = new List<string>();
             Exception error = null;
             Thread thread = new Thread(() =>
             {
-                System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
-                timer.Tick += (s, e) =>
+                // A watcher thread hands each new modal dialog to this thread's message loop, so a
+                // dialog that a dialog opens is answered too.
+                HashSet<Form> handled = new HashSet<Form>();
+                bool done = false;
+                Thread watcher = new Thread(() =>
                 {
-                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                    while (!done)
                     {
-                        if (f.GetType().Name.Contains("MessageBox"))
+                        Thread.Sleep(100);
+                        try
                         {
-                            messages.Add(MessageText(f));
-                            f.Close();
+                            foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.IsHandleCreated && handled.Add(f)).ToList())
+                                f.BeginInvoke((Action)(() =>
+                                {
+                                    string text = f.GetType().Name.Contains("MessageBox") ? MessageText(f) : null;
+                                    if (text != null)
+                                        messages.Add(text);
+                                    if (onDialog == null || !onDialog(f, text))
+                                        f.Close();
+                                }));
                         }
-                        else if (onDialog == null || !onDialog(f))
-                            f.Close();
+                        catch (InvalidOperationException)
+                        {
+                            // The list of forms changed while it was read; read it again.
+                        }
                     }
-                };
-                timer.Start();
+                });
+                watcher.Start();
                 try
                 {
                     action(messages);
@@ -47,7 +62,8 @@ namespace QUADG.Tests
                 {
                     error = ex;
                 }
-                timer.Stop();
+                done = true;
+                watcher.Join();
                 foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
                     f.Dispose();
             });
@@ -59,10 +75,7 @@ namespace QUADG.Tests
             return messages;
         }
 
-        /// <summary>
-        /// The main form as Program.Main makes it, with a preferences file in place so the first
-        /// start's notice is not needed.
-        /// </summary>
+        /// <summary>The main form as Program.Main makes it, shown.</summary>
         public static FRM_MainForm MainForm()
         {
             FRM_MainForm form = new FRM_MainForm();
@@ -102,7 +115,8 @@ namespace QUADG.Tests
             }
             catch (TargetInvocationException ex)
             {
-                throw ex.InnerException;
+                ExceptionDispatchInfo.Capture(ex.InnerException).Throw();
+                throw;
             }
         }
 

@@ -1,0 +1,156 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace QUADG.Tests
+{
+    public class MainFormTests
+    {
+        [Fact]
+        public void StartOpensTheMainWindowWithItsParts()
+        {
+            Ui.Run(_ =>
+            {
+                FRM_MainForm form = Ui.MainForm();
+                Assert.True(form.Visible);
+                Assert.StartsWith("Quad-G", form.Text);
+                MenuStrip menu = Ui.Get<MenuStrip>(form, "menuStrip1");
+                Assert.Equal(new[] { "File", "Preferences", "Debug Settings" }, menu.Items.Cast<ToolStripItem>().Select(i => i.Text));
+                Assert.NotNull(Ui.Get<ListBox>(form, "LBX_ListOfFiles"));
+                Assert.NotNull(Ui.Get<TabControl>(form, "TCL_Feedback"));
+                // No scan yet: nothing to process.
+                Assert.False(Ui.Get<Button>(form, "BTN_Process").Enabled);
+                Assert.Equal("Find Corners", Ui.Get<Button>(form, "BTN_Process").Text);
+                // The output table shows SuiteForm's first suite under its headings.
+                Label[,] labels = Ui.Get<Label[,]>(form, "outputLabels");
+                Assert.Equal("Output SRS", labels[0, 0].Text);
+                Assert.NotEqual(" ", labels[0, 1].Text);
+                Assert.Equal(" ", labels[0, 2].Text);
+            });
+        }
+
+        [Fact]
+        public void FirstStartCreatesThePreferencesAndSaveIsReadBackAtTheNextStart()
+        {
+            string file = Path.Combine(Path.GetDirectoryName(typeof(FRM_MainForm).Assembly.Location), "Preferences.xml");
+            File.Delete(file);
+            Ui.Run(messages =>
+            {
+                Ui.MainForm();
+                Assert.Contains(messages, m => m.Contains("does not exist"));
+                Assert.True(File.Exists(file));
+            });
+            Ui.Run(_ =>
+            {
+                FRM_MainForm form = Ui.MainForm();
+                Ui.Call(form, "PreferencesToolStripMenuItem_Click", form, EventArgs.Empty);
+                Assert.Equal("3 mm", form.searchRadius.Text);
+                Assert.True(form.linearOnly);
+            }, (dialog, text) =>
+            {
+                if (text != null)
+                {
+                    dialog.DialogResult = text.Contains("overwrite") ? DialogResult.Yes : DialogResult.OK;
+                    return true;
+                }
+                Ui.Get<TextBox>(dialog, "TBX_SearchRadius").Text = "3 mm";
+                Ui.Get<CheckBox>(dialog, "CB_LinearOnly").Checked = true;
+                Ui.Call(dialog, "BTN_Save_Click", dialog, EventArgs.Empty);
+                return true;
+            });
+            Assert.Contains("3 mm", File.ReadAllText(file));
+            Ui.Run(_ =>
+            {
+                FRM_MainForm form = Ui.MainForm();
+                Assert.Equal("3 mm", form.searchRadius.Text);
+                Assert.True(form.linearOnly);
+            });
+        }
+
+        [Fact]
+        public void TwoOutputSuitesFillTwoRowsOfTheOutputTable()
+        {
+            Ui.Run(_ =>
+            {
+                FRM_MainForm form = Ui.MainForm();
+                Ui.Call(form, "BTN_ChangeOutput_Click", form, EventArgs.Empty);
+                Label[,] labels = Ui.Get<Label[,]>(form, "outputLabels");
+                Assert.NotEqual(" ", labels[1, 2].Text);
+                Assert.Equal(" ", labels[1, 3].Text);
+                Assert.StartsWith("Making 2 output images", Ui.Get<Label>(form, "LBL_OutputFileCounts").Text);
+            }, (dialog, text) =>
+            {
+                if (text != null)
+                    return false;
+                SuiteForm suites = (SuiteForm)dialog;
+                Ui.Call(suites, "BTN_AddSuite_Click", suites, EventArgs.Empty);
+                suites.propertyBoxes[1].rbWarp.Checked = true;
+                Ui.Call(suites, "BTN_OK_Click", suites, EventArgs.Empty);
+                dialog.DialogResult = DialogResult.OK;
+                return true;
+            });
+        }
+
+        [Fact]
+        public void OutputAndErrorTabsCaptureAndClear()
+        {
+            string captured = null;
+            Ui.Run(_ =>
+            {
+                FRM_MainForm form = Ui.MainForm();
+                TextBox errors = Ui.Get<TextBox>(form, "TBX_Errors");
+                errors.AppendText("scan 3 failed");
+                Ui.Call(form, "CaptureErrorsClick", form, EventArgs.Empty);
+                Assert.Equal("scan 3 failed", captured);
+                Ui.Call(form, "ClearErrorsClick", form, EventArgs.Empty);
+                Assert.Equal("", errors.Text);
+                TextBox output = Ui.Get<TextBox>(form, "TBX_Output");
+                output.AppendText("fit done");
+                Ui.Call(form, "CaptureOutputClick", form, EventArgs.Empty);
+                Assert.Equal("fit done", captured);
+                Ui.Call(form, "ClearOutputClick", form, EventArgs.Empty);
+                Assert.Equal("", output.Text);
+            }, (dialog, text) =>
+            {
+                captured = Ui.Get<TextBox>(dialog, "textBox").Text;
+                return false;
+            });
+        }
+
+        [Fact]
+        public void DebugSettingsReachTheirFields()
+        {
+            Ui.Run(_ =>
+            {
+                FRM_MainForm form = Ui.MainForm();
+                MenuStrip menu = Ui.Get<MenuStrip>(form, "menuStrip1");
+                menu.Items.Cast<ToolStripItem>().First(i => i.Text == "Debug Settings").PerformClick();
+                Assert.True(form.debugSearches);
+                Assert.True(form.debugSRS);
+                Assert.False(form.debugGeneral);
+                Assert.EndsWith("Version 1.1", form.Text);
+            }, (dialog, text) =>
+            {
+                DebugDialog debug = (DebugDialog)dialog;
+                debug.cb_Searches.Checked = debug.cb_SRS.Checked = debug.cb_ShowVersion.Checked = true;
+                debug.DialogResult = DialogResult.OK;
+                return true;
+            });
+        }
+
+        [Fact]
+        public void ExitClosesTheProgram()
+        {
+            Ui.Run(_ =>
+            {
+                FRM_MainForm form = Ui.MainForm();
+                Ui.Get<MenuStrip>(form, "menuStrip1");
+                Ui.Call(form, "ExitToolStripMenuItem_Click", form, EventArgs.Empty);
+                Ui.Pump(300);
+                Assert.False(form.Visible);
+            });
+        }
+    }
+}
