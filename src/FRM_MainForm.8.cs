@@ -132,6 +132,8 @@ namespace QUADG
                 Directory.CreateDirectory(folder);
 
             scanFile = new ImageFile(this);
+            bitmapGray = new Bitmap(1, 1);
+            bitmapGray.SetPixel(0, 0, Color.Gray);
             OFD_batchfile = new OpenFileDialog();
             OFD_batchfile.Filter = "Batch files (*.csv;*.xml)|*.csv;*.xml";
 

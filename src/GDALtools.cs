@@ -22,7 +22,7 @@ namespace QUADG {
 
             string path = Environment.GetEnvironmentVariable("PATH");
             string data = Dir + "\\gdal-data";
-            path = Dir + ";" + path;
+            path = Dir + Path.PathSeparator + path;
 
             Environment.SetEnvironmentVariable("PATH", path, EnvironmentVariableTarget.Process);
             // Sets both the GDAL config option and the process environment variable, so the

@@ -1,6 +1,7 @@
 // A stand-in for GDAL's C# bindings (OSGeo.GDAL), over libgdal's C API by P/Invoke.
 // Only the members this program calls are here.
 using System;
+using System.IO;
 using System.Runtime.InteropServices;
 
 namespace OSGeo.GDAL
@@ -44,7 +45,8 @@ namespace OSGeo.GDAL
         /// <summary>Opens a raster, or returns null if GDAL cannot.</summary>
         public static Dataset Open(string fileName, Access access)
         {
-            IntPtr h = GDALOpen(fileName, access);
+            // The program builds paths with backslashes; MONO_IOMAP does not reach the C library.
+            IntPtr h = GDALOpen(Path.DirectorySeparatorChar == '/' ? fileName.Replace('\\', '/') : fileName, access);
             return h == IntPtr.Zero ? null : new Dataset(h);
         }
 
