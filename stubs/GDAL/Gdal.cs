@@ -45,9 +45,16 @@ namespace OSGeo.GDAL
         /// <summary>Opens a raster, or returns null if GDAL cannot.</summary>
         public static Dataset Open(string fileName, Access access)
         {
-            // The program builds paths with backslashes; MONO_IOMAP does not reach the C library.
-            IntPtr h = GDALOpen(Path.DirectorySeparatorChar == '/' ? fileName.Replace('\\', '/') : fileName, access);
+            IntPtr h = GDALOpen(LocalPath(fileName), access);
             return h == IntPtr.Zero ? null : new Dataset(h);
+        }
+
+        /// <summary>
+        /// The program builds paths with backslashes; MONO_IOMAP does not reach the C library.
+        /// </summary>
+        internal static string LocalPath(string path)
+        {
+            return Path.DirectorySeparatorChar == '/' ? path.Replace('\\', '/') : path;
         }
 
         /// <summary>Copies a C string owned by GDAL (null stays null).</summary>

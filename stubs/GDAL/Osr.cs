@@ -39,7 +39,7 @@ namespace OSGeo.OSR
         /// <summary>Accepts WKT, PROJ strings, EPSG:n, well-known names or a file name.</summary>
         public int SetFromUserInput(string definition)
         {
-            return OSRSetFromUserInput(h, definition);
+            return OSRSetFromUserInput(h, Gdal.LocalPath(definition));
         }
 
         /// <summary>Sets a geographic system by name, e.g. WGS84 or NAD27.</summary>
