@@ -152,5 +152,39 @@ namespace QUADG.Tests
                 Assert.False(form.Visible);
             });
         }
+
+        [Fact]
+        public void SingleScanProcessingDescribesOneScanByHand()
+        {
+            string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "quadg-manual")).FullName;
+            File.WriteAllText(Path.Combine(folder, "hand.tif"), "");
+            Ui.Run(messages =>
+            {
+                FRM_MainForm form = Ui.MainForm();
+                form.sourceImageDirectory = folder;
+                Ui.Call(form, "ManualInputToolStripMenuItem_Click", form, EventArgs.Empty);
+                Assert.Contains(messages, m => m.Contains("Scan file does not exist."));
+                Assert.Equal(new[] { "hand.tif" }, Ui.Get<ListBox>(form, "LBX_ListOfFiles").Items.Cast<string>());
+                XmlScanNode node = Ui.Get<XmlScanNode>(form, "xmlScanNode");
+                Assert.Equal(34.125, DMSDD.ToDD(node.north), 9);
+                Assert.Equal(-117.5, DMSDD.ToDD(node.west), 9);
+                Assert.Equal("1:24000", node.mapScale);
+            }, (dialog, text) =>
+            {
+                if (text != null)
+                    return false;
+                foreach (string scan in new[] { "nosuch.tif", "hand.tif" })
+                {
+                    string[] fields = { "TBX_ScanFile", scan, "TBX_TickLength", "0.1 in", "TBX_TickWidth", "0.01 in",
+                        "TBX_LatSpacing", "0 07 30", "TBX_LonSpacing", "0 07 30", "TBX_Rows", "2", "TBX_Columns", "2",
+                        "TBX_SRS", "NAD27+poly", "TBX_Latitude", "34 00 00", "TBX_Longitude", "-117 22 30",
+                        "TBX_Resolution", "300", "TBX_MapScale", "24000" };
+                    for (int i = 0; i < fields.Length; i += 2)
+                        Ui.Get<TextBox>(dialog, fields[i]).Text = fields[i + 1];
+                    Ui.Call(dialog, "BTN_OK_Click", dialog, EventArgs.Empty);
+                }
+                return true;
+            });
+        }
     }
 }
