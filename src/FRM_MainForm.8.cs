@@ -141,15 +141,15 @@ namespace QUADG
             string[] headings = { "Output SRS", "Output Type", "Compression", "Overviews" };
             TLP_PropertySuite.RowCount = 5;
             TLP_PropertySuite.RowStyles.Clear();
-            TLP_PropertySuite.AutoSize = true;
+            TLP_PropertySuite.Height = 17 * TLP_PropertySuite.RowCount;
             outputLabels = new Label[headings.Length, TLP_PropertySuite.RowCount];
             for (int row = 0; row < TLP_PropertySuite.RowCount; row++)
             {
-                TLP_PropertySuite.RowStyles.Add(new RowStyle(SizeType.AutoSize));
+                TLP_PropertySuite.RowStyles.Add(new RowStyle(SizeType.Percent, 20F));
                 for (int col = 0; col < headings.Length; col++)
                 {
                     outputLabels[col, row] = new Label();
-                    outputLabels[col, row].AutoSize = true;
+                    outputLabels[col, row].Dock = DockStyle.Fill;
                     outputLabels[col, row].Text = row == 0 ? headings[col] : " ";
                     TLP_PropertySuite.Controls.Add(outputLabels[col, row], col, row);
                 }
