@@ -53,6 +53,8 @@ namespace QUADG
 			spatialReference.ImportFromWkt(ref text);
 			if (ConsistentSRSs(spatialReference, srsWanted))
 			{
+				// Closing writes the software tag and frees the file.
+				dataset.Dispose();
 				return true;
 			}
 			srsWanted.ExportToProj4(out string proj2);
@@ -774,7 +776,9 @@ namespace QUADG
 		{
 			gdalProc = new Process();
 			gdalProc.StartInfo.FileName = "cmd";
-			gdalProc.StartInfo.Arguments = "/c \"" + BatchFile + "\"";
+			// The caller passes the batch file quoted; quoting it again would leave it bare, where
+			// Mono's argument parsing takes its backslashes for escapes.
+			gdalProc.StartInfo.Arguments = "/c " + BatchFile;
 			gdalProc.StartInfo.RedirectStandardError = RedirectStandardError;
 			gdalProc.StartInfo.RedirectStandardOutput = RedirectStandardOutput;
 			if (RedirectStandardError || RedirectStandardOutput)

@@ -30,7 +30,7 @@ namespace QUADG
         public double metersPerPixel;
         public int markTicLength, markTicWidth;
         public bool perimeterMarksOnly;
-        public int degreeFit = 2;
+        public int degreeFit = 1;
         public int bitmapWidthPixels, bitmapHeightPixels;
         public SpatialReference userSRS;
         public bool showNeatLineResults = true;
