@@ -51,10 +51,18 @@ namespace QUADG
             {
                 LoadCsvBatch(OFD_batchfile.FileName);
             }
+            // A scan that is not properly described is reported as it is checked, and in automatic
+            // mode AppendErrorFile records the scan selected in the list; so each scan is listed
+            // and selected, without being shown, while it is checked.
+            LBX_ListOfFiles.SelectedIndexChanged -= LBX_ListOfFiles_SelectedIndexChanged;
             for (int i = 0; i < scanListArray.Count; i++)
             {
+                LBX_ListOfFiles.Items.Add(((XmlScanNode)scanListArray[i]).fileName);
+                LBX_ListOfFiles.ClearSelected();
+                LBX_ListOfFiles.SelectedIndex = i;
                 scanListArray[i] = ReconcileElements(i + 1, (XmlScanNode)scanListArray[i]);
             }
+            LBX_ListOfFiles.SelectedIndexChanged += LBX_ListOfFiles_SelectedIndexChanged;
             FillFileListBox();
         }
 
@@ -97,6 +105,9 @@ namespace QUADG
             LBL_Scan_WidthText.Text = imageWidth + " pixels";
 
             MakeControlMarks();
+            // The fit is linear when the preferences ask for it or when there are too few marks
+            // for PerformLSFit to fit and cross-validate a quadratic (7).
+            degreeFit = linearOnly || IncludedThumbBoxes() < 7 ? 1 : 2;
             // The spatial references are made again now that the marks give the UTM zone.
             MakeSRSs(xmlScanNode.SRS);
             DegreeLength(latMid, out mPerDegLon, out mPerDegLat);

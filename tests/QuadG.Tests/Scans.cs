@@ -13,7 +13,7 @@ namespace QUADG.Tests
     {
         public string FileName = "scan.tif";
         public double South = 34, North = 34.125, West = -117.5, East = -117.375;
-        /// <summary>Marks per column and per row, corners included; interior marks are crosses.</summary>
+        /// <summary>Rows and columns of marks, corners included; interior marks are crosses.</summary>
         public int Rows = 2, Cols = 3;
         public double Scale = 250000, MarginIn = 0.25, TickIn = 0.1, LineIn = 0.01;
         public int Dpi = 300;
