@@ -358,7 +358,7 @@ namespace QUADG
 
             if (ResultsRootName != "")
             {
-                Bmp.Save(ResultsRootName + ".png", ImageFormat.Png);
+                Bmp.Save((ResultsRootName + ".png").Replace('\\', Path.DirectorySeparatorChar), ImageFormat.Png);
                 outEdgeFile = new StreamWriter(ResultsRootName + ".txt");
             }
             // The bitmap must be locked before SetEdgePts runs. The edge template's length is
@@ -544,7 +544,7 @@ namespace QUADG
 
             if (ResultsRootName != "")
             {
-                sub.Save(ResultsRootName + ".png", ImageFormat.Png);
+                sub.Save((ResultsRootName + ".png").Replace('\\', Path.DirectorySeparatorChar), ImageFormat.Png);
                 outFile = new StreamWriter(ResultsRootName + ".txt");
                 outResults = new PTxyval[numResults];
                 for (int ii = 0; ii < numResults; ii++) // set upper limits for retaining within the range
@@ -631,7 +631,7 @@ namespace QUADG
 
             if (ResultsRootName != "")
             {
-                Bmp.Save(ResultsRootName + ".png", ImageFormat.Png);
+                Bmp.Save((ResultsRootName + ".png").Replace('\\', Path.DirectorySeparatorChar), ImageFormat.Png);
                 outFile = new StreamWriter(ResultsRootName + ".txt");
                 outResults = new PTxyval[numResults];
                 for (int ii = 0; ii < numResults; ii++) // set upper limits for retaining within the range

@@ -402,10 +402,10 @@ namespace QUADG {
             if (debugSearches || (!QuadOK && showNeatLineResults && saveEdgeStrips))
               {
             SaveControlAsPng (PNL_ThumbArea, neatlineFolder + "\\FullQuadScaled.png");
-            BuildMergedEdgeWindows(WestBot, WestMid, WestTop, true).Save(neatlineFolder + "\\EdgeStripsLeft.png");
-            BuildMergedEdgeWindows(EastBot, EastMid, EastTop, true).Save(neatlineFolder + "\\EdgeStripsRight.png");
-            BuildMergedEdgeWindows(TopWest, TopMid, TopEast, false).Save(neatlineFolder + "\\EdgeStripsTop.png");
-            BuildMergedEdgeWindows(BotWest, BotMid, BotEast, false).Save(neatlineFolder + "\\EdgeStripsBottom.png");
+            BuildMergedEdgeWindows(WestBot, WestMid, WestTop, true).Save((neatlineFolder + "\\EdgeStripsLeft.png").Replace('\\', Path.DirectorySeparatorChar));
+            BuildMergedEdgeWindows(EastBot, EastMid, EastTop, true).Save((neatlineFolder + "\\EdgeStripsRight.png").Replace('\\', Path.DirectorySeparatorChar));
+            BuildMergedEdgeWindows(TopWest, TopMid, TopEast, false).Save((neatlineFolder + "\\EdgeStripsTop.png").Replace('\\', Path.DirectorySeparatorChar));
+            BuildMergedEdgeWindows(BotWest, BotMid, BotEast, false).Save((neatlineFolder + "\\EdgeStripsBottom.png").Replace('\\', Path.DirectorySeparatorChar));
               }
          if (QuadOK)  //Have results
          {  if (showNeatLineResults)

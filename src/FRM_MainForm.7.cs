@@ -211,10 +211,9 @@ namespace QUADG
 
             if (!this.noSaveQA_Images)
             {
-                // The QA image is saved next to the checked file as <name>_Verify.png. libgdiplus
-                // takes the name as it is, without MONO_IOMAP's mapping of backslashes.
-                SaveControlAsPng(this.PNL_ThumbArea, (Path.GetDirectoryName(MapFileName) // dir name
-                                            + @"\" + Path.GetFileNameWithoutExtension(MapFileName) + "_Verify.png").Replace('\\', Path.DirectorySeparatorChar));
+                // The QA image is saved next to the checked file as <name>_Verify.png.
+                SaveControlAsPng(this.PNL_ThumbArea, Path.GetDirectoryName(MapFileName) // dir name
+                                            + @"\" + Path.GetFileNameWithoutExtension(MapFileName) + "_Verify.png");
             }
 
             // Close the checked file before restoring the original scan.

@@ -164,7 +164,6 @@ namespace QUADG
             debugDialog = new DebugDialog();
             menuStrip1.Items.Add("Debug Settings", null, DebugSettingsClick);
 
-            ShowTitle();
             LBL_ThumbTitle.Text = "";
             ResetButtons(false, false);
             ModeButtonClick(this, EventArgs.Empty);
@@ -176,12 +175,6 @@ namespace QUADG
             debugGeneral = debugDialog.cb_General.Checked;
             debugSearches = debugDialog.cb_Searches.Checked;
             debugSRS = debugDialog.cb_SRS.Checked;
-            ShowTitle();
-        }
-
-        private void ShowTitle()
-        {
-            Text = "Quad-G Version " + (debugDialog.cb_ShowVersion.Checked ? "1.1" : Application.ProductVersion);
         }
     }
 

@@ -112,7 +112,6 @@ namespace QUADG
             MakeSRSs(xmlScanNode.SRS);
             DegreeLength(latMid, out mPerDegLon, out mPerDegLat);
             CreateThumbBoxes();
-            AdjustThumbSizes();
             thumbBoxesCreated = true;
             LBL_ThumbTitle.Text = xmlScanNode.fileName;
 
@@ -232,7 +231,8 @@ namespace QUADG
         /// <summary>
         /// Candidate neatline points of the mark's edge type in window and, when it differs, in
         /// window2, in scan pixels. Each window is searched in pieces that overlap by overlap
-        /// pixels across the edge; a point found twice in an overlap is kept once. A non-empty
+        /// pixels across the edge; a point found twice in an overlap is kept once, and only the
+        /// points of the lowest tolerance step that any piece needed are returned. A non-empty
         /// debugName is the root name of the images and logs the search saves.
         /// </summary>
         public List<PTxyval> FindPossEdges(CMark mark, Rectangle window, Rectangle window2, int overlap, string debugName)
@@ -284,6 +284,15 @@ namespace QUADG
                     }
                 }
             }
+            // A piece raises its tolerance by 0.1 until it finds a point, so a piece of blank paper
+            // returns the paper. Only the points under the lowest step that any piece needed are
+            // kept, as one search of the whole window would keep them.
+            double step = 0.1;
+            while (step < 0.76 && !found.Exists(f => f.value < step))
+            {
+                step += .1;
+            }
+            found.RemoveAll(f => f.value >= step);
             return found;
         }
 
@@ -340,7 +349,8 @@ namespace QUADG
                         }
                     }
                 }
-                bmp.Save(fileName, ImageFormat.Png);
+                // libgdiplus takes the name as it is, without MONO_IOMAP's mapping of backslashes.
+                bmp.Save(fileName.Replace('\\', Path.DirectorySeparatorChar), ImageFormat.Png);
             }
         }
 

@@ -162,6 +162,9 @@ namespace QUADG
             // TBX_Output
             // 
             this.TBX_Output.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            // Mono's text box has a menu of its own, which would be shown instead.
+            this.TBX_Output.ContextMenu = null;
+            this.TBX_Output.ContextMenuStrip = this.CMS_TBX_output;
             this.TBX_Output.Location = new System.Drawing.Point(8, 10);
             this.TBX_Output.Multiline = true;
             this.TBX_Output.Name = "TBX_Output";
@@ -184,6 +187,9 @@ namespace QUADG
             // TBX_Errors
             // 
             this.TBX_Errors.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            // Mono's text box has a menu of its own, which would be shown instead.
+            this.TBX_Errors.ContextMenu = null;
+            this.TBX_Errors.ContextMenuStrip = this.CMS_TBX_errors;
             this.TBX_Errors.Location = new System.Drawing.Point(8, 10);
             this.TBX_Errors.Multiline = true;
             this.TBX_Errors.Name = "TBX_Errors";
@@ -981,7 +987,6 @@ namespace QUADG
             this.TSMItem_ClearErrors});
             this.CMS_TBX_errors.Name = "CMS_TBX_output";
             this.CMS_TBX_errors.Size = new System.Drawing.Size(176, 48);
-            this.CMS_TBX_errors.Click += new System.EventHandler(this.ClearErrorsClick);
             // 
             // TSMItem_CaptureErrors
             // 

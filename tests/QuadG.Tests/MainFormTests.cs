@@ -1,6 +1,8 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -15,7 +17,6 @@ namespace QUADG.Tests
             {
                 FRM_MainForm form = Ui.MainForm();
                 Assert.True(form.Visible);
-                Assert.StartsWith("Quad-G", form.Text);
                 MenuStrip menu = Ui.Get<MenuStrip>(form, "menuStrip1");
                 Assert.Equal(new[] { "File", "Preferences", "Debug Settings" }, menu.Items.Cast<ToolStripItem>().Select(i => i.Text));
                 Assert.NotNull(Ui.Get<ListBox>(form, "LBX_ListOfFiles"));
@@ -100,18 +101,30 @@ namespace QUADG.Tests
             Ui.Run(_ =>
             {
                 FRM_MainForm form = Ui.MainForm();
-                TextBox errors = Ui.Get<TextBox>(form, "TBX_Errors");
-                errors.AppendText("scan 3 failed");
-                Ui.Call(form, "CaptureErrorsClick", form, EventArgs.Empty);
-                Assert.Equal("scan 3 failed", captured);
-                Ui.Call(form, "ClearErrorsClick", form, EventArgs.Empty);
-                Assert.Equal("", errors.Text);
-                TextBox output = Ui.Get<TextBox>(form, "TBX_Output");
-                output.AppendText("fit done");
-                Ui.Call(form, "CaptureOutputClick", form, EventArgs.Empty);
-                Assert.Equal("fit done", captured);
-                Ui.Call(form, "ClearOutputClick", form, EventArgs.Empty);
-                Assert.Equal("", output.Text);
+                foreach (string name in new[] { "TBX_Errors", "TBX_Output" })
+                {
+                    TextBox box = Ui.Get<TextBox>(form, name);
+                    box.AppendText(name + " text");
+                    // Mono's text box has a menu of its own, which a right-click would show instead.
+                    Assert.Null(typeof(Control).GetField("context_menu", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box));
+                    ContextMenuStrip menu = box.ContextMenuStrip;
+                    // A right-click on the box shows the menu; a click on an item moves the mouse
+                    // over it on the menu, presses and releases.
+                    Action<int> rightClickAndChoose = i =>
+                    {
+                        Ui.Call(box, "WndProc", Message.Create(box.Handle, 0x007B, box.Handle, (IntPtr)(-1)));
+                        Assert.True(menu.Visible);
+                        Rectangle item = menu.Items[i].Bounds;
+                        IntPtr at = (IntPtr)(((item.Y + item.Height / 2) << 16) | (item.X + item.Width / 2));
+                        foreach (int message in new[] { 0x0200, 0x0201, 0x0202 })
+                            Ui.Call(menu, "WndProc", Message.Create(menu.Handle, message, (IntPtr)(message == 0x0201 ? 1 : 0), at));
+                    };
+                    rightClickAndChoose(0);
+                    Assert.Equal(name + " text", captured);
+                    Assert.Equal(name + " text", box.Text);
+                    rightClickAndChoose(1);
+                    Assert.Equal("", box.Text);
+                }
             }, (dialog, text) =>
             {
                 captured = Ui.Get<TextBox>(dialog, "textBox").Text;
@@ -130,11 +143,10 @@ namespace QUADG.Tests
                 Assert.True(form.debugSearches);
                 Assert.True(form.debugSRS);
                 Assert.False(form.debugGeneral);
-                Assert.EndsWith("Version 1.1", form.Text);
             }, (dialog, text) =>
             {
                 DebugDialog debug = (DebugDialog)dialog;
-                debug.cb_Searches.Checked = debug.cb_SRS.Checked = debug.cb_ShowVersion.Checked = true;
+                debug.cb_Searches.Checked = debug.cb_SRS.Checked = true;
                 debug.DialogResult = DialogResult.OK;
                 return true;
             });

@@ -146,38 +146,56 @@ namespace QUADG.Tests
         public void FindCornersFindsTheNeatlineCornersOrOffersThemWhenTheScanIsNotTheBatchsSize()
         {
             string dir = Folder("corners");
-            Sheet sheet = new Sheet();
-            Point[,] marks = Scans.Make(dir, sheet);
+            // Four rows of 15 mm thumbnails are taller than the thumb area, which then scrolls.
+            Sheet sheet = new Sheet { Rows = 4, MarginIn = 0.4 };
+            // A neatline one pixel wide, whose edge template scores little better on blank paper.
+            Sheet thin = new Sheet { FileName = "thin.tif", Dpi = 100, Scale = 24000, MarginIn = 0.4 };
+            Scans.Make(dir, sheet);
+            Scans.Make(dir, thin);
             // The same scan described at another scale: no quadrilateral has the expected size.
             Sheet other = new Sheet { Scale = 150000 };
-            string csv = Scans.WriteCsv(Path.Combine(dir, "batch.csv"), Scans.CsvRow(sheet), Scans.CsvRow(other));
+            string csv = Scans.WriteCsv(Path.Combine(dir, "batch.csv"), Scans.CsvRow(sheet), Scans.CsvRow(thin), Scans.CsvRow(other));
             List<string> reports = new List<string>();
+            DateTime start = DateTime.Now.AddSeconds(-1);
             Ui.Run(_ =>
             {
                 FRM_MainForm form = Form(dir);
+                form.thumbWidth = new MapLength("15 mm");
+                form.thumbHeight = new MapLength("15 mm");
+                form.debugSearches = true;
                 Open(form, csv);
-                Ui.Call(form, "BTN_Process_Click", form, EventArgs.Empty);
-                Assert.Single(reports);
-                Assert.Contains("Neatline angles", reports[0]);
-                Assert.True(form.BTN_FindWindows.Enabled);
-                // Corners 1 to 4 are bottom-left, top-left, top-right, bottom-right.
-                Point[] truth = { marks[0, 0], marks[1, 0], marks[1, 2], marks[0, 2] };
-                int[,] cells = { { 0, 0 }, { 1, 0 }, { 1, 2 }, { 0, 2 } };
-                int half = Ui.Get<int>(form, "adjustedThumbWidth") / 2;
-                for (int k = 0; k < 4; k++)
+                for (int i = 0; i < 2; i++)
                 {
-                    PT corner = Ui.Get<PT>(form, "corn" + (k + 1) + "PT");
-                    Near(truth[k], corner.x, corner.y, 2);
-                    ThumbBox thumb = form.thumbBoxArray[cells[k, 0], cells[k, 1]];
-                    Rectangle box = thumb.thisBoundingBoxCurrent;
-                    Assert.Equal(new Point(corner.x, corner.y), new Point(box.X + half, box.Y + half));
-                    Assert.Equal(ThumbCaptionType.GeogCoords, thumb.CaptionType);
+                    Sheet drawn = i == 0 ? sheet : thin;
+                    Select(Ui.Get<ListBox>(form, "LBX_ListOfFiles"), i);
+                    Ui.Call(form, "BTN_Process_Click", form, EventArgs.Empty);
+                    Assert.Equal(i + 1, reports.Count);
+                    Assert.Contains("yielded 1 quadrilaterals", reports[i]);
+                    Assert.True(form.BTN_FindWindows.Enabled);
+                    // Corners 1 to 4 are bottom-left, top-left, top-right, bottom-right.
+                    int top = drawn.Rows - 1;
+                    Point[] truth = { drawn.Marks[0, 0], drawn.Marks[top, 0], drawn.Marks[top, 2], drawn.Marks[0, 2] };
+                    int[,] cells = { { 0, 0 }, { top, 0 }, { top, 2 }, { 0, 2 } };
+                    int half = Ui.Get<int>(form, "adjustedThumbWidth") / 2;
+                    for (int k = 0; k < 4; k++)
+                    {
+                        PT corner = Ui.Get<PT>(form, "corn" + (k + 1) + "PT");
+                        Near(truth[k], corner.x, corner.y, 2);
+                        ThumbBox thumb = form.thumbBoxArray[cells[k, 0], cells[k, 1]];
+                        Rectangle box = thumb.thisBoundingBoxCurrent;
+                        Assert.Equal(new Point(corner.x, corner.y), new Point(box.X + half, box.Y + half));
+                        Assert.Equal(thumb.Size, box.Size);
+                        Assert.Equal(ThumbCaptionType.GeogCoords, thumb.CaptionType);
+                    }
                 }
+                // With Searches on, the search images land in the work folder's Neatline folder.
+                Assert.True(File.GetLastWriteTime(Path.Combine(Ui.Get<string>(form, "neatlineFolder"), "LeftEdgeCenter_0.png")) >= start);
 
-                Select(Ui.Get<ListBox>(form, "LBX_ListOfFiles"), 1);
+                form.debugSearches = false;
+                Select(Ui.Get<ListBox>(form, "LBX_ListOfFiles"), 2);
                 Ui.Call(form, "BTN_Process_Click", form, EventArgs.Empty);
-                Assert.Equal(2, reports.Count);
-                Assert.Contains("Drag corners to correct locations", reports[1]);
+                Assert.Equal(3, reports.Count);
+                Assert.Contains("Drag corners to correct locations", reports[2]);
                 // The offered corners are to be dragged first; Find Windows waits for that.
                 Assert.False(form.BTN_FindWindows.Enabled);
                 Assert.True(Ui.Get<Button>(form, "BTN_Process").Enabled);
