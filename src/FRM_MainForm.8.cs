@@ -94,7 +94,7 @@ namespace QUADG
         private PT corn1PT, corn2PT, corn3PT, corn4PT;
         private PossibleQuad trueQuad;
         private int adjustedThumbWidth, adjustedThumbHeight;
-        private bool thumbBoxesCreated;
+        public bool thumbBoxesCreated;
         private Bitmap bitmapGray;
         private Matrix polyFit;
         private LSFitParms uv2xyParms, xy2uvParms;

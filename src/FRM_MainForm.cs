@@ -623,6 +623,7 @@ public sealed partial class FRM_MainForm : Form
                 GBX_File_Info.Text = "Scan Information (No. " + (LBX_ListOfFiles.SelectedIndex + 1).ToString() + " of " + LBX_ListOfFiles.Items.Count.ToString() + ")";
                 DisableButtons();
                 ClearThumbPanel(false);
+                thumbBoxesCreated = false;
                 xmlScanNode = (XmlScanNode)(scanListArray[LBX_ListOfFiles.SelectedIndex]);
                 LBL_File_NameText.Text = xmlScanNode.fileName.ToString();
                 LBL_Map_NameText.Text = (xmlScanNode.mapName == null || xmlScanNode.mapName == "") ? "n/a" : xmlScanNode.mapName;

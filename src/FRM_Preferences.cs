@@ -685,7 +685,7 @@ namespace QUADG
 			this.thisParent.sparseTemplates = this.CB_SparseTemplates.Checked;
 			this.thisParent.UpdateOutputLabel();
 			this.thisParent.UpdateMarkAppearances();
-			if (flag)
+			if (flag && this.thisParent.thumbBoxesCreated)
 				this.thisParent.CreateThumbBoxes();
 			else
 				this.thisParent.RedrawThumbBoxes();

@@ -93,6 +93,18 @@ namespace QUADG.Tests
             Ui.Call(box, "OnClick", EventArgs.Empty);
         }
 
+        /// <summary>
+        /// Preferences > OK with thumbnails size by size. The dialog first takes the settings the
+        /// test gave the form, as in the program it holds the form's settings.
+        /// </summary>
+        static void ThumbSize(FRM_MainForm form, string size)
+        {
+            FRM_Preferences preferences = Ui.Get<FRM_Preferences>(form, "preferencesDialog");
+            Ui.Call(preferences, "GatherParentValues");
+            Ui.Get<TextBox>(preferences, "TBX_ThumbWidth").Text = Ui.Get<TextBox>(preferences, "TBX_ThumbHeight").Text = size;
+            Ui.Call(preferences, "BTN_OK_Click", preferences, EventArgs.Empty);
+        }
+
         static void Near(Point truth, int u, int v, double tolerance)
         {
             Assert.True(Math.Abs(truth.X - u) <= tolerance && Math.Abs(truth.Y - v) <= tolerance,
@@ -160,10 +172,11 @@ namespace QUADG.Tests
             Ui.Run(_ =>
             {
                 FRM_MainForm form = Form(dir);
-                form.thumbWidth = new MapLength("15 mm");
-                form.thumbHeight = new MapLength("15 mm");
                 form.debugSearches = true;
+                // A new thumb size, before any batch is open and before the selected scan is started.
+                ThumbSize(form, "12 mm");
                 Open(form, csv);
+                ThumbSize(form, "15 mm");
                 for (int i = 0; i < 2; i++)
                 {
                     Sheet drawn = i == 0 ? sheet : thin;
@@ -184,6 +197,7 @@ namespace QUADG.Tests
                         ThumbBox thumb = form.thumbBoxArray[cells[k, 0], cells[k, 1]];
                         Rectangle box = thumb.thisBoundingBoxCurrent;
                         Assert.Equal(new Point(corner.x, corner.y), new Point(box.X + half, box.Y + half));
+                        Assert.Equal((int)(15 / 25.4 * drawn.Dpi), thumb.Width);
                         Assert.Equal(thumb.Size, box.Size);
                         Assert.Equal(ThumbCaptionType.GeogCoords, thumb.CaptionType);
                     }
