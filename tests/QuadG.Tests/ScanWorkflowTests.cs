@@ -94,8 +94,8 @@ namespace QUADG.Tests
         }
 
         /// <summary>
-        /// Preferences > OK with thumbnails size by size. The dialog first takes the settings the
-        /// test gave the form, as in the program it holds the form's settings.
+        /// Preferences > OK with the thumb width and height set to size. The dialog first takes the
+        /// settings the test gave the form, as in the program it holds the form's settings.
         /// </summary>
         static void ThumbSize(FRM_MainForm form, string size)
         {
