@@ -214,7 +214,7 @@ namespace QUADG
         public int LineThickness
         {
             get { return lineThickness; }
-            set { lineThickness = value; }
+            set { lineThickness = value; SetPoints(); }
         }
 
         public int TicWidth
@@ -558,12 +558,12 @@ namespace QUADG
             best_u = best_v = 0;
 
             // Loop indices are positions within the extracted sub-image. They are shifted back to
-            // file coordinates by adding start_u and start_v when the result is built.
-            for (int u = Math.Max(U0 - SearchRadius - start_u, 0);
-                u <= Math.Min(U0 + SearchRadius - start_u, sub.Width - 1); u++)
+            // file coordinates by adding file_Left and file_Top when the result is built.
+            for (int u = Math.Max(U0 - SearchRadius - file_Left, 0);
+                u <= Math.Min(U0 + SearchRadius - file_Left, sub.Width - 1); u++)
             {
-                for (int v = Math.Max(V0 - SearchRadius - start_v, 0);
-                    v <= Math.Min(V0 + SearchRadius - start_v, sub.Height - 1); v++)
+                for (int v = Math.Max(V0 - SearchRadius - file_Top, 0);
+                    v <= Math.Min(V0 + SearchRadius - file_Top, sub.Height - 1); v++)
                 {
                     error = CheckLocation(u, v);
 
@@ -581,6 +581,7 @@ namespace QUADG
                 }
             }
             UnlockBitmap(sub);
+            sub.Dispose();
 
             if (outFile != null)
             {   // look at all the results and output them to file
@@ -593,15 +594,15 @@ namespace QUADG
                         break;
                     }
                     outstring = string.Format("{0:d5} {1:d5} {2:f6}  {3:d5} {4:d5} {5:f6}",
-                    outResults[ii].x, outResults[ii].y, outResults[ii].value, outResults[ii].x + start_u, outResults[ii].y + start_v, outResults[ii].value);
+                    outResults[ii].x, outResults[ii].y, outResults[ii].value, outResults[ii].x + file_Left, outResults[ii].y + file_Top, outResults[ii].value);
                     outFile.WriteLine(outstring);
                 }
                 outFile.Close();
             }
 
             PTuvval Result;
-            Result.U = best_u + start_u;
-            Result.V = best_v + start_v;
+            Result.U = best_u + file_Left;
+            Result.V = best_v + file_Top;
             Result.value = bestError;
             return Result;
         }

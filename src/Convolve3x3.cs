@@ -169,6 +169,8 @@ namespace QUADG
                 temp.SetPixel(0, row, Color.FromArgb(255, 255, 255));
                 temp.SetPixel(temp.Width - 1, row, Color.FromArgb(255, 255, 255));
             }
+            Xr.Dispose();
+            Yr.Dispose();
             return temp;
         }
 
@@ -216,10 +218,9 @@ namespace QUADG
                 byte* p = (byte*)(void*)Scan0;
                 byte* pSrc = (byte*)(void*)SrcScan0;
 
-                // nOffset is the row padding, but x stops two pixels short, so the pointers
-                // advance 6 bytes less than a full row each time; later rows are read shifted left
-                // from the true pixels.
-                int nOffset = stride - b.Width * 3;
+                // x stops two pixels short, so nOffset is the row padding plus those two pixels'
+                // 6 bytes, taking the pointers to the start of the next row.
+                int nOffset = stride - b.Width * 3 + 6;
                 int nWidth = b.Width - 2;
                 int nHeight = b.Height - 2;
 
@@ -268,6 +269,7 @@ namespace QUADG
 
             b.UnlockBits(bmData);
             tbsrc.UnlockBits(bmSrc);
+            tbsrc.Dispose();
 
             return true;
         }

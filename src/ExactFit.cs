@@ -19,10 +19,10 @@ namespace QUADG {
             PointD UVb = UV2;
             PointD UVc = UV3;
 
-            if (d(XYnew, XY1) > d(XYnew, XY4)) {
+            if (d(XYnew, XY1) > d(XYnew, XY4) && d(XYnew, XY1) >= d(XYnew, XY2) && d(XYnew, XY1) >= d(XYnew, XY3)) {
                 XYa = XY4;
                 UVa = UV4;
-            } else if (d(XYnew, XY2) > d(XYnew, XY4)) {
+            } else if (d(XYnew, XY2) > d(XYnew, XY4) && d(XYnew, XY2) >= d(XYnew, XY3)) {
                 XYb = XY4;
                 UVb = UV4;
             } else if (d(XYnew, XY3) > d(XYnew, XY4)) {

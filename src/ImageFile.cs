@@ -302,7 +302,7 @@ namespace QUADG
         // values from the previous file.
         scanImageWidth = scanImageHeight = 0;
 
-        DS = null;
+        CloseFiles();
 
         xformLonLat2XY = xformXY2LonLat = null;
 
@@ -340,6 +340,7 @@ namespace QUADG
             }
           }
         }
+      BM.Dispose();
       int maxCount = 0;
       // White is returned when no pixel in the sample block passes the brightness test. On a tie
       // in count, the first colour found in dictionary order wins.
@@ -435,7 +436,7 @@ namespace QUADG
       Lon = Lat = 0;
       if (xformXY2LonLat == null) return false;
       double[] x = new double[2];
-      UV2XY(U, V, out x[0], out x[1]);
+      if (!UV2XY(U, V, out x[0], out x[1])) return false;
       xformXY2LonLat.TransformPoint(x);
       Lon = x[0];
       Lat = x[1];
@@ -477,7 +478,9 @@ namespace QUADG
       X = geoT[0] + U * geoT[1];
       Y = geoT[3] + V * geoT[5];
 
-      return true;
+      // A GCP-only file has no geotransform (geoT stays zero), so its pixels have no projected
+      // coordinates.
+      return (geoT[1] != 0.0 && geoT[5] != 0.0);
       }
 
     public bool LL2UV(double Lon, double Lat, out double U, out double V)
@@ -518,13 +521,13 @@ namespace QUADG
       if (NewRect.Left < 0)
 
         NewRect = new Rectangle(0, NewRect.Top, NewRect.Width, NewRect.Height);
-      else if (NewRect.Right > Width - 1)
-        NewRect = new Rectangle(Width - NewRect.Width - 1, NewRect.Top, NewRect.Width, NewRect.Height);
+      else if (NewRect.Right > Width)
+        NewRect = new Rectangle(Width - NewRect.Width, NewRect.Top, NewRect.Width, NewRect.Height);
 
       if (NewRect.Top < 0)
         NewRect = new Rectangle(NewRect.Left, 0, NewRect.Width, NewRect.Height);
-      else if (NewRect.Bottom > Height - 1)
-        NewRect = new Rectangle(NewRect.Left, Height - NewRect.Height - 1, NewRect.Width, NewRect.Height);
+      else if (NewRect.Bottom > Height)
+        NewRect = new Rectangle(NewRect.Left, Height - NewRect.Height, NewRect.Width, NewRect.Height);
 
 
 
@@ -545,9 +548,7 @@ namespace QUADG
           "Problem extracting rectangle (left, top, right, bottom, width, height):" + Environment.NewLine +
           "{0:d5} {1:d5} {2:d5} {3:d5} {4:d5} {5:d5}", NewRect.Left, NewRect.Top, NewRect.Right, NewRect.Bottom, NewRect.Width, NewRect.Height) + Environment.NewLine;
         ProcessError(ErrString);
-        // On failure the caller gets a blank 100 x 100 bitmap, not the requested size. Callers
-        // that index by the requested size, such as ExtractBrightness, can read beyond this
-        // bitmap.
+        // On failure the caller gets a blank 100 x 100 bitmap, not the requested size.
         return new Bitmap(100, 100);   // return something if it doesn't work
         }
 
@@ -623,7 +624,8 @@ namespace QUADG
       // NOTE: In a 24-bit image, the first band is the Red Channel.
       // The second is the Green Channel, and the third is the Blue Channel.
       // They must be extracted and stored separately, then copied back individually to form an image.
-      if (DS.RasterCount == 3)
+      // A fourth band, such as the alpha of an RGBA scan, is not read.
+      if (DS.RasterCount >= 3)
         {
         if (DS.GetRasterBand(1).ReadRaster(X0, Y0, Cols, Rows, R, Cols, Rows, 0, 0) != CPLErr.CE_None ||
           DS.GetRasterBand(2).ReadRaster(X0, Y0, Cols, Rows, G, Cols, Rows, 0, 0) != CPLErr.CE_None ||
@@ -705,7 +707,7 @@ namespace QUADG
       // NOTE: In a 24-bit image, the first band is the Red Channel.
       // The second is the Green Channel, and the third is the Blue Channel.
       // They must be extracted and stored separately, then copied back individually to form an image.
-      if (DS.RasterCount == 3)
+      if (DS.RasterCount >= 3)
         {
         byte[] R = new byte[Cols * Rows];
         byte[] G = new byte[Cols * Rows];
@@ -903,17 +905,18 @@ namespace QUADG
 
       Bitmap BM = ExtractRectangle(RectIn);
 
-      // The array is sized from the requested rectangle, while the loops run over the bitmap's
-      // size. If extraction failed and returned the 100 x 100 fallback, the two sizes differ.
+      // The array is sized from the requested rectangle. If extraction failed and returned the
+      // 100 x 100 fallback, only the part both share is filled.
       double[,] Out = new double[RectIn.Width, RectIn.Height];
 
-      for (int y = 0; y < BM.Height; y++)
-        for (int x = 0; x < BM.Width; x++)
+      for (int y = 0; y < Math.Min(BM.Height, RectIn.Height); y++)
+        for (int x = 0; x < Math.Min(BM.Width, RectIn.Width); x++)
           {
 
           Out[x, y] = BM.GetPixel(x, y).GetBrightness();
           }
 
+      BM.Dispose();
       return Out;
       }
 

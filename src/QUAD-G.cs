@@ -182,7 +182,7 @@ namespace QUADG
                 // Atan folds leftward-leaning verticals to negative values. For p1 (5,10) and p2
                 // (0,0) it gives -63.4, and adding 180 gives 116.6, which keeps verticals
                 // continuous across 90.
-                if (angle < -45) angle += 180;
+                if (angle <= -45) angle += 180;
             }
             else if (Math.Abs(p1.y - p2.y) > 1e-10)
             {
@@ -234,7 +234,7 @@ namespace QUADG
             if (Math.Abs(P1.x - P2.x) > 1e-10)
             {
                 angle = Math.Atan((double)(p2.y - p1.y) / (double)(p1.x - p2.x)) * 180.0 / Math.PI;
-                if (angle < -45) angle += 180;
+                if (angle <= -45) angle += 180;
             }
             else if (Math.Abs(p1.y - p2.y) > 1e-10)
             {

@@ -228,8 +228,11 @@ namespace QUADG.Tests
         {
             string dir = Folder("fit");
             Sheet sheet = new Sheet { Rows = 3 };
+            // Its neatline 0.1 in from the scan's edges, so the corner searches run past them.
+            Sheet edge = new Sheet { FileName = "edge.tif", Rows = 3, MarginIn = 0.1 };
             Point[,] marks = Scans.Make(dir, sheet);
-            string xml = Scans.WriteXml(Path.Combine(dir, "batch.xml"), sheet);
+            Scans.Make(dir, edge);
+            string xml = Scans.WriteXml(Path.Combine(dir, "batch.xml"), sheet, edge);
             Ui.Run(messages =>
             {
                 FRM_MainForm form = Form(dir);
@@ -248,6 +251,14 @@ namespace QUADG.Tests
                 Assert.True(Ui.Get<Button>(form, "BTN_Export").Enabled);
                 Assert.Empty(Shown(messages));
                 Assert.Equal("", Ui.Get<TextBox>(form, "TBX_Errors").Text);
+
+                Select(Ui.Get<ListBox>(form, "LBX_ListOfFiles"), 1);
+                Ui.Call(form, "BTN_Process_Click", form, EventArgs.Empty);
+                Assert.Equal(edge.Marks[0, 2], new Point(Ui.Get<PT>(form, "corn4PT").x, Ui.Get<PT>(form, "corn4PT").y));
+                Process(form);
+                for (int r = 0; r < 3; r++)
+                    for (int c = 0; c < 3; c++)
+                        Near(edge.Marks[r, c], form.controlMarks[r, c].uImage, form.controlMarks[r, c].vImage, 1);
             }, OpenFileDialog);
         }
 

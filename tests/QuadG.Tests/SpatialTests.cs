@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -81,12 +82,13 @@ namespace QUADG.Tests
         public void ScanFilesGiveTheirSizeResolutionPaletteAndGeoreference()
         {
             string folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "quadg-images")).FullName;
-            string png = Path.Combine(folder, "pal.png"), paletted = Path.Combine(folder, "pal.tif"), gcps = Path.Combine(folder, "gcp.tif");
+            string png = Path.Combine(folder, "pal.png"), paletted = Path.Combine(folder, "pal.tif"), gcps = Path.Combine(folder, "gcp.tif"), rgba = Path.Combine(folder, "rgba.tif");
             Tool("convert", "-size 64x48 xc:white -fill red -draw \"rectangle 0,0 10,10\" -colors 4 PNG8:" + png);
             Tool("gdal_translate", "-q -of GTiff -a_srs EPSG:26711 -a_ullr 440000 3770000 440640 3769520 " +
                  "-mo TIFFTAG_XRESOLUTION=300 -mo TIFFTAG_YRESOLUTION=300 -mo TIFFTAG_RESOLUTIONUNIT=2 " + png + " " + paletted);
             Tool("gdal_translate", "-q -of GTiff -expand rgb -a_srs EPSG:4267 -gcp 0 0 -117.5 34.125 -gcp 64 0 -117.375 34.125 " +
                  "-gcp 64 48 -117.375 34 -gcp 0 48 -117.5 34 " + png + " " + gcps);
+            Tool("gdal_translate", "-q -of GTiff -expand rgba " + png + " " + rgba);
             Ui.Run(_ =>
             {
                 FRM_MainForm form = Ui.MainForm();
@@ -110,9 +112,31 @@ namespace QUADG.Tests
                 Assert.Equal(-117.375, scan.GCPs[2].lon);
                 Assert.Equal(34.0, scan.GCPs[2].lat);
                 Assert.Equal(1, scan.GCPprojection.IsGeographic());
+                // Its pixels have no geotransform to take them to lon/lat.
+                Assert.False(scan.UV2LL(10, 20, out lon, out lat));
+
+                Assert.True(scan.LoadFile(rgba));
+                using (Bitmap bmp = scan.ExtractRectangle(new Rectangle(0, 0, 20, 20)))
+                    Assert.Equal(Color.Red.ToArgb(), bmp.GetPixel(5, 5).ToArgb());
 
                 Assert.False(scan.LoadFile(Path.Combine(folder, "missing.tif")));
             });
+        }
+
+        [Fact]
+        public void SmoothingKeepsEachRowInPlace()
+        {
+            // A black column on white: its rows are alike, and stay so smoothed.
+            using (Bitmap bmp = new Bitmap(8, 6))
+            {
+                for (int y = 0; y < 6; y++)
+                    for (int x = 0; x < 8; x++)
+                        bmp.SetPixel(x, y, x == 4 ? Color.Black : Color.White);
+                Assert.True(Convolve3x3.Smooth(bmp));
+                for (int y = 2; y < 5; y++)
+                    for (int x = 1; x < 7; x++)
+                        Assert.Equal(bmp.GetPixel(x, 1), bmp.GetPixel(x, y));
+            }
         }
 
         [Fact]
