@@ -7,6 +7,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 
 namespace QUADG
@@ -135,9 +136,9 @@ namespace QUADG
 			double ypoly2 = SlopeX0(y);
 			XY2uv(ypoly2, y, out var u2, out var v2);
 			double xpoly = SlopeY0(x);
-			XY2uv(xpoly, y2, out var u3, out var v3);
+			XY2uv(x, xpoly, out var u3, out var v3);
 			double xpoly2 = SlopeY0(x2);
-			XY2uv(xpoly2, y, out var u4, out var v4);
+			XY2uv(x2, xpoly2, out var u4, out var v4);
 			string s = "";
 			// A fold is reported only when it lies strictly between the left and right edge x
 			// values. A fold outside the image does no harm to the output.
@@ -221,7 +222,7 @@ namespace QUADG
 				if (u >= lastU)
 				{
 					u = lastU;
-					ReportConcavity("left longitude", (int)Math.Truncate(u), xRight);
+					ReportConcavity("left longitude", (int)Math.Truncate(u), xLeft);
 					break;
 				}
 				lastU = u;
@@ -266,7 +267,7 @@ namespace QUADG
 				if (v >= lastV)
 				{
 					v = lastV;
-					ReportConcavity("top latitude", (int)Math.Truncate(v), yBottom);
+					ReportConcavity("top latitude", (int)Math.Truncate(v), yTop);
 					break;
 				}
 				lastV = v;
@@ -295,6 +296,10 @@ namespace QUADG
 				yMax = Math.Max(yMax, yBottom);
 			}
 			while (v < imageHeight - 11 && step < imageHeight);
+			if (step >= imageHeight)
+			{
+				ReportExtrapolation("bottom latitude", (int)Math.Truncate(v));
+			}
 			FitXY2UV();
 			double x;
 			double y;
@@ -315,8 +320,8 @@ namespace QUADG
 			double xpoly2 = SlopeY0(xMax);
 			XY2uv(ypoly, yMin, out var u1, out var v1);
 			XY2uv(ypoly2, yMax, out var u2, out var v2);
-			XY2uv(xpoly, yMin, out var u3, out var v3);
-			XY2uv(xpoly2, yMax, out var u4, out var v4);
+			XY2uv(xMin, xpoly, out var u3, out var v3);
+			XY2uv(xMax, xpoly2, out var u4, out var v4);
 			string s = "";
 			if (xMin < ypoly && ypoly < xMax)
 			{
@@ -421,8 +426,8 @@ namespace QUADG
 				}
 				xPrev = xScale;
 				yPrev = yScale;
-				double xStep = (0.0 - inverse[0, 0]) * du + inverse[0, 1] * dv;
-				double yStep = (0.0 - inverse[1, 0]) * du + inverse[1, 1] * dv;
+				double xStep = 0.0 - (inverse[0, 0] * du + inverse[0, 1] * dv);
+				double yStep = 0.0 - (inverse[1, 0] * du + inverse[1, 1] * dv);
 				xScale += xStep;
 				yScale += yStep;
 				iteration++;
@@ -789,12 +794,17 @@ namespace QUADG
 			{
 				gdalProc.StartInfo.UseShellExecute = UseShellExecute;
 			}
-			gdalProc.StartInfo.UseShellExecute = false;
 			gdalProc.Exited += GdalProcExited;
 			gdalProcInProcess = true;
+			Task<string> output = null;
+			Task<string> errors = null;
 			try
 			{
 				gdalProc.Start();
+				// Redirected output is read while the batch runs, so that a full pipe cannot
+				// leave the batch waiting on this loop.
+				output = (RedirectStandardOutput ? gdalProc.StandardOutput.ReadToEndAsync() : null);
+				errors = (RedirectStandardError ? gdalProc.StandardError.ReadToEndAsync() : null);
 				while (gdalProcInProcess && !stoppedProcessing)
 				{
 					gdalProc.Refresh();
@@ -818,7 +828,8 @@ namespace QUADG
 					MessageBox.Show("Exception waiting for CMD proc to finish. Exception string:\n" + ex.ToString() + "\nNot a fatal error but should not happen");
 				}
 				gdalProcInProcess = false;
-				stoppedProcessing = true;
+				ExitCode = 1;
+				return "Batch could not run: " + ex.Message + newLine;
 			}
 			if (stoppedProcessing)
 			{
@@ -829,7 +840,7 @@ namespace QUADG
 			string text = "";
 			if (!stoppedProcessing && gdalProc.StartInfo.RedirectStandardOutput)
 			{
-				text = text + gdalProc.StandardOutput.ReadToEnd() + newLine;
+				text = text + output.Result + newLine;
 			}
 			if (ExitCode != 0)
 			{
@@ -837,7 +848,7 @@ namespace QUADG
 			}
 			if (!stoppedProcessing && gdalProc.StartInfo.RedirectStandardError)
 			{
-				string text2 = gdalProc.StandardError.ReadToEnd();
+				string text2 = errors.Result;
 				// This message is removed before the length check, so that output holding only it
 				// is not reported as a GDAL error.
 				text2 = text2.Replace("The handle is invalid.\r\n", "");
@@ -852,6 +863,7 @@ namespace QUADG
 				ExitCode = -1;
 				return "Process Stopped";
 			}
+			gdalProc.Dispose();
 			gdalProc = null;
 			return text;
 		}

@@ -81,6 +81,12 @@ namespace QUADG.Tests
                 Assert.True(form.FitUV2XY(-1, -1) > 1.0);
                 form.degreeFit = 2;
                 Assert.True(form.FitUV2XY(-1, -1) < 1e-6);
+
+                // Newton's inversion of the fit takes a mark's pixel back to its ground point.
+                form.FitXY2UV();
+                Assert.True(form.uv2xyNewton(form.controlMarks[2, 3].uImage, form.controlMarks[2, 3].vImage, out double x, out double y));
+                Assert.Equal(3000.0, x, 3);
+                Assert.Equal(2000.0, y, 3);
             });
         }
     }
