@@ -14,10 +14,11 @@ namespace QUADG {
         public static double ToDD(string DMS) {
             bool Neg = false;
             // EAST is blanked before S is used as a flag, since its letter S would otherwise mark
-            // the value negative.
+            // the value negative. NORTH, N and E mark a positive value and are blanked too.
             DMS = DMS.ToUpper().
                   Replace("EAST", " ").
-                  Replace("SOUTH", "S").Replace("WEST", "W");
+                  Replace("SOUTH", "S").Replace("WEST", "W").
+                  Replace("NORTH", " ").Replace('N', ' ').Replace('E', ' ');
 
             double DD;
             try {

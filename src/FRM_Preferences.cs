@@ -160,7 +160,7 @@ namespace QUADG
 		{
 			// A missing file is replaced at once by one written from the parent's current values,
 			// and false is returned.
-			if (!File.Exists(this.thisParent.preferencesXMLFile))
+			if (!File.Exists(preferenceFile))
 			{
 				int num1 = (int)MessageBox.Show("Preferences.xml does not exist.  A new preferences XML file will be created.");
 				this.WritePreferences();
@@ -230,11 +230,11 @@ namespace QUADG
 			}
 			catch (Exception)
 			{
-				// The dialog is shown modally from here so the user can fix the settings and save
-				// them.
+				// The dialog is shown modally from here, unless it is already showing, so the user
+				// can fix the settings and save them.
 				int num1 = (int)MessageBox.Show("Error reading preference XML file. \nFile:" + preferenceFile + "\n\n" + "Most likely your preference file is incompatible with this program version." + "\n\n" + "Save your preferences to prevent this from happening again.");
 				this.BTN_Save.Focus();
-				int num2 = (int)this.ShowDialog();
+				int num2 = this.Visible ? 0 : (int)this.ShowDialog();
 				return false;
 			}
 		}
@@ -354,7 +354,7 @@ namespace QUADG
 		{
 			// The && chain stops at the first failing check, so only that check's messages are
 			// shown.
-			if (!(this.TextFieldsOK() && this.SizesOK() && this.DirectoriesOK()))
+			if (!(this.TextFieldsOK() && this.SizesOK() && this.thresh1.Value < this.thresh2.Value && this.thresh2.Value < this.thresh3.Value && this.DirectoriesOK()))
 				return;
 			this.UpdateParentValues();
 			this.DialogResult = DialogResult.OK;
@@ -375,7 +375,7 @@ namespace QUADG
 			}
 			else
 			{
-				if (!(this.TextFieldsOK() && this.SizesOK()))
+				if (!(this.TextFieldsOK() && this.SizesOK() && this.thresh1.Value < this.thresh2.Value && this.thresh2.Value < this.thresh3.Value))
 					return;
 				this.UpdateParentValues();
 				// Parent values are already updated at this point, so declining to overwrite still
@@ -499,7 +499,8 @@ namespace QUADG
 				str = str + "Invalid Threshold 3: \"" + this.TBX_Threshold3.Text + "\"\n";
 			// The ordering checks use the thresh fields, which follow the text boxes as they are
 			// edited, not the MapLength built above. They show messages and move focus but do not
-			// add to str, so a wrong order on its own does not make this method return false.
+			// add to str, so a wrong order on its own does not make this method return false and
+			// a size box can be left to fix it. OK, Save and Save As check the order themselves.
 			if (this.thresh1.Value >= this.thresh2.Value)
 			{
 				int num = (int)MessageBox.Show("Threshold 2 must be greater than threshold 1. Change one of them.");
@@ -739,7 +740,7 @@ namespace QUADG
 			{
 				int num1 = (int)MessageBox.Show("One or more directories does not exist. Can't save.");
 			}
-			else if (this.TextFieldsOK() && this.SizesOK() && saveFileDialog.ShowDialog() == DialogResult.OK)
+			else if (this.TextFieldsOK() && this.SizesOK() && this.thresh1.Value < this.thresh2.Value && this.thresh2.Value < this.thresh3.Value && saveFileDialog.ShowDialog() == DialogResult.OK)
 			{
 				// The target path is set before WritePreferences because that method always writes
 				// to preferencesXMLFile.

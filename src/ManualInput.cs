@@ -154,9 +154,8 @@ namespace QUADG
                 return;
             }
 
-            // Only the lower bound is checked, so a latitude of -90 or more passes and there is no
-            // upper limit.
-            if (DMSDD.ToDD(TBX_Latitude.Text) >= -90)
+            // A latitude from -90 to 90 passes.
+            if (DMSDD.ToDD(TBX_Latitude.Text) >= -90 && DMSDD.ToDD(TBX_Latitude.Text) <= 90)
                 node.south = TBX_Latitude.Text;
             else
             {

@@ -90,11 +90,10 @@ namespace QUADG {
 
             set {
                 text = value;
-                // Unlike the constructors, a dot alone does not mean inches here, so "0.5" set
-                // through this property is taken as pixels.
+                // As in the constructors, a dot alone means inches, so "0.5" is taken as inches.
                 if (text.ToLower().Contains( "mm"))
                     units = UnitType.mm;
-                else if (text.ToLower().Contains("in") )
+                else if (text.ToLower().Contains("in") || text.Contains('.'))
                     units = UnitType.inches;
                 else units = UnitType.pixels;
 

@@ -183,6 +183,8 @@ namespace QUADG
 
             //register self to receive changed boxes
             utm.CheckedChanged += new System.EventHandler(Rb_CheckedChanged);
+            poly.CheckedChanged += new System.EventHandler(Rb_CheckedChanged);
+            inputSRS.CheckedChanged += new System.EventHandler(Rb_CheckedChanged);
 
             //set default and defaults of parameters
             inputSRS.Checked = true;
@@ -274,6 +276,8 @@ namespace QUADG
             //now that box is long enough put it in
             thisBox.Controls.Add(warped);
             thisBox.Controls.Add(GCPs);
+            warped.CheckedChanged += new System.EventHandler(Rb_CheckedChanged);
+            GCPs.CheckedChanged += new System.EventHandler(Rb_CheckedChanged);
 
             //set default and defaults of parameters
             GCPs.Checked = true;
@@ -335,6 +339,9 @@ namespace QUADG
             thisCompressionBox.Controls.Add(deflate);
             thisCompressionBox.Controls.Add(jpeg);
             thisCompressionBox.Controls.Add(none);
+            deflate.CheckedChanged += new System.EventHandler(Rb_CheckedChanged);
+            jpeg.CheckedChanged += new System.EventHandler(Rb_CheckedChanged);
+            none.CheckedChanged += new System.EventHandler(Rb_CheckedChanged);
 
             //set default and defaults of parameters
             none.Checked = true;
@@ -391,6 +398,8 @@ namespace QUADG
             //now that box is long enough put it in
             thisBox.Controls.Add(yesPyramids);
             thisBox.Controls.Add(noPyramids);
+            yesPyramids.CheckedChanged += new System.EventHandler(Rb_CheckedChanged);
+            noPyramids.CheckedChanged += new System.EventHandler(Rb_CheckedChanged);
 
             //set default and defaults of parameters
             noPyramids.Checked = true;

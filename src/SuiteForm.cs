@@ -136,7 +136,8 @@ namespace QUADG
             this.propertysuites = new List<PropertySuite>();
             int k = 0;
             // k counts every box, checked or not, so messages refer to the number shown in the box
-            // title.
+            // title. boxNumbers holds that number for each suite included.
+            List<int> boxNumbers = new List<int>();
             foreach (PropertyBox p in this.propertyBoxes)
             {
                 k++;
@@ -169,10 +170,11 @@ namespace QUADG
                     if (k2 < 0)
                     {
                         propertysuites.Add(thisPs);
+                        boxNumbers.Add(k);
                     }
                     else
                     {
-                        MessageBox.Show("Suite " + k + " duplicates suite " + (k2 + 1) + ", won't include.");
+                        MessageBox.Show("Suite " + k + " duplicates suite " + boxNumbers[k2] + ", won't include.");
                     }
 
                 }

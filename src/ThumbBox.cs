@@ -351,9 +351,11 @@ namespace QUADG
 
 			CMark TheMark = thisParent.controlMarks[RowUse, ColumnUse];
 
-			// Setting Checked here raises CheckStateChanged, which runs the minimum-count rules
-			// and recomputes degreeFit on every redraw where the value changes.
+			// The check box only shows the stored state here, so CheckStateChanged, which runs the
+			// minimum-count rules and writes the state back, is detached while it is set.
+			includeCB.CheckStateChanged -= new System.EventHandler(CB_CheckStateChanged);
 			includeCB.Checked = thisParent.controlMarks[RowUse, ColumnUse].excludeFromFit ? false : true;
+			includeCB.CheckStateChanged += new System.EventHandler(CB_CheckStateChanged);
 			
 			SolidBrush whiteBrush = new SolidBrush( Color.White);
 			SolidBrush blackBrush = new SolidBrush( Color.Black);
@@ -367,6 +369,7 @@ namespace QUADG
 			 * */
 
 
+            Bitmap previous = bitmapWindowSized;
             if (TheMark.Type == MarkType.None)
                 bitmapWindowSized = new Bitmap(thisWidth, thisHeight);
             else if (thisBoundingBoxCurrent.IsEmpty)
@@ -493,11 +496,12 @@ namespace QUADG
 					int uHatThumb = (int)Math.Round(uHat - thisBoundingBoxCurrent.Left);          // Forgot this hard part originally
 					int vHatThumb = (int)Math.Round(vHat - thisBoundingBoxCurrent.Top);
 
-					// These occasionally bomb due to out of bounds but I do not know why
+					// SetPixel throws outside the tile, so the predicted point is set only inside it
 					try
 					{
 						MarkGraph.DrawRectangle(targetPen, uHatThumb - 3, vHatThumb - 3, 6, 6);
-						bitmapWindowSized.SetPixel(uHatThumb, vHatThumb, thisParent.predictionColor);
+						if (uHatThumb >= 0 && uHatThumb < bitmapWindowSized.Width && vHatThumb >= 0 && vHatThumb < bitmapWindowSized.Height)
+							bitmapWindowSized.SetPixel(uHatThumb, vHatThumb, thisParent.predictionColor);
 						MarkGraph.DrawLine(targetPen, uHatThumb - TICLTH, vHatThumb, uHatThumb - 3, vHatThumb);
 						MarkGraph.DrawLine(targetPen, uHatThumb + 4, vHatThumb, uHatThumb + TICLTH, vHatThumb);
 						MarkGraph.DrawLine(targetPen, uHatThumb, vHatThumb - TICLTH, uHatThumb, vHatThumb - 3);
@@ -659,6 +663,7 @@ namespace QUADG
 							new SolidBrush(legendPen.Color), new Point(30, 0));
 
 					}
+					legendPen.Dispose();
 
 					includeCB.BackColor = bkgColor.Color;
 					includeCB.Visible = true;
@@ -736,10 +741,15 @@ namespace QUADG
 			if (thisHasFocus)
 				MarkGraph.DrawRectangle(crossPen, 1, 1, thisWidth - 5, thisHeight - 5);
 			crossPen.Dispose();
+			whiteBrush.Dispose();
+			blackBrush.Dispose();
+			justify.Dispose();
 			MarkGraph.Dispose();
 			
-			// Reset the bitmap as a background image
+			// Reset the bitmap as a background image; the one it replaces is no longer used.
 			BackgroundImage = bitmapWindowSized ;
+			if (previous != bitmapWindowSized)
+				previous.Dispose();
 			
 		}
 		/// <summary>
@@ -757,19 +767,25 @@ namespace QUADG
 			// The scratch 1 by 1 bitmap exists only to get a Graphics for measuring. The rendering
 			// hint matches the one used when drawing, so the measured widths agree with the drawn
 			// text.
-			Graphics g = Graphics.FromImage( new Bitmap(1,1));
+			Bitmap scratch = new Bitmap(1,1);
+			Graphics g = Graphics.FromImage(scratch);
             
             g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
-			SizeF stringSize = g.MeasureString(S, new Font("Arial", fontSize),200);
+			SizeF stringSize;
+			using (Font font = new Font("Arial", fontSize))
+				stringSize = g.MeasureString(S, font,200);
 
 			// The size shrinks one point at a time until the text fits, but never below 1. Text
 			// too wide even at size 1 is returned at 1 and clipped.
 			while ( stringSize.Width> BoxWidth && fontSize >1)
 			{
 				fontSize--;
-				stringSize = g.MeasureString(S, new Font("Arial", fontSize),200);
+				using (Font font = new Font("Arial", fontSize))
+					stringSize = g.MeasureString(S, font,200);
 
 			}
+			g.Dispose();
+			scratch.Dispose();
 			return fontSize;
 		}
 

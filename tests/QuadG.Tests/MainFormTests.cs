@@ -43,12 +43,22 @@ namespace QUADG.Tests
                 Assert.Contains(messages, m => m.Contains("does not exist"));
                 Assert.True(File.Exists(file));
             });
+            string old = Path.Combine(Path.GetTempPath(), "quadg-old-preferences.xml");
+            File.WriteAllText(old, "<PreferencesList>");
+            Exception openingOld = null;
+            string threshold2 = null;
+            UnitType widthUnits = UnitType.pixels;
             Ui.Run(_ =>
             {
                 FRM_MainForm form = Ui.MainForm();
                 Ui.Call(form, "PreferencesToolStripMenuItem_Click", form, EventArgs.Empty);
                 Assert.Equal("3 mm", form.searchRadius.Text);
                 Assert.True(form.linearOnly);
+                // A file it cannot read, opened while the dialog shows, is reported; OK takes no
+                // threshold 2 below threshold 1, and takes a thumb width of 0.5 as inches.
+                Assert.Null(openingOld);
+                Assert.Equal("5", threshold2);
+                Assert.Equal(UnitType.inches, widthUnits);
             }, (dialog, text) =>
             {
                 if (text != null)
@@ -56,6 +66,17 @@ namespace QUADG.Tests
                     dialog.DialogResult = text.Contains("overwrite") ? DialogResult.Yes : DialogResult.OK;
                     return true;
                 }
+                FRM_MainForm parent = Ui.Get<FRM_MainForm>(dialog, "thisParent");
+                openingOld = Record.Exception(() => Ui.Call(dialog, "ReadPreferences", old));
+                TextBox level2 = Ui.Get<TextBox>(dialog, "TBX_Threshold2"), width = Ui.Get<TextBox>(dialog, "TBX_ThumbWidth");
+                level2.Text = "1";
+                Ui.Call(dialog, "BTN_OK_Click", dialog, EventArgs.Empty);
+                threshold2 = parent.threshold2.Text;
+                level2.Text = "5";
+                width.Text = "0.5";
+                Ui.Call(dialog, "BTN_OK_Click", dialog, EventArgs.Empty);
+                widthUnits = parent.thumbWidth.Units;
+                width.Text = "10 mm";
                 Ui.Get<TextBox>(dialog, "TBX_SearchRadius").Text = "3 mm";
                 Ui.Get<CheckBox>(dialog, "CB_LinearOnly").Checked = true;
                 Ui.Call(dialog, "BTN_Save_Click", dialog, EventArgs.Empty);
@@ -77,6 +98,8 @@ namespace QUADG.Tests
             {
                 FRM_MainForm form = Ui.MainForm();
                 Ui.Call(form, "BTN_ChangeOutput_Click", form, EventArgs.Empty);
+                // The choice reaches the box's own suite as it is picked.
+                Assert.Equal(OutputType.warped, Ui.Get<SuiteForm>(form, "suiteForm").propertyBoxes[1].propertySuite.outputType);
                 Label[,] labels = Ui.Get<Label[,]>(form, "outputLabels");
                 Assert.NotEqual(" ", labels[1, 2].Text);
                 Assert.Equal(" ", labels[1, 3].Text);

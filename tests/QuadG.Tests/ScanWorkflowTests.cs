@@ -117,14 +117,16 @@ namespace QUADG.Tests
             string dir = Folder("open");
             Sheet a = new Sheet { FileName = "a.tif" }, flipped = new Sheet { FileName = "flipped.tif", South = 34.125, North = 34 },
                   c = new Sheet { FileName = "c.tif", Rows = 3, Scale = 100000 };
-            string csv = Scans.WriteCsv(Path.Combine(dir, "batch.csv"), Scans.CsvRow(a), "short.tif,34 00 00,34 07 30", Scans.CsvRow(flipped), Scans.CsvRow(c));
+            // ne.tif's coordinates carry a leading N or E.
+            string ne = Scans.CsvRow(new Sheet { FileName = "ne.tif", West = 10, East = 10.125 }).Replace(",34", ",N 34").Replace(",10", ",E 10");
+            string csv = Scans.WriteCsv(Path.Combine(dir, "batch.csv"), Scans.CsvRow(a), "short.tif,34 00 00,34 07 30", Scans.CsvRow(flipped), Scans.CsvRow(c), ne);
             string xml = Scans.WriteXml(Path.Combine(dir, "batch.xml"), c, a);
             Ui.Run(shown =>
             {
                 FRM_MainForm form = Form(dir);
                 Open(form, csv);
                 ListBox list = Ui.Get<ListBox>(form, "LBX_ListOfFiles");
-                Assert.Equal(new[] { "a.tif", "flipped.tif", "c.tif" }, list.Items.Cast<string>());
+                Assert.Equal(new[] { "a.tif", "flipped.tif", "c.tif", "ne.tif" }, list.Items.Cast<string>());
                 string[] reported = Shown(shown);
                 Assert.Equal(2, reported.Length);
                 Assert.Contains("CSV field count of 3 on record 2 does not match header count of 14", reported[0]);
