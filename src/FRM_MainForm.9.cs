@@ -243,9 +243,7 @@ namespace QUADG
             int piece = 0;
             foreach (Rectangle w in windows)
             {
-                // ExtractRectangle moves a rectangle that reaches the last column or row, so the
-                // window stops one pixel short of the scan's far edges.
-                Rectangle r = Rectangle.Intersect(w, new Rectangle(0, 0, imageWidth - 1, imageHeight - 1));
+                Rectangle r = Rectangle.Intersect(w, new Rectangle(0, 0, imageWidth, imageHeight));
                 if (r.Width < 1 || r.Height < 1)
                 {
                     continue;
@@ -380,14 +378,13 @@ namespace QUADG
                     // Mirroring at the strip edges keeps the joins between strips from showing.
                     edges.SetWrapMode(WrapMode.TileFlipXY);
                     // The scan is read in strips so a full-resolution copy is never held at once.
-                    // ExtractRectangle cannot reach the last column or row.
                     int strip = 256;
-                    for (int y = 0; y < imageHeight - 1; y += strip)
+                    for (int y = 0; y < imageHeight; y += strip)
                     {
-                        int h = Math.Min(strip, imageHeight - 1 - y);
-                        using (Bitmap bmp = scanFile.ExtractRectangle(new Rectangle(0, y, imageWidth - 1, h)))
+                        int h = Math.Min(strip, imageHeight - y);
+                        using (Bitmap bmp = scanFile.ExtractRectangle(new Rectangle(0, y, imageWidth, h)))
                         {
-                            Point p1 = Image2PNL(0, y), p2 = Image2PNL(imageWidth - 1, y + h);
+                            Point p1 = Image2PNL(0, y), p2 = Image2PNL(imageWidth, y + h);
                             g.DrawImage(bmp, new Rectangle(p1.X, p1.Y, p2.X - p1.X, p2.Y - p1.Y), 0, 0, bmp.Width, bmp.Height, GraphicsUnit.Pixel, edges);
                         }
                     }
