@@ -56,7 +56,7 @@ namespace QUADG {
                TopEast = new  System.Drawing.Rectangle(eastMargin-probableMarkHalfHeight, 0, probableMarkHalfHeight, headerPercent),
                BotWest = new  System.Drawing.Rectangle(westMargin, footerPercent, probableMarkHalfHeight, imageHeight-footerPercent),
                BotMid = new  System.Drawing.Rectangle((westMargin+eastMargin)/2, footerPercent, probableMarkHalfHeight, imageHeight-footerPercent),
-               BotEast = new  System.Drawing.Rectangle(eastMargin, footerPercent, probableMarkHalfHeight, imageHeight-footerPercent);
+               BotEast = new  System.Drawing.Rectangle(eastMargin-probableMarkHalfHeight, footerPercent, probableMarkHalfHeight, imageHeight-footerPercent);
                            
           ClearThumbPanel(true) ;
          //// Search for extreme points of possible marks all along four edges.

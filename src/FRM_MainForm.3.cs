@@ -744,9 +744,9 @@ namespace QUADG
                     // The semi-minor axis is derived as R(1 - f).
                     if (DatumType == "ELLIPSOID" | DatumType == "SPHEROID")
                     {
-                        R = System.Convert.ToDouble(datumSRS.GetAttrValue(DatumType, 1));
+                        R = System.Convert.ToDouble(datumSRS.GetAttrValue(DatumType, 1), System.Globalization.CultureInfo.InvariantCulture);
                         // overwrite equatorial radius
-                        f = 1.0 / System.Convert.ToDouble(datumSRS.GetAttrValue(DatumType, 2));
+                        f = 1.0 / System.Convert.ToDouble(datumSRS.GetAttrValue(DatumType, 2), System.Globalization.CultureInfo.InvariantCulture);
                         // inverse flattening
                         r = R * (1 - f);
                         // polar axis
@@ -756,8 +756,8 @@ namespace QUADG
                         // in meters.
                         if (Units != null)
                         {
-                            R = R * System.Convert.ToDouble(Units);
-                            r = r * System.Convert.ToDouble(Units);
+                            R = R * System.Convert.ToDouble(Units, System.Globalization.CultureInfo.InvariantCulture);
+                            r = r * System.Convert.ToDouble(Units, System.Globalization.CultureInfo.InvariantCulture);
                         }
                         ok = true;
                     }
@@ -841,7 +841,7 @@ namespace QUADG
                             {
                                 // Vertical and horizontal segments are both reduced to their
                                 // deviation from the cardinal direction before the tolerance test.
-                                nC = System.Math.Abs(Es.angle) - 90;
+                                nC = System.Math.Abs(System.Math.Abs(Es.angle) - 90);
                             }
                             else
                             {

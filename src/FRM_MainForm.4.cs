@@ -1,6 +1,7 @@
 #undef TRACE
 using System;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Security;
 using System.Security.Principal;
@@ -494,13 +495,13 @@ namespace QUADG
 				MaxCV = MinCV = TotalRMS = "n/a";
 				if (CVRMS >= 0)
 				{
-					TotalRMS = String.Format("{0:f2}", CVRMS);
-					MaxCV = String.Format("{0:f2}", MaxCVError);
-					MinCV = String.Format("{0:f2}", MinCVError);
+					TotalRMS = String.Format(CultureInfo.InvariantCulture, "{0:f2}", CVRMS);
+					MaxCV = String.Format(CultureInfo.InvariantCulture, "{0:f2}", MaxCVError);
+					MinCV = String.Format(CultureInfo.InvariantCulture, "{0:f2}", MinCVError);
 				}
 				string tmpOut = "\"{0}\",{1},{2},{3},{4},{5},{6:f2},{7:f2},{8:f2},{9},{10},{11},{12},\"{13}\"";
 
-				tmpOut = String.Format(tmpOut, new object[]{
+				tmpOut = String.Format(CultureInfo.InvariantCulture, tmpOut, new object[]{
 					Path.GetFileName(scanNode.fileName), Path.GetFileName(MapNameX), MapIDX,
 					totalThumbColumns*totalThumbRows, IncludedThumbBoxes(),
 					totalThumbColumns*totalThumbRows - IncludedThumbBoxes(),RMS, MaxError, MinError,
@@ -513,18 +514,17 @@ namespace QUADG
 						for (int col=tmpCM.GetLowerBound(1);col<=UBound1;col++)
 						{
 							CMark controlMark = tmpCM[row,col];
-							if ( ! controlMark.excludeFromFit)
+							if (controlMark.Type != MarkType.None && ! controlMark.excludeFromFit)
 							{
 								// TotalRMS is reused here as the per-mark CV text. The scan-level
 								// value was already formatted into tmpOut above.
 								if (controlMark.PixelErrorCV >= 0)
-									TotalRMS = String.Format("{0:f2}", controlMark.PixelErrorCV);
+									TotalRMS = String.Format(CultureInfo.InvariantCulture, "{0:f2}", controlMark.PixelErrorCV);
 								else
 									TotalRMS = "n/a";
-							// One group of six fields goes out for each mark not excluded from the
-							// fit, in row-major order. A mark of Type None is still written here,
-							// so this count can differ from IncludedThumbBoxes.
-							tmpOut += String.Format(",{0},{1},{2},{3},{4:f2},{5}",
+							// One group of six fields goes out for each mark that exists and is
+							// not excluded from the fit, in row-major order.
+							tmpOut += String.Format(CultureInfo.InvariantCulture, ",{0},{1},{2},{3},{4:f2},{5}",
 								controlMark.lonTrue,controlMark.latTrue,
 								controlMark.uImage,controlMark.vImage,
 								controlMark.PixelError,TotalRMS);
@@ -614,7 +614,7 @@ namespace QUADG
 						// over marks that exist and are not excluded.
 						outNode = transformXML.CreateNode(XmlNodeType.Element, "Mark" + ctr.ToString(), "");
 						outNode.InnerXml = outNode.InnerXml + "<UV>" + controlMark.uImage.ToString() + "," + controlMark.vImage.ToString() + "</UV>";
-						outNode.InnerXml = outNode.InnerXml + "<LonLat>" + controlMark.lonTrue.ToString()	+ "," + controlMark.latTrue.ToString() + "</LonLat>";
+						outNode.InnerXml = outNode.InnerXml + "<LonLat>" + controlMark.lonTrue.ToString(CultureInfo.InvariantCulture)	+ "," + controlMark.latTrue.ToString(CultureInfo.InvariantCulture) + "</LonLat>";
 						outNode.InnerXml = outNode.InnerXml + "<PredictionError>" + Math.Round(controlMark.LSFitError,1).ToString() + "pixels</PredictionError>";
 						if (controlMark.PixelErrorCV >= 0)
 							outNode.InnerXml = outNode.InnerXml + "<CVError>" + Math.Round(controlMark.PixelErrorCV,1).ToString() + "pixels</CVError>";
@@ -648,7 +648,7 @@ namespace QUADG
 							ctr++;
 							outNode = transformXML.CreateNode(XmlNodeType.Element, "ExcludedMark" + ctr.ToString(), "");
 							outNode.InnerXml = outNode.InnerXml + "<UV>" + controlMark.uImage.ToString() + "," + controlMark.vImage.ToString() + "</UV>";
-							outNode.InnerXml = outNode.InnerXml + "<LonLat>" + controlMark.lonTrue.ToString()	+ "," + controlMark.latTrue.ToString() + "</LonLat>";
+							outNode.InnerXml = outNode.InnerXml + "<LonLat>" + controlMark.lonTrue.ToString(CultureInfo.InvariantCulture)	+ "," + controlMark.latTrue.ToString(CultureInfo.InvariantCulture) + "</LonLat>";
 							excNode.AppendChild(outNode);
 						}
 					}

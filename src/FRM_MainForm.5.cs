@@ -5,6 +5,7 @@ using System.Xml;
 using System.Drawing;
 using System.Reflection;
 using System.IO;
+using System.Security;
 using OSGeo.GDAL;
 using OSGeo.OSR;
 using Mapack;
@@ -57,18 +58,17 @@ public sealed partial class FRM_MainForm : Form
     // otherwise there will be an xmlscanmap item in the listbox
     XmlScanNode xsmm = (XmlScanNode) scanListArray[LBX_ListOfFiles.SelectedIndex];
 
-    // Values are joined into InnerXml as raw text, so a name containing < or & makes this
-    // assignment throw.
-    node.InnerXml += "<FileName>" + xsmm.fileName + "</FileName>\n";
+    // Text values are escaped because they are joined into InnerXml, which is reparsed as markup.
+    node.InnerXml += "<FileName>" + SecurityElement.Escape(xsmm.fileName) + "</FileName>\n";
 
     if (xsmm.mapName != null)
-      node.InnerXml += "<MapName>" + xsmm.mapName + "</MapName>\n";
+      node.InnerXml += "<MapName>" + SecurityElement.Escape(xsmm.mapName) + "</MapName>\n";
 
     if (xsmm.mapID != null)
-      node.InnerXml += "<MapID>" + xsmm.mapID + "</MapID>\n";
+      node.InnerXml += "<MapID>" + SecurityElement.Escape(xsmm.mapID) + "</MapID>\n";
 
     if (xsmm.SRS != null)
-      node.InnerXml += "<SRS>" + xsmm.SRS + "</SRS>\n";
+      node.InnerXml += "<SRS>" + SecurityElement.Escape(xsmm.SRS) + "</SRS>\n";
 
     node.InnerXml += "<East>" + DMSDD.ToDD(xsmm.east) + "</East>\n";
     node.InnerXml += "<West>" + DMSDD.ToDD(xsmm.west) + "</West>\n";

@@ -27,12 +27,11 @@ public sealed partial class FRM_MainForm : Form
                 if (!File.Exists(FileName0))
                 {
                     using (StreamWriter sw = new StreamWriter(FileName0))
+                    using (StreamReader sr0 = new StreamReader(FileName))
                     {
-                        StreamReader sr0 = new StreamReader(FileName);
                         // ReadLine never returns a trailing "\n", so this always takes the
-                        // WriteLine path. An empty source file makes ReadLine return null, and
-                        // Trim then throws.
-                        string record0 = sr0.ReadLine().Trim();
+                        // WriteLine path. An empty source file gives an empty first line.
+                        string record0 = (sr0.ReadLine() ?? "").Trim();
                         if (record0.EndsWith("\n"))
                             sw.Write(record0);
                         else
@@ -255,11 +254,11 @@ public sealed partial class FRM_MainForm : Form
                 {
                     HdrCols.markRows = i.ToString();
                 }
-                else if (col.Contains("SOUTH") || col.Contains("LATITUDE"))
+                else if (col.Contains("SOUTH") || col.Contains("LATITUDE") && !col.Contains("NORTH") && !col.Contains("SPACING"))
                 {
                     HdrCols.south = i.ToString();
                 }
-                else if (col.Contains("EAST") || col.Contains("LONGITUDE"))
+                else if (col.Contains("EAST") || col.Contains("LONGITUDE") && !col.Contains("WEST") && !col.Contains("SPACING"))
                 {
                     HdrCols.east = i.ToString();
                 }

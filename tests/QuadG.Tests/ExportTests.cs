@@ -47,6 +47,8 @@ namespace QUADG.Tests
                 Ui.Call(form, "BTN_ChangeOutput_Click", form, EventArgs.Empty);
                 Ui.Get<RadioButton>(form, "RBN_CSV_Output").Checked = true;
                 int shown = messages.Count;
+                // A locale whose decimal separator is a comma.
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
                 Ui.Call(form, "BTN_Export_Click", form, EventArgs.Empty);
                 Assert.True(messages.Count == shown, string.Join("\n", messages) + Ui.Get<TextBox>(form, "TBX_Output").Text);
                 Assert.Contains("All done with scan.tif", Ui.Get<TextBox>(form, "TBX_Output").Text);

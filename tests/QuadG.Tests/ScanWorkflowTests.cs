@@ -119,6 +119,8 @@ namespace QUADG.Tests
                   c = new Sheet { FileName = "c.tif", Rows = 3, Scale = 100000 };
             string csv = Scans.WriteCsv(Path.Combine(dir, "batch.csv"), Scans.CsvRow(a), "short.tif,34 00 00,34 07 30", Scans.CsvRow(flipped), Scans.CsvRow(c));
             string xml = Scans.WriteXml(Path.Combine(dir, "batch.xml"), c, a);
+            string named = Path.Combine(dir, "named.csv");
+            File.WriteAllLines(named, new[] { Scans.CsvHeader.Replace("South,North,West,East,LatSpacing,LonSpacing", "South Latitude,North Latitude,West Longitude,East Longitude,Latitude Spacing,Longitude Spacing"), Scans.CsvRow(a) });
             Ui.Run(shown =>
             {
                 FRM_MainForm form = Form(dir);
@@ -150,6 +152,12 @@ namespace QUADG.Tests
                 Assert.Equal("0 03 45", Ui.Get<Label>(form, "LBL_Mark_Lat_SpacingText").Text);
                 Select(list, 1);
                 Assert.Equal("a.tif", Ui.Get<Label>(form, "LBL_File_NameText").Text);
+                // Columns named by side and by latitude or longitude.
+                form = Form(dir);
+                Open(form, named);
+                Assert.Equal("34 07 30", Ui.Get<Label>(form, "LBL_Quad_NorthText").Text);
+                Assert.Equal("34 00 00", Ui.Get<Label>(form, "LBL_Quad_SouthText").Text);
+                Assert.Equal("-117 22 30", Ui.Get<Label>(form, "LBL_Quad_EastText").Text);
                 Assert.Empty(Shown(shown));
             }, OpenFileDialog);
         }
@@ -166,7 +174,13 @@ namespace QUADG.Tests
             Scans.Make(dir, thin);
             // The same scan described at another scale: no quadrilateral has the expected size.
             Sheet other = new Sheet { Scale = 150000 };
-            string csv = Scans.WriteCsv(Path.Combine(dir, "batch.csv"), Scans.CsvRow(sheet), Scans.CsvRow(thin), Scans.CsvRow(other));
+            // Margins of nearly a fifth of the scan, the widest searched.
+            Sheet wide = new Sheet { FileName = "wide.tif", MarginIn = 0.58 };
+            Scans.Make(dir, wide);
+            string csv = Scans.WriteCsv(Path.Combine(dir, "batch.csv"), Scans.CsvRow(sheet), Scans.CsvRow(thin), Scans.CsvRow(other), Scans.CsvRow(wide));
+            // The first scan described as on a system whose decimal separator is a comma.
+            string german = Scans.WriteXml(Path.Combine(dir, "german.xml"), sheet);
+            File.WriteAllText(german, File.ReadAllText(german).Replace("0.1 in", "0,1 in").Replace("0.01 in", "0,01 in"));
             List<string> reports = new List<string>();
             DateTime start = DateTime.Now.AddSeconds(-1);
             Ui.Run(_ =>
@@ -213,6 +227,18 @@ namespace QUADG.Tests
                 // The offered corners are to be dragged first; Find Windows waits for that.
                 Assert.False(form.BTN_FindWindows.Enabled);
                 Assert.True(Ui.Get<Button>(form, "BTN_Process").Enabled);
+
+                Select(Ui.Get<ListBox>(form, "LBX_ListOfFiles"), 3);
+                Ui.Call(form, "BTN_Process_Click", form, EventArgs.Empty);
+                Assert.True(form.BTN_FindWindows.Enabled, reports[3]);
+                PT bottomRight = Ui.Get<PT>(form, "corn4PT");
+                Near(wide.Marks[0, 2], bottomRight.x, bottomRight.y, 2);
+
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                form = Form(dir);
+                Open(form, german);
+                Ui.Call(form, "BTN_Process_Click", form, EventArgs.Empty);
+                Assert.True(form.BTN_FindWindows.Enabled, reports[4]);
             }, (dialog, text) =>
             {
                 if (!(dialog is NeatLineResults))
@@ -332,7 +358,7 @@ namespace QUADG.Tests
             Sheet a = new Sheet { FileName = "a.tif" }, b = new Sheet { FileName = "b.tif", Rows = 3 };
             Point[,] marksA = Scans.Make(dir, a), marksB = Scans.Make(dir, b);
             Sheet flipped = new Sheet { FileName = "a.tif", South = 34.125, North = 34 };
-            string csv = Scans.WriteCsv(Path.Combine(dir, "batch.csv"), Scans.CsvRow(a), Scans.CsvRow(new Sheet { FileName = "missing.tif" }), Scans.CsvRow(flipped), Scans.CsvRow(b));
+            string csv = Scans.WriteCsv(Path.Combine(dir, "batch.csv"), Scans.CsvRow(a), Scans.CsvRow(new Sheet { FileName = "lost & found.tif" }), Scans.CsvRow(flipped), Scans.CsvRow(b));
             Ui.Run(messages =>
             {
                 FRM_MainForm form = Form(dir);
@@ -343,7 +369,9 @@ namespace QUADG.Tests
                 Assert.Empty(Shown(messages));
                 string errors = Ui.Get<TextBox>(form, "TBX_Errors").Text;
                 Assert.Contains("Quad 3 is not properly described", errors);
-                Assert.Contains("Can't open scan " + Path.Combine(dir, "missing.tif"), errors);
+                Assert.Contains("Can't open scan " + Path.Combine(dir, "lost & found.tif"), errors);
+                // The error file names the scans that failed.
+                Assert.Contains("<FileName>lost &amp; found.tif</FileName>", File.ReadAllText(Directory.GetFiles(Path.Combine(dir, "out"), "Errors_*.xml").Single()));
                 foreach (var scan in new[] { Tuple.Create(0, marksA), Tuple.Create(3, marksB) })
                     for (int r = 0; r < scan.Item2.GetLength(0); r++)
                         for (int c = 0; c < scan.Item2.GetLength(1); c++)
