@@ -227,8 +227,8 @@ namespace QUADG {
 
             if (TopEdgePoints.Count > 0)
             {
-                // This pass is the only one that passes a different second window; here BotEast is
-                // handed alongside EastBot.
+                // As in the left edge's pass, a second window is passed; here BotEast is handed
+                // alongside EastBot.
                 BotEdgePoints = FindPossEdges(mark, EastBot, BotEast, WindowOverlap,
                     debugSearches ? neatlineFolder + "\\RightEdgeTop" : "");
                 if (stoppedProcessing) return false;
