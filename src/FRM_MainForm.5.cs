@@ -930,7 +930,7 @@ public sealed partial class FRM_MainForm : Form
         
         // we need to adjust the u,v values for image rotation.
         Point p = scanFile.InvertRotation(new Point(cm.uImage, cm.vImage));
-        GCPList += string.Format(" -GCP {0} {1} {2} {3}",
+        GCPList += string.Format(System.Globalization.CultureInfo.InvariantCulture, " -GCP {0} {1} {2} {3}",
           p.X, p.Y, cm.xTrue, cm.yTrue);
                       }
 

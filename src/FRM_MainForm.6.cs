@@ -580,7 +580,7 @@ namespace QUADG
 				{
 					// -projwin takes the upper-left corner followed by the lower-right, hence the
 					// order xmin, ymax, xmax, ymin.
-					string text = "Gdal_Translate -projwin " + string.Format("{0} {1} {2} {3} ", xmin, ymax, xmax, ymin);
+					string text = "Gdal_Translate -projwin " + string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} {1} {2} {3} ", xmin, ymax, xmax, ymin);
 					text = text + Quote(OutputCollarFile) + Quote(OutputNoCollarFile);
 					Writer.WriteLine("ECHO. ");
 					Writer.WriteLine("ECHO Extracting quad interior...");
