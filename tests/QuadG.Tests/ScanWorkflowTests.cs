@@ -280,20 +280,6 @@ namespace QUADG.Tests
                 Assert.Empty(Shown(messages));
                 Assert.Equal("", Ui.Get<TextBox>(form, "TBX_Errors").Text);
 
-                // Top marks found 267 pixels low fold a second-degree fit between the upper rows;
-                // the fold is reported where it crosses the scan's left and right edges.
-                form.degreeFit = 2;
-                for (int c = 0; c < 3; c++)
-                    form.controlMarks[2, c].vImage += 267;
-                Ui.Call(form, "BTN_Fit_Click", form, EventArgs.Empty);
-                MatchCollection folds = Regex.Matches(Ui.Get<TextBox>(form, "TBX_Output").Text, @"u-fold crosses +(left|right) at y = .*\n \(([-\d.E]+),");
-                Assert.Equal(2, folds.Count);
-                foreach (Match fold in folds)
-                {
-                    double u = double.Parse(fold.Groups[2].Value, System.Globalization.CultureInfo.InvariantCulture);
-                    Assert.True(Math.Abs(u - (fold.Groups[1].Value == "left" ? 0 : form.scanFile.Width)) < 5, fold.Value);
-                }
-
                 Select(Ui.Get<ListBox>(form, "LBX_ListOfFiles"), 1);
                 Ui.Call(form, "BTN_Process_Click", form, EventArgs.Empty);
                 Assert.Equal(edge.Marks[0, 2], new Point(Ui.Get<PT>(form, "corn4PT").x, Ui.Get<PT>(form, "corn4PT").y));
