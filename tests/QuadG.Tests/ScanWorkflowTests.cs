@@ -280,6 +280,9 @@ namespace QUADG.Tests
                 Assert.Empty(Shown(messages));
                 Assert.Equal("", Ui.Get<TextBox>(form, "TBX_Errors").Text);
 
+                // The corner thumbnails stay inside the scan, away from its corner marks; a 3 mm
+                // search reaches the marks from there.
+                form.searchRadius.Text = "3 mm";
                 Select(Ui.Get<ListBox>(form, "LBX_ListOfFiles"), 1);
                 Ui.Call(form, "BTN_Process_Click", form, EventArgs.Empty);
                 Assert.Equal(edge.Marks[0, 2], new Point(Ui.Get<PT>(form, "corn4PT").x, Ui.Get<PT>(form, "corn4PT").y));
