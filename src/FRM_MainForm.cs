@@ -334,10 +334,10 @@ public sealed partial class FRM_MainForm : Form
                 XmlNodeList scans = document.GetElementsByTagName("Scan");
                 totalFilesInList = 0;
 
-                foreach (XmlNode tmpScans_loopVariable in scans)
+                foreach (XmlNode scanNode in scans)
                 {
                     scanCount += 1;
-                    scan = (XmlElement)tmpScans_loopVariable;
+                    scan = (XmlElement)scanNode;
                     xmlScanNode = new XmlScanNode();
                     // A Scan without a FileName element makes SelectSingleNode return null, and
                     // InnerText then throws, so no scans after it are loaded.
@@ -347,9 +347,9 @@ public sealed partial class FRM_MainForm : Form
                         // The layout is "rows x cols", as in "3x4". A value with no 'x' makes
                         // Split return one element, and [1] then throws into the catch below,
                         // which stops the whole load at that scan.
-                        string mm = scan.SelectSingleNode("ControlMarkLayout").InnerText.ToLower().Trim();   // A9.0.143 - fixed case mismatch
-                        xmlScanNode.markRows = mm.Split('x')[0];
-                        xmlScanNode.markCols = mm.Split('x')[1];
+                        string layout = scan.SelectSingleNode("ControlMarkLayout").InnerText.ToLower().Trim();   // A9.0.143 - fixed case mismatch
+                        xmlScanNode.markRows = layout.Split('x')[0];
+                        xmlScanNode.markCols = layout.Split('x')[1];
                     }
                     if (scan.SelectSingleNode("Longitude") != null)
                         xmlScanNode.east = scan.SelectSingleNode("Longitude").InnerText;
@@ -384,9 +384,9 @@ public sealed partial class FRM_MainForm : Form
 
                     if (scan.SelectSingleNode("ControlMarkSpacing") != null)
                     {
-                        string ss = scan.SelectSingleNode("ControlMarkSpacing").InnerText;
-                        xmlScanNode.markLatSpacing = ss; //	Deg, Min, Sec strings
-                        xmlScanNode.markLonSpacing = ss;
+                        string spacing = scan.SelectSingleNode("ControlMarkSpacing").InnerText;
+                        xmlScanNode.markLatSpacing = spacing; //	Deg, Min, Sec strings
+                        xmlScanNode.markLonSpacing = spacing;
                     }
 
                     if (scan.SelectSingleNode("ControlMarkLonSpacing") != null)
