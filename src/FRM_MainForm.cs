@@ -764,7 +764,7 @@ public sealed partial class FRM_MainForm : Form
             // The height is shrunk first and the width is then rescaled to match. If the width
             // still overflows it is shrunk too, so both limits hold and the aspect ratio is kept
             // roughly. The 10-pixel margin is applied per axis.
-            double thumbRatio = (double)thumbWidth.Pixels / thumbHeight.Pixels;
+            double thumbRatio = thumbWidth.Pixels / thumbHeight.Pixels;
             // first heigth
             if (adjustedThumbHeight * totalThumbRows > 10 + PNL_ThumbArea.Height)
             {
