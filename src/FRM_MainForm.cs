@@ -805,20 +805,20 @@ public sealed partial class FRM_MainForm : Form
             double y0 = DMSDD.ToDD(xmlScanNode.south);
             double x0 = DMSDD.ToDD(xmlScanNode.west);
 
-            // Despite their names, dy holds the longitude step and dx the latitude step. With only
+            // lonStep holds the longitude step and latStep the latitude step. With only
             // 2 columns or rows, the step is the full span, so the corner marks land exactly on
             // the bounds whatever spacing is stored.
-            double dy;
+            double lonStep;
             if (totalThumbColumns == 2)
-                dy = DMSDD.ToDD(xmlScanNode.east) - DMSDD.ToDD(xmlScanNode.west);
+                lonStep = DMSDD.ToDD(xmlScanNode.east) - DMSDD.ToDD(xmlScanNode.west);
             else
-                dy = DMSDD.ToDD(xmlScanNode.markLonSpacing);
+                lonStep = DMSDD.ToDD(xmlScanNode.markLonSpacing);
 
-            double dx;
+            double latStep;
             if (totalThumbRows == 2)
-                dx = DMSDD.ToDD(xmlScanNode.north) - DMSDD.ToDD(xmlScanNode.south);
+                latStep = DMSDD.ToDD(xmlScanNode.north) - DMSDD.ToDD(xmlScanNode.south);
             else
-                dx = DMSDD.ToDD(xmlScanNode.markLatSpacing);
+                latStep = DMSDD.ToDD(xmlScanNode.markLatSpacing);
             // set control points to circles
             for (int row = 0; row < totalThumbRows; row++)
             {
@@ -862,8 +862,8 @@ public sealed partial class FRM_MainForm : Form
 
                     // initialize its coordinates
                     controlMarks[row, col].Reset_UV_values(); // start out marks at prediction
-                    controlMarks[row, col].latTrue = y0 + row * dx;
-                    controlMarks[row, col].lonTrue = x0 + col * dy;
+                    controlMarks[row, col].latTrue = y0 + row * latStep;
+                    controlMarks[row, col].lonTrue = x0 + col * lonStep;
 
                     // The neat line thickness is in inches, so the DPI times the thickness gives
                     // pixels. For example, 600 DPI and 0.01 in give 6 pixels.
