@@ -34,29 +34,29 @@ namespace QUADG {
             return true;
          }
          /// Info about image
-         int footerPercent= (int)((1-MaxBotMargin)*imageHeight),       // Footer =  south margin
-             headerPercent= (int)(MaxTopMargin*imageHeight);
+         int footerMargin= (int)((1-MaxBotMargin)*imageHeight),       // Footer =  south margin
+             headerMargin= (int)(MaxTopMargin*imageHeight);
          int westMargin= (int)(MaxLeftMargin*imageWidth),
              eastMargin= (int)((1-MaxRightMargin)*imageWidth);
          // This is the long side of each search window. Side windows are westMargin by 200 pixels,
-         // and top or bottom windows are 200 by headerPercent.
+         // and top or bottom windows are 200 by headerMargin.
          int probableMarkHalfHeight= 200;  /// Expected size of collar mark (not exact)
 
       
          // These are the twelve search windows, three per edge. The end windows are pulled inward
          // by probableMarkHalfHeight so they stay inside the margin span.
-         System.Drawing.Rectangle WestTop = new  System.Drawing.Rectangle (0, headerPercent, westMargin, probableMarkHalfHeight),
-               WestMid = new  System.Drawing.Rectangle (0, (headerPercent+footerPercent)/2, westMargin, probableMarkHalfHeight),
-               WestBot = new  System.Drawing.Rectangle (0, footerPercent-probableMarkHalfHeight, westMargin, probableMarkHalfHeight),
-               EastTop = new  System.Drawing.Rectangle (eastMargin, headerPercent, imageWidth-eastMargin, probableMarkHalfHeight),
-               EastMid = new  System.Drawing.Rectangle (eastMargin, (headerPercent+footerPercent)/2, imageWidth-eastMargin, probableMarkHalfHeight),
-               EastBot = new  System.Drawing.Rectangle (eastMargin, footerPercent-probableMarkHalfHeight, imageWidth-eastMargin, probableMarkHalfHeight),
-               TopWest = new  System.Drawing.Rectangle(westMargin, 0, probableMarkHalfHeight, headerPercent),
-               TopMid = new  System.Drawing.Rectangle((westMargin+eastMargin)/2, 0, probableMarkHalfHeight, headerPercent),
-               TopEast = new  System.Drawing.Rectangle(eastMargin-probableMarkHalfHeight, 0, probableMarkHalfHeight, headerPercent),
-               BotWest = new  System.Drawing.Rectangle(westMargin, footerPercent, probableMarkHalfHeight, imageHeight-footerPercent),
-               BotMid = new  System.Drawing.Rectangle((westMargin+eastMargin)/2, footerPercent, probableMarkHalfHeight, imageHeight-footerPercent),
-               BotEast = new  System.Drawing.Rectangle(eastMargin-probableMarkHalfHeight, footerPercent, probableMarkHalfHeight, imageHeight-footerPercent);
+         System.Drawing.Rectangle WestTop = new  System.Drawing.Rectangle (0, headerMargin, westMargin, probableMarkHalfHeight),
+               WestMid = new  System.Drawing.Rectangle (0, (headerMargin+footerMargin)/2, westMargin, probableMarkHalfHeight),
+               WestBot = new  System.Drawing.Rectangle (0, footerMargin-probableMarkHalfHeight, westMargin, probableMarkHalfHeight),
+               EastTop = new  System.Drawing.Rectangle (eastMargin, headerMargin, imageWidth-eastMargin, probableMarkHalfHeight),
+               EastMid = new  System.Drawing.Rectangle (eastMargin, (headerMargin+footerMargin)/2, imageWidth-eastMargin, probableMarkHalfHeight),
+               EastBot = new  System.Drawing.Rectangle (eastMargin, footerMargin-probableMarkHalfHeight, imageWidth-eastMargin, probableMarkHalfHeight),
+               TopWest = new  System.Drawing.Rectangle(westMargin, 0, probableMarkHalfHeight, headerMargin),
+               TopMid = new  System.Drawing.Rectangle((westMargin+eastMargin)/2, 0, probableMarkHalfHeight, headerMargin),
+               TopEast = new  System.Drawing.Rectangle(eastMargin-probableMarkHalfHeight, 0, probableMarkHalfHeight, headerMargin),
+               BotWest = new  System.Drawing.Rectangle(westMargin, footerMargin, probableMarkHalfHeight, imageHeight-footerMargin),
+               BotMid = new  System.Drawing.Rectangle((westMargin+eastMargin)/2, footerMargin, probableMarkHalfHeight, imageHeight-footerMargin),
+               BotEast = new  System.Drawing.Rectangle(eastMargin-probableMarkHalfHeight, footerMargin, probableMarkHalfHeight, imageHeight-footerMargin);
                            
           ClearThumbPanel(true) ;
          //// Search for extreme points of possible marks all along four edges.
@@ -95,7 +95,7 @@ namespace QUADG {
         // .90. This lets IdentifyEdges still run.
         if (LeftMidEdgePoints.Count < 1)
         {
-            LeftMidEdgePoints.Add(new PTxyval(westMargin, (headerPercent + footerPercent) / 2, .90));
+            LeftMidEdgePoints.Add(new PTxyval(westMargin, (headerMargin + footerMargin) / 2, .90));
             TBX_Errors.AppendText (
                string.Format("Left edge apparently not w/in {0:d} pixels of image boundary\n", westMargin));
         }
@@ -107,7 +107,7 @@ namespace QUADG {
 
         if (RightMidEdgePoints.Count < 1)
         {
-            RightMidEdgePoints.Add(new PTxyval(eastMargin, (headerPercent + footerPercent) / 2, .90));
+            RightMidEdgePoints.Add(new PTxyval(eastMargin, (headerMargin + footerMargin) / 2, .90));
              TBX_Errors.AppendText (
                string.Format("Right edge apparently not w/in {0:d} pixels of image boundary\n", eastMargin));
         }
@@ -119,9 +119,9 @@ namespace QUADG {
 
         if (TopMidEdgePoints.Count < 1)
         {
-            TopMidEdgePoints.Add(new PTxyval((westMargin + eastMargin) / 2, headerPercent, .90));
+            TopMidEdgePoints.Add(new PTxyval((westMargin + eastMargin) / 2, headerMargin, .90));
              TBX_Errors.AppendText (
-               string.Format("Top edge apparently not w/in {0:d} pixels of image boundary\n", headerPercent));
+               string.Format("Top edge apparently not w/in {0:d} pixels of image boundary\n", headerMargin));
         }
         mark.Type = MarkType.BotEdge;
         BotMidEdgePoints = FindPossEdges(mark, BotMid, BotMid, WindowOverlap,
@@ -130,9 +130,9 @@ namespace QUADG {
 
         if (BotMidEdgePoints.Count < 1)
         {
-            BotMidEdgePoints.Add(new PTxyval((westMargin + eastMargin) / 2, footerPercent, .90));
+            BotMidEdgePoints.Add(new PTxyval((westMargin + eastMargin) / 2, footerMargin, .90));
              TBX_Errors.AppendText (
-               string.Format("Bottom edge apparently not w/in {0:d} pixels of image boundary\n", footerPercent));
+               string.Format("Bottom edge apparently not w/in {0:d} pixels of image boundary\n", footerMargin));
         }
 
         TBX_Output.AppendText (" Found...")  ;    
@@ -189,7 +189,7 @@ namespace QUADG {
             if (BotEdges.Count < 1)
             {
                 TBX_Errors.AppendText("Missed bottom edge for " + LBL_File_NameText.Text + newLine);
-                BotEdges.Add(new EdgeSeg(new PT(0, footerPercent), new PT(1000, footerPercent), .90));
+                BotEdges.Add(new EdgeSeg(new PT(0, footerMargin), new PT(1000, footerMargin), .90));
             }
             // The bottom and right candidate lists are reversed after they are identified.
             // FindQuadCorners receives them in that order.
@@ -214,7 +214,7 @@ namespace QUADG {
             if (TopEdges.Count < 1)
             {
                 TBX_Errors.AppendText("Missed top edge for " + LBL_File_NameText.Text + newLine);
-                TopEdges.Add(new EdgeSeg(new PT(0, headerPercent), new PT(1000, headerPercent), .90));
+                TopEdges.Add(new EdgeSeg(new PT(0, headerMargin), new PT(1000, headerMargin), .90));
             }
             DrawEdges(TopEdges);
         }
