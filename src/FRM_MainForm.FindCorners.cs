@@ -268,7 +268,7 @@ namespace QUADG {
       ////// Now look at the possibilities -- Find the true quadrilateral
       PT [] ScanQuadCorners= FindQuadCorners (LeftEdges, RightEdges, TopEdges, BotEdges,
                out double AspectError, out double WidthError, out double HeightError,
-               out int QuadCt, out _, out _, out _, out _, out int BadEdgesCt, out int TooBigCt, out _,
+               out int QuadCt, out _, out _, out _, out _, out int BadEdgesCt, out int CheckedForCornersCt, out _,
                out int QuadsWithCorners, out int bestWidth, out int bestHeight);
 
       // Success needs a quadrilateral and all three size errors under quadSizeErrorTolerance; a
@@ -288,8 +288,8 @@ namespace QUADG {
       if (QuadCt > BadEdgesCt) {                           // Are any good ones?
          if (QuadsWithCorners == 0)
             ErrorReport+= newLine+ "No candidate quadrilateral had corners.";
-         else if (TooBigCt > 0)
-            ErrorReport+= string.Format (newLine + "{0} were checked for corners, {1} had acceptable matches within the search radius of intersections ({2} pixels)", TooBigCt, 
+         else if (CheckedForCornersCt > 0)
+            ErrorReport+= string.Format (newLine + "{0} were checked for corners, {1} had acceptable matches within the search radius of intersections ({2} pixels)", CheckedForCornersCt, 
             QuadsWithCorners, cornerMatchRadius);
       }
       if (!QuadOK && !stoppedProcessing){          /// Check best edges and present those for manual adjustment
@@ -308,7 +308,7 @@ namespace QUADG {
          }
           // When a best width and height are known, the frame is offered with 10% left and top
           // margins using those sizes. Each far corner is clamped to 10 pixels inside the scan.
-          // For example, with a height of 10000, offeredTop is 1000; with bestHeight 9500, dim is
+          // For example, with a height of 10000, offeredTop is 1000; with bestHeight 9500, offeredBottom is
           // min(9990, 10500) = 9990.
           if (bestWidth > 0 && bestHeight> 0)
           {
@@ -316,10 +316,10 @@ namespace QUADG {
              //// First, try a partial solution: 10% margins on left and top
               int offeredLeft= (int) (0.1* scanFile.Width);
               int offeredTop= (int)(0.1 * scanFile.Height);
-              int dim= Math.Min (scanFile.Height - 10, offeredTop + bestHeight);
-              int dim2= Math.Min (scanFile.Width - 10, offeredLeft + bestWidth);
-              corn1PT= new PT(offeredLeft, dim);  corn2PT = new PT(offeredLeft, offeredTop) ;
-              corn3PT = new PT(dim2, offeredTop) ;   corn4PT = new PT(dim2, dim);
+              int offeredBottom= Math.Min (scanFile.Height - 10, offeredTop + bestHeight);
+              int offeredRight= Math.Min (scanFile.Width - 10, offeredLeft + bestWidth);
+              corn1PT= new PT(offeredLeft, offeredBottom);  corn2PT = new PT(offeredLeft, offeredTop) ;
+              corn3PT = new PT(offeredRight, offeredTop) ;   corn4PT = new PT(offeredRight, offeredBottom);
           } else /// Never got close on either width or height; offer 10% margins along all four egdes
          {
             SuccessReport += "Assuming 10% margins on all sides as shown in red. Drag corners to correct locations." + newLine;
@@ -350,29 +350,29 @@ namespace QUADG {
 
          // The border width is the mean corner x as a percent of the image width. For example,
          // corners at x 400 and 420 with width 8000 give 410, which is 5.1%.
-         string str = newLine +  string.Format("Left neatline:\tbest match at {0:d5}, border width of {1,4:f1}%.\tNeatline angle {2,7:f2} degrees",
+         string neatlineReport = newLine +  string.Format("Left neatline:\tbest match at {0:d5}, border width of {1,4:f1}%.\tNeatline angle {2,7:f2} degrees",
              (corn1PT.x + corn2PT.x) / 2, (((corn1PT.x + corn2PT.x) / 2.0) * 100.0 / imageWidth),
              SegAngleRHS(corn1PT, corn2PT));
-         if (scanFile.rotatedScan) str += "   (coordinate and angle in rotated system)";
-         TBX_Output.AppendText(str + newLine);
+         if (scanFile.rotatedScan) neatlineReport += "   (coordinate and angle in rotated system)";
+         TBX_Output.AppendText(neatlineReport + newLine);
 
          // The right border is measured from the far edge. For example, a mean x of 7600 on a
          // width of 8000 gives 100 × (1 − 0.95) = 5.0%.
-         str = string.Format ("Right neatline:\tbest match at {0:d5}, border width of {1,4:f1}%.\tNeatline angle {2,7:f2} degrees",
+         neatlineReport = string.Format ("Right neatline:\tbest match at {0:d5}, border width of {1,4:f1}%.\tNeatline angle {2,7:f2} degrees",
                 (corn3PT.x + corn4PT.x) / 2, 100.0* (1 - (corn3PT.x + corn4PT.x) / 2.0/  imageWidth), SegAngleRHS (corn4PT, corn3PT));
-         if (scanFile.rotatedScan) str += "   (coordinate and angle in rotated system)";
-         TBX_Output.AppendText(str + newLine);
+         if (scanFile.rotatedScan) neatlineReport += "   (coordinate and angle in rotated system)";
+         TBX_Output.AppendText(neatlineReport + newLine);
 
-         str = string.Format("Top neatline:\tbest match at {0:d5}, border width of {1,4:f1}%.\tNeatline angle {2,7:f2} degrees",
+         neatlineReport = string.Format("Top neatline:\tbest match at {0:d5}, border width of {1,4:f1}%.\tNeatline angle {2,7:f2} degrees",
                (corn2PT.y + corn3PT.y) / 2, 100.0 * (corn2PT.y + corn3PT.y) / 2 / imageHeight,
                SegAngleRHS ( corn2PT, corn3PT));
-         if (scanFile.rotatedScan) str += "   (coordinate and angle in rotated system)";
-         TBX_Output.AppendText(str + newLine);
-         str = string.Format("Bottom neatline:\tbest match at {0:d5}, border width of {1,4:f1}%.\tNeatline angle {2,7:f2} degrees",
+         if (scanFile.rotatedScan) neatlineReport += "   (coordinate and angle in rotated system)";
+         TBX_Output.AppendText(neatlineReport + newLine);
+         neatlineReport = string.Format("Bottom neatline:\tbest match at {0:d5}, border width of {1,4:f1}%.\tNeatline angle {2,7:f2} degrees",
                 (corn4PT.y + corn1PT.y) / 2, 100.0*(1 - (corn4PT.y + corn1PT.y) / 2.0  / imageHeight),
                  SegAngleRHS(corn1PT, corn4PT));
-         if (scanFile.rotatedScan) str += "   (coordinate and angle in rotated system)";
-         TBX_Output.AppendText(str + newLine);
+         if (scanFile.rotatedScan) neatlineReport += "   (coordinate and angle in rotated system)";
+         TBX_Output.AppendText(neatlineReport + newLine);
       } //  and that's it
 
       /// Show the results in the clipboard window/temporary panel
@@ -465,7 +465,7 @@ namespace QUADG {
       {
          using (Graphics GRP = PNL_ThumbArea.CreateGraphics())   //panel where edges are drawn
          {
-            Pen RedPen= new Pen (Brushes.DarkCyan, 1.0f);
+            Pen EdgePen= new Pen (Brushes.DarkCyan, 1.0f);
             foreach (EdgeSeg Edge in Edges)
             {
                PT P1, P2;
@@ -478,7 +478,7 @@ namespace QUADG {
                   P2 = IntersectEdges(Edge, new EdgeSeg (new PT(scanFile.Width,0), new PT(scanFile.Width, scanFile.Height), 0.9));
                }
                GRP.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
-               GRP.DrawLine(RedPen, Image2PNL(P1), Image2PNL(P2));
+               GRP.DrawLine(EdgePen, Image2PNL(P1), Image2PNL(P2));
             }
          }
       }
