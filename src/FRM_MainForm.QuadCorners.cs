@@ -118,9 +118,6 @@ namespace QUADG
             {
                 RightSegs.Add(Right[i]);
             }
-            // The size tolerance also serves as the aspect tolerance name, but the test below
-            // compares it only against SizeError.
-            double AspectErrorTol = this.quadSizeErrorTolerance;
             MinWidthError = 1000.0;
             MinHeightError = 1000.0;
             MinAspectError = 1000.0;
@@ -208,7 +205,7 @@ namespace QUADG
                                 // Opposite sides must also be near parallel, within
                                 // quadSideAngleTolerance, in addition to the interior-angle test
                                 // above.
-                                if ((SizeError > AspectErrorTol) | (System.Math.Abs(LeftSeg.angle - RightSeg.angle) > this.quadSideAngleTolerance) | (System.Math.Abs(BotSeg.angle - TopSeg.angle) > this.quadSideAngleTolerance))
+                                if ((SizeError > this.quadSizeErrorTolerance) | (System.Math.Abs(LeftSeg.angle - RightSeg.angle) > this.quadSideAngleTolerance) | (System.Math.Abs(BotSeg.angle - TopSeg.angle) > this.quadSideAngleTolerance))
                                 {
                                     NwrongSizeOrShape = NwrongSizeOrShape + 1;
                                     WRONGSIZEORSHAPE = true;
@@ -221,11 +218,11 @@ namespace QUADG
                             }
                             // Any quad that reaches the else branch already passed the first test,
                             // so the else-if condition always holds there.
-                            if ((NOTRECTANGULAR | WRONGSIZEORSHAPE | (SizeError > (AspectErrorTol + this.bestQuadSizeTolerance))))
+                            if ((NOTRECTANGULAR | WRONGSIZEORSHAPE | (SizeError > (this.quadSizeErrorTolerance + this.bestQuadSizeTolerance))))
                             {
                                 Nskipped = Nskipped + 1;
                             }
-                            else if ((!NOTRECTANGULAR && !WRONGSIZEORSHAPE && SizeError <= (AspectErrorTol + this.bestQuadSizeTolerance)))
+                            else if ((!NOTRECTANGULAR && !WRONGSIZEORSHAPE && SizeError <= (this.quadSizeErrorTolerance + this.bestQuadSizeTolerance)))
                             {
                                 // These are rectangular quads that pass all tests, at least for now (adjusted these for corner fits below)
                                 NcheckedForCorners = NcheckedForCorners + 1;
@@ -245,10 +242,7 @@ namespace QUADG
             updateStep = System.Math.Max(1, updateStep);
             int updateValue = updateStep;
             NbestQuadCombosTried = 0;
-            System.Windows.Forms.TextBox textBox1 = TBX_Output;
-            string newLine = this.newLine;
-            int quadsCount = Quads.Count;
-            textBox1.AppendText(newLine + quadsCount.ToString() + " passed size/shape tests" + "\n");
+            this.TBX_Output.AppendText(this.newLine + Quads.Count.ToString() + " passed size/shape tests" + "\n");
             if (Quads.Count > 0)
             {
                 this.TBX_Output.AppendText("Checking for corners, finished...");
@@ -701,10 +695,9 @@ namespace QUADG
         }
         public double jebCornerMatchError(PT P, MarkType Marktype, out PTuvval SearchResult)
         {
-            int TicLength = this.markTicLength;
             // A new template is built on every call, unlike FindQuadCorners, which builds each
             // template once.
-            CMark CM = new CMark(Marktype, TicLength, this.markTicWidth, this.scanFile.CollarColor, this.ignoreCollarColor, this.sparseTemplates);
+            CMark CM = new CMark(Marktype, this.markTicLength, this.markTicWidth, this.scanFile.CollarColor, this.ignoreCollarColor, this.sparseTemplates);
             string DBD;
             if (this.debugSearches == true)
             {
