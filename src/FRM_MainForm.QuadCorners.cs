@@ -777,16 +777,16 @@ namespace QUADG
             // flattening.
             f = 1.0 - (r * r) / (R * R);
             // Despite its name, ecc holds sin²(latitude).
-            double ecc = System.Math.Pow(System.Math.Sin(3.141592653589793 * Lat / 180.0), 2.0);
+            double ecc = System.Math.Pow(System.Math.Sin(System.Math.PI * Lat / 180.0), 2.0);
             // dum is the meridional radius of curvature, a(1 - e²)/(1 - e² sin²φ)^1.5, and dlm is
             // the prime-vertical radius. At the equator on Clarke 1866 this gives about 110,570 m
             // per degree of latitude and 111,320 m per degree of longitude.
             double dum = R * (1 - f) / System.Math.Pow(1.0 - f * ecc, 1.5);
             double dlm = R / System.Math.Sqrt(1 - f * ecc);
-            MetersPerDegreeLat = dum * 3.141592653589793 / 180.0;
+            MetersPerDegreeLat = dum * System.Math.PI / 180.0;
             // A degree of longitude is a parallel arc of radius N·cos φ, so it falls to zero at
             // the poles.
-            MetersPerDegreeLon = dlm * System.Math.Cos(3.141592653589793 * Lat / 180.0) * 3.141592653589793 / 180.0;
+            MetersPerDegreeLon = dlm * System.Math.Cos(System.Math.PI * Lat / 180.0) * System.Math.PI / 180.0;
             return ok;
         }
 
