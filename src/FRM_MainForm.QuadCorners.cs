@@ -8,13 +8,13 @@ namespace QUADG
     {
         public PT[] FindQuadCorners(System.Collections.Generic.List<EdgeSeg> Left, System.Collections.Generic.List<EdgeSeg> Right, System.Collections.Generic.List<EdgeSeg> Top, System.Collections.Generic.List<EdgeSeg> Bot, out double MinAspectError, out double MinWidthError, out double MinHeightError, out int Nevaluated, out int NgoodSizeAndShape, out int NwrongSizeOrShape, out int NnotRectangular, out int Nrectangular, out int Nskipped, out int NcheckedForCorners, out int NmissingCorners, out int NwithCorners, out int ExpectedQuadWidth, out int ExpectedQuadHeight)
         {
-            PT[] FindQuadCorners = null;
+            PT[] BestCorners = null;
             double Udist;
-            double Vdist;
+            double TruBotWid;
             double TruWid;
             double TruHgt;
-            double quadWidth;
-            double quadHeight;
+            double metersPerDegLon;
+            double metersPerDegLat;
             StreamWriter SW = null;
             PT P1;
             PT P2;
@@ -47,24 +47,24 @@ namespace QUADG
             System.Collections.Generic.List<PossibleQuad> Quads = new System.Collections.Generic.List<PossibleQuad>();
             if (this.inverseMapScale > 0D)
             {
-                this.DegreeLength((latNorth + latSouth) / 2D, out quadWidth, out quadHeight);
+                this.DegreeLength((latNorth + latSouth) / 2D, out metersPerDegLon, out metersPerDegLat);
                 // Expected pixel size is image DPI times ground meters times 39.3700787 inches per
                 // meter, divided by the scale denominator. For example, at 1:24000 and 300 DPI,
                 // 0.125° of latitude at about 111,000 m per degree is about 13,875 m, or about
                 // 22.76 in, which gives about 6,829 px.
-                TruHgt = this.imageDPI * (quadHeight * deltaLat) * 39.3700787D / this.inverseMapScale;
+                TruHgt = this.imageDPI * (metersPerDegLat * deltaLat) * 39.3700787D / this.inverseMapScale;
                 // Meters per degree of longitude shrink toward the pole, so the north edge is
                 // measured at latNorth and comes out shorter than the south edge measured at
-                // latSouth. The quadHeight returned by this call is not used.
-                this.DegreeLength(latNorth, out quadWidth, out quadHeight);
-                TruWid = this.imageDPI * (quadWidth * deltaLon) * 39.3700787D / this.inverseMapScale;
-                this.DegreeLength(latSouth, out quadWidth, out quadHeight);
-                // Vdist holds the south (bottom) edge width. It is passed to FindQuadErrors as
+                // latSouth. The metersPerDegLat returned by this call is not used.
+                this.DegreeLength(latNorth, out metersPerDegLon, out metersPerDegLat);
+                TruWid = this.imageDPI * (metersPerDegLon * deltaLon) * 39.3700787D / this.inverseMapScale;
+                this.DegreeLength(latSouth, out metersPerDegLon, out metersPerDegLat);
+                // TruBotWid holds the south (bottom) edge width. It is passed to FindQuadErrors as
                 // BotQuadWidth, while TruWid is passed as TopQuadWidth.
-                Vdist = this.imageDPI * (quadWidth * deltaLon) * 39.3700787D / this.inverseMapScale;
+                TruBotWid = this.imageDPI * (metersPerDegLon * deltaLon) * 39.3700787D / this.inverseMapScale;
                 // Udist averages the top and bottom widths and is used only for the reported
-                // ExpectedQuadWidth. The per-edge checks use TruWid and Vdist separately.
-                Udist = (TruWid + Vdist) / 2D;
+                // ExpectedQuadWidth. The per-edge checks use TruWid and TruBotWid separately.
+                Udist = (TruWid + TruBotWid) / 2D;
                 ExpectedQuadHeight = (int)TruHgt;
                 ExpectedQuadWidth = (int)Udist;
                 // quadAspect = 0 tells nothing here that aspect is in use; FindQuadErrors checks
@@ -73,15 +73,15 @@ namespace QUADG
             }
             else
             {
-                this.DegreeLength((latNorth + latSouth) / 2D, out quadWidth, out quadHeight);
+                this.DegreeLength((latNorth + latSouth) / 2D, out metersPerDegLon, out metersPerDegLat);
                 // Without a map scale, only the shape can be checked. This ratio is ground width
                 // over ground height at mid-latitude, so it does not depend on DPI.
-                this.quadAspect = deltaLon * quadWidth / (deltaLat * quadHeight);
-                Vdist = 0D;
+                this.quadAspect = deltaLon * metersPerDegLon / (deltaLat * metersPerDegLat);
+                TruBotWid = 0D;
                 // The zero widths and heights are not used as divisors, because FindQuadErrors
                 // takes its aspect branch whenever inverseMapScale is not positive.
-                TruHgt = Vdist;
-                TruWid = Vdist;
+                TruHgt = TruBotWid;
+                TruWid = TruBotWid;
                 ExpectedQuadHeight = 0;
                 ExpectedQuadWidth = 0;
             }
@@ -89,10 +89,10 @@ namespace QUADG
             System.Collections.Generic.List<EdgeSeg> BotSegs = new System.Collections.Generic.List<EdgeSeg>();
             System.Collections.Generic.List<EdgeSeg> LeftSegs = new System.Collections.Generic.List<EdgeSeg>();
             System.Collections.Generic.List<EdgeSeg> RightSegs = new System.Collections.Generic.List<EdgeSeg>();
-            System.Collections.Generic.List<PT> LeftInts = new System.Collections.Generic.List<PT>();
-            System.Collections.Generic.List<PT> RightInts = new System.Collections.Generic.List<PT>();
-            System.Collections.Generic.List<PT> BottomInts = new System.Collections.Generic.List<PT>();
-            System.Collections.Generic.List<PT> TopInts = new System.Collections.Generic.List<PT>();
+            System.Collections.Generic.List<PT> BotRightInts = new System.Collections.Generic.List<PT>();
+            System.Collections.Generic.List<PT> TopRightInts = new System.Collections.Generic.List<PT>();
+            System.Collections.Generic.List<PT> BotLeftInts = new System.Collections.Generic.List<PT>();
+            System.Collections.Generic.List<PT> TopLeftInts = new System.Collections.Generic.List<PT>();
             int maxList = 5000;
             // Integer division gives every Nskip-th segment, so a list is roughly capped rather
             // than held to exactly maxList. For example, 12,000 segments give Nskip 2 and keep
@@ -143,8 +143,8 @@ namespace QUADG
                             // Left minus bottom angle approximates the bottom-left interior angle,
                             // and 180 minus right plus bottom approximates the bottom-right one.
                             // Both must lie within interiorAngleTolerance of 90.
-                            double leftRightAngle = LeftSeg.angle - BotSeg.angle;
-                            double topAngle = 180 - RightSeg.angle + BotSeg.angle;
+                            double bottomLeftAngle = LeftSeg.angle - BotSeg.angle;
+                            double bottomRightAngle = 180 - RightSeg.angle + BotSeg.angle;
                             // These sentinels stay in place for non-rectangular combos, so the
                             // SizeError tests below reject them without reading real errors.
                             AspectError = 1E+10;
@@ -158,7 +158,7 @@ namespace QUADG
                             PT BR = new PT(0, 0);
                             bool NOTRECTANGULAR = false;
                             bool WRONGSIZEORSHAPE = false;
-                            if ((System.Math.Abs(leftRightAngle - 90) > this.interiorAngleTolerance) | (System.Math.Abs(topAngle - 90) > this.interiorAngleTolerance) | (System.Math.Abs(leftRightAngle - 90) > this.interiorAngleTolerance) | (System.Math.Abs(topAngle - 90) > this.interiorAngleTolerance))
+                            if ((System.Math.Abs(bottomLeftAngle - 90) > this.interiorAngleTolerance) | (System.Math.Abs(bottomRightAngle - 90) > this.interiorAngleTolerance) | (System.Math.Abs(bottomLeftAngle - 90) > this.interiorAngleTolerance) | (System.Math.Abs(bottomRightAngle - 90) > this.interiorAngleTolerance))
                             {
                                 NOTRECTANGULAR = true;
                                 NnotRectangular = NnotRectangular + 1;
@@ -175,32 +175,32 @@ namespace QUADG
                                 TR = this.IntersectEdges(RightSeg, TopSeg);
                                 BR = this.IntersectEdges(RightSeg, BotSeg);
                                 // The debug lists use Contains, which is linear, so they cost time
-                                // only when debugSearches is set. BR is recorded in LeftInts and
+                                // only when debugSearches is set. BR is recorded in BotRightInts and
                                 // is later printed under the Bottom-Right heading.
                                 if (this.debugSearches)
                                 {
-                                    if (!BottomInts.Contains(BL))
+                                    if (!BotLeftInts.Contains(BL))
                                     {
-                                        BottomInts.Add(BL);
+                                        BotLeftInts.Add(BL);
                                     }
-                                    if (!TopInts.Contains(TL))
+                                    if (!TopLeftInts.Contains(TL))
                                     {
-                                        TopInts.Add(TL);
+                                        TopLeftInts.Add(TL);
                                     }
-                                    if (!RightInts.Contains(TR))
+                                    if (!TopRightInts.Contains(TR))
                                     {
-                                        RightInts.Add(TR);
+                                        TopRightInts.Add(TR);
                                     }
-                                    if (!LeftInts.Contains(BR))
+                                    if (!BotRightInts.Contains(BR))
                                     {
-                                        LeftInts.Add(BR);
+                                        BotRightInts.Add(BR);
                                     }
                                 }
                                 // When a scale is known, SizeError is the worst relative
                                 // edge-length error. Otherwise SizeError is -1, which always
                                 // passes the tolerance tests below and leaves only the angle
                                 // checks.
-                                this.FindQuadErrors(BL, TL, TR, BR, TruWid, Vdist, TruHgt, out WidthError, out HeightError, out DiagError, out AspectError, out SizeError);
+                                this.FindQuadErrors(BL, TL, TR, BR, TruWid, TruBotWid, TruHgt, out WidthError, out HeightError, out DiagError, out AspectError, out SizeError);
                                 maxError = System.Math.Max(maxError, SizeError);
                                 // Opposite sides must also be near parallel, within
                                 // quadSideAngleTolerance, in addition to the interior-angle test
@@ -402,7 +402,7 @@ namespace QUADG
                             {
                                 NwithCorners = NwithCorners + 1;
                                 // Now we go back and recalculate the size error assuming the found corners
-                                FindQuadErrors(P1Found, P2Found, P3Found, P4Found, TruWid, Vdist, TruHgt, out WidthError, out HeightError, out DiagError, out AspectError, out SizeError);
+                                FindQuadErrors(P1Found, P2Found, P3Found, P4Found, TruWid, TruBotWid, TruHgt, out WidthError, out HeightError, out DiagError, out AspectError, out SizeError);
                                 // A quad with all four corners confirmed is replaced in place.
                                 // Candidates that failed keep their earlier entry and still take
                                 // part in the sort below.
@@ -465,7 +465,7 @@ namespace QUADG
                                 this.CornerMatch(new PT(QuadT.p3.U, QuadT.p3.V), Mark2, out p3bm);
                                 PTuvval p4bm;
                                 this.CornerMatch(new PT(QuadT.p4.U, QuadT.p4.V), Mark3, out p4bm);
-                                this.FindQuadErrors(p1bm, p2bm, p3bm, p4bm, TruWid, Vdist, TruHgt, out WidthError, out HeightError, out DiagError, out AspectError, out SizeError);
+                                this.FindQuadErrors(p1bm, p2bm, p3bm, p4bm, TruWid, TruBotWid, TruHgt, out WidthError, out HeightError, out DiagError, out AspectError, out SizeError);
                                 QuadT = new QUADG.PossibleQuad(p1bm, p2bm, p3bm, p4bm, SizeError, WidthError, HeightError, AspectError, DiagError);
                                 p1D = this.Dist(QuadT.p1, this.trueQuad.p1);
                                 p2D = this.Dist(QuadT.p2, this.trueQuad.p2);
@@ -486,14 +486,14 @@ namespace QUADG
 
                 // The result stays null unless at least one quad had all corners confirmed.
                 // Callers must handle a null return.
-                if (FindQuadCorners == null)
+                if (BestCorners == null)
                 {
-                    FindQuadCorners = new PT[4];
+                    BestCorners = new PT[4];
                 }
-                FindQuadCorners[0] = new PT(Quads[0].p1.U, Quads[0].p1.V);
-                FindQuadCorners[1] = new PT(Quads[0].p2.U, Quads[0].p2.V);
-                FindQuadCorners[2] = new PT(Quads[0].p3.U, Quads[0].p3.V);
-                FindQuadCorners[3] = new PT(Quads[0].p4.U, Quads[0].p4.V);
+                BestCorners[0] = new PT(Quads[0].p1.U, Quads[0].p1.V);
+                BestCorners[1] = new PT(Quads[0].p2.U, Quads[0].p2.V);
+                BestCorners[2] = new PT(Quads[0].p3.U, Quads[0].p3.V);
+                BestCorners[3] = new PT(Quads[0].p4.U, Quads[0].p4.V);
             }
             if (this.debugSearches)
             {
@@ -501,7 +501,7 @@ namespace QUADG
                 // from skipped quads are not printed.
                 StreamWriter SI = new StreamWriter(this.cornerFolder + "\\Intersections.txt");
                 SI.WriteLine("Bottom-Left Intersects (entry and adjusted)");
-                foreach (PT C in BottomInts)
+                foreach (PT C in BotLeftInts)
                 {
                     if (CornersFound.ContainsKey(C))
                     {
@@ -510,7 +510,7 @@ namespace QUADG
                     }
                 }
                 SI.WriteLine("Top-Right Intersects (entry and adjusted)");
-                foreach (PT C in RightInts)
+                foreach (PT C in TopRightInts)
                 {
                     if (CornersFound.ContainsKey(C))
                     {
@@ -519,7 +519,7 @@ namespace QUADG
                     }
                 }
                 SI.WriteLine("Top-Left Intersects (entry and adjusted)");
-                foreach (PT C in TopInts)
+                foreach (PT C in TopLeftInts)
                 {
                     if (CornersFound.ContainsKey(C))
                     {
@@ -528,7 +528,7 @@ namespace QUADG
                     }
                 }
                 SI.WriteLine("Bottom-Right Intersects (entry and adjusted)");
-                foreach (PT C in LeftInts)
+                foreach (PT C in BotRightInts)
                 {
                     if (CornersFound.ContainsKey(C))
                     {
@@ -538,7 +538,7 @@ namespace QUADG
                 }
                 SI.Close();
             }
-            return FindQuadCorners;
+            return BestCorners;
         }
 
         /// <summary>
