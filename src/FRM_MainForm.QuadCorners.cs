@@ -548,7 +548,7 @@ namespace QUADG
         /// </summary>
         public bool PreviouslyFoundNearbyCorner(PT TestP, System.Collections.Generic.Dictionary<PT, PTuvval> CornersFound, out PTuvval Previous)
         {
-            bool PreviouslyFoundNearbyCorner = false;
+            bool FoundNearby = false;
             double Found = 1E+10;
             Previous = new PTuvval(0, 0, Found);
             foreach (PTuvval PrevC in CornersFound.Values)
@@ -557,10 +557,10 @@ namespace QUADG
                 {
                     Previous = PrevC;
                     Found = PrevC.value;
-                    PreviouslyFoundNearbyCorner = true;
+                    FoundNearby = true;
                 }
             }
-            return PreviouslyFoundNearbyCorner;
+            return FoundNearby;
         }
         /// <summary>
         /// Same search as PreviouslyFoundNearbyCorner, but it signals "none found" only through the
@@ -669,45 +669,45 @@ namespace QUADG
         public int jebDropClosestSegment(System.Collections.Generic.List<EdgeSeg> Edges)
         {
             // IF they have a near-identical segment, remove one
-            double MinDX;
-            double MinDY;
+            double MaxDX;
+            double MaxDY;
             double minDelta = 1E+10;
-            int b4 = -1;
+            int dropIndex = -1;
             // Picks the pair whose larger x extent times larger y extent is smallest, then removes
-            // the second of that pair. With fewer than two edges b4 stays -1, and RemoveAt throws
+            // the second of that pair. With fewer than two edges dropIndex stays -1, and RemoveAt throws
             // ArgumentOutOfRangeException.
             for (int i = 0; i <= Edges.Count - 2; i++)
             {
                 for (int j = i + 1; j <= Edges.Count - 1; j++)
                 {
-                    MinDX = System.Math.Max(System.Math.Abs(Edges[i].p1.x - Edges[i].p2.x), System.Math.Abs(Edges[j].p1.x - Edges[j].p2.x));
-                    MinDY = System.Math.Max(System.Math.Abs(Edges[i].p1.y - Edges[i].p2.y), System.Math.Abs(Edges[j].p1.y - Edges[j].p2.y));
-                    double deltaJI = MinDX * MinDY;
+                    MaxDX = System.Math.Max(System.Math.Abs(Edges[i].p1.x - Edges[i].p2.x), System.Math.Abs(Edges[j].p1.x - Edges[j].p2.x));
+                    MaxDY = System.Math.Max(System.Math.Abs(Edges[i].p1.y - Edges[i].p2.y), System.Math.Abs(Edges[j].p1.y - Edges[j].p2.y));
+                    double deltaJI = MaxDX * MaxDY;
                     if (deltaJI < minDelta)
                     {
                         minDelta = deltaJI;
-                        b4 = j;
+                        dropIndex = j;
                     }
                 }
             }
-            Edges.RemoveAt(b4);
-            return b4;
+            Edges.RemoveAt(dropIndex);
+            return dropIndex;
         }
         public double jebCornerMatchError(PT P, MarkType Marktype, out PTuvval SearchResult)
         {
             // A new template is built on every call, unlike FindQuadCorners, which builds each
             // template once.
             CMark CM = new CMark(Marktype, this.markTicLength, this.markTicWidth, this.scanFile.CollarColor, this.ignoreCollarColor, this.sparseTemplates);
-            string DBD;
+            string DebugPath;
             if (this.debugSearches == true)
             {
-                DBD = this.cornerFolder + "\\" + Marktype.ToString();
+                DebugPath = this.cornerFolder + "\\" + Marktype.ToString();
             }
             else
             {
-                DBD = "";
+                DebugPath = "";
             }
-            SearchResult = CM.MatchPattern(P.x, P.y, this.cornerMatchRadius, this.scanFile, DBD);
+            SearchResult = CM.MatchPattern(P.x, P.y, this.cornerMatchRadius, this.scanFile, DebugPath);
             return SearchResult.value;
         }
 
@@ -776,13 +776,13 @@ namespace QUADG
             // Here f is reused to hold the squared eccentricity, e² = 1 - r²/R², not the
             // flattening.
             f = 1.0 - (r * r) / (R * R);
-            // Despite its name, ecc holds sin²(latitude).
-            double ecc = System.Math.Pow(System.Math.Sin(System.Math.PI * Lat / 180.0), 2.0);
+            // sinSqLat holds sin²(latitude).
+            double sinSqLat = System.Math.Pow(System.Math.Sin(System.Math.PI * Lat / 180.0), 2.0);
             // dum is the meridional radius of curvature, a(1 - e²)/(1 - e² sin²φ)^1.5, and dlm is
             // the prime-vertical radius. At the equator on Clarke 1866 this gives about 110,570 m
             // per degree of latitude and 111,320 m per degree of longitude.
-            double dum = R * (1 - f) / System.Math.Pow(1.0 - f * ecc, 1.5);
-            double dlm = R / System.Math.Sqrt(1 - f * ecc);
+            double dum = R * (1 - f) / System.Math.Pow(1.0 - f * sinSqLat, 1.5);
+            double dlm = R / System.Math.Sqrt(1 - f * sinSqLat);
             MetersPerDegreeLat = dum * System.Math.PI / 180.0;
             // A degree of longitude is a parallel arc of radius N·cos φ, so it falls to zero at
             // the poles.
