@@ -83,7 +83,7 @@ namespace QUADG
 			int W, row, col;
 			double Match;
 			string tmpS;
-			bool VisualFeedback = (sender == (object)this.BTN_SearchWindows);
+			bool VisualFeedback = (sender == this.BTN_SearchWindows);
 
 			tmpS = this.newLine + "Window Pattern Match Results:" + this.newLine;
 			if (scanFile.rotatedScan)
