@@ -150,14 +150,13 @@ namespace QUADG
 			int empty = 0;								//count of un-indentified windows
 
 			//for fastest performance, we use the Array iterator, hence the next two lines
-			CMark[,] tmpCM = controlMarks;
-			int UBound0 = tmpCM.GetUpperBound(0);
-			int UBound1 = tmpCM.GetUpperBound(1);
-			for (int row=tmpCM.GetLowerBound(0);row<=UBound0;row++)
+			int UBound0 = controlMarks.GetUpperBound(0);
+			int UBound1 = controlMarks.GetUpperBound(1);
+			for (int row=controlMarks.GetLowerBound(0);row<=UBound0;row++)
 			{
-				for (int col=tmpCM.GetLowerBound(1);col<=UBound1;col++)
+				for (int col=controlMarks.GetLowerBound(1);col<=UBound1;col++)
 				{
-				CMark controlMark = tmpCM[row,col];
+				CMark controlMark = controlMarks[row,col];
 				// A slot is counted as empty when it has no mark or is excluded from the fit. In
 				// perimeter-only mode, Plus marks are also left out.
 				if (controlMark.Type == MarkType.None || controlMark.excludeFromFit)
@@ -356,13 +355,12 @@ namespace QUADG
 		//-------------------------------------------------------------------------
 		private bool ErrorsBelowThreshold()
 		{
-			CMark[,] tmpCM = controlMarks;
-			int UBound0 = tmpCM.GetUpperBound(0);
-			int UBound1 = tmpCM.GetUpperBound(1);
-			for (int row=tmpCM.GetLowerBound(0);row<=UBound0;row++)
-				for (int col=tmpCM.GetLowerBound(1);col<=UBound1;col++)
+			int UBound0 = controlMarks.GetUpperBound(0);
+			int UBound1 = controlMarks.GetUpperBound(1);
+			for (int row=controlMarks.GetLowerBound(0);row<=UBound0;row++)
+				for (int col=controlMarks.GetLowerBound(1);col<=UBound1;col++)
 				{
-					CMark controlMark = tmpCM[row,col];
+					CMark controlMark = controlMarks[row,col];
 					// Marks of Type None are not skipped here, so their LSFitError takes part in
 					// the check.
 					if ((! controlMark.excludeFromFit) && controlMark.LSFitError > threshold3.Pixels)	// only error-check windows included
@@ -506,14 +504,13 @@ namespace QUADG
 					totalThumbColumns*totalThumbRows, IncludedThumbBoxes(),
 					totalThumbColumns*totalThumbRows - IncludedThumbBoxes(),RMS, MaxError, MinError,
 					TotalRMS, MaxCV, MinCV, DateTime.Now.ToString(), WindowsIdentity.GetCurrent().Name});
-				CMark[,] tmpCM = controlMarks;
-				int UBound0 = tmpCM.GetUpperBound(0);
-				int UBound1 = tmpCM.GetUpperBound(1);
-				for (int row=tmpCM.GetLowerBound(0);row<=UBound0;row++)
+				int UBound0 = controlMarks.GetUpperBound(0);
+				int UBound1 = controlMarks.GetUpperBound(1);
+				for (int row=controlMarks.GetLowerBound(0);row<=UBound0;row++)
 					{
-						for (int col=tmpCM.GetLowerBound(1);col<=UBound1;col++)
+						for (int col=controlMarks.GetLowerBound(1);col<=UBound1;col++)
 						{
-							CMark controlMark = tmpCM[row,col];
+							CMark controlMark = controlMarks[row,col];
 							if (controlMark.Type != MarkType.None && ! controlMark.excludeFromFit)
 							{
 								// TotalRMS is reused here as the per-mark CV text. The scan-level
@@ -598,14 +595,13 @@ namespace QUADG
 			incNode = transformXML.CreateNode(XmlNodeType.Element, "IncludedMarks", "");
 
 			int ctr = 0;				//Marks that we have written a node for
-			CMark[,] tmpCM = controlMarks;
-			int UBound0 = tmpCM.GetUpperBound(0);
-			int UBound1 = tmpCM.GetUpperBound(1);
-			for (int row=tmpCM.GetLowerBound(0);row<=UBound0;row++)
+			int UBound0 = controlMarks.GetUpperBound(0);
+			int UBound1 = controlMarks.GetUpperBound(1);
+			for (int row=controlMarks.GetLowerBound(0);row<=UBound0;row++)
 			{
-				for (int col=tmpCM.GetLowerBound(1);col<=UBound1;col++)
+				for (int col=controlMarks.GetLowerBound(1);col<=UBound1;col++)
 				{
-					CMark controlMark = tmpCM[row,col];
+					CMark controlMark = controlMarks[row,col];
 			
 					if (controlMark.Type != MarkType.None && (! controlMark.excludeFromFit))
 					{
@@ -635,14 +631,13 @@ namespace QUADG
 				excNode = transformXML.CreateNode(XmlNodeType.Element, "ExcludedMarks", "");
 
 				ctr = 0;
-				tmpCM = controlMarks;
-				UBound0 = tmpCM.GetUpperBound(0);
-				UBound1 = tmpCM.GetUpperBound(1);
-				for (int row=tmpCM.GetLowerBound(0);row<=UBound0;row++)
+				UBound0 = controlMarks.GetUpperBound(0);
+				UBound1 = controlMarks.GetUpperBound(1);
+				for (int row=controlMarks.GetLowerBound(0);row<=UBound0;row++)
 				{
-					for (int col=tmpCM.GetLowerBound(1);col<=UBound1;col++)
+					for (int col=controlMarks.GetLowerBound(1);col<=UBound1;col++)
 					{
-						CMark controlMark = tmpCM[row,col];
+						CMark controlMark = controlMarks[row,col];
 						if (controlMark.Type != MarkType.None && controlMark.excludeFromFit)
 						{
 							ctr++;
@@ -667,13 +662,12 @@ namespace QUADG
 			CVError = ModelError = 0;
 			MaxCVError = MaxError = -1.0E10;
 			MinCVError = MinError = 1.0E10;
-			CMark[,] tmpCM = controlMarks;
-			int UBound0 = tmpCM.GetUpperBound(0);
-			int UBound1 = tmpCM.GetUpperBound(1);
-			for (int row=tmpCM.GetLowerBound(0);row<=UBound0;row++)
-				for (int col=tmpCM.GetLowerBound(1);col<=UBound1;col++)
+			int UBound0 = controlMarks.GetUpperBound(0);
+			int UBound1 = controlMarks.GetUpperBound(1);
+			for (int row=controlMarks.GetLowerBound(0);row<=UBound0;row++)
+				for (int col=controlMarks.GetLowerBound(1);col<=UBound1;col++)
 				{
-					CMark controlMark = tmpCM[row,col];
+					CMark controlMark = controlMarks[row,col];
 					if ( ! controlMark.excludeFromFit)
 					{
 						ModelError = ModelError + controlMark.PixelError*controlMark.PixelError;
