@@ -191,7 +191,7 @@ public sealed partial class FRM_MainForm : Form
         PointD v_image3original = new PointD(controlMarks[totalThumbRows-1,totalThumbColumns-1].uImage,controlMarks[totalThumbRows-1,totalThumbColumns-1].vImage);
         PointD v_image4original = new PointD(controlMarks[0,totalThumbColumns-1].uImage,controlMarks[0,totalThumbColumns-1].vImage);
 
-        PointD v_data = new PointD((double)controlMarks[row,col].xTrue,(double)controlMarks[row,col].yTrue);
+        PointD v_data = new PointD(controlMarks[row,col].xTrue,controlMarks[row,col].yTrue);
         PointD oxy = ExactFit.UVatXY(v_data, v_image1original,v_image2original,v_image3original,v_image4original,
           v_data1original,v_data2original,v_data3original,v_data4original);
 
