@@ -728,13 +728,13 @@ public sealed partial class FRM_MainForm : Form
     // Save the User Custom Coordinate System
     if (userSRS != null)
       {
-        string skdust = null;
-        userSRS.ExportToWkt(out skdust);
+        string sUserWkt = null;
+        userSRS.ExportToWkt(out sUserWkt);
         string proj4;
         userSRS.ExportToProj4(out proj4);
 
         using ( StreamWriter sw = new StreamWriter(UserPrjFile)) 
-          {sw.Write(skdust);sw.Close();}
+          {sw.Write(sUserWkt);sw.Close();}
       }
 
     
