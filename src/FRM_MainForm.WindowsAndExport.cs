@@ -258,13 +258,13 @@ public sealed partial class FRM_MainForm : Form
   // if the thumbnail goes out of bounds of the scan image, then we need to pad it.
   private Bitmap CenterThumbImage(int row, int col)
 		{
-		  // Despite the names, topCorner is the x (u) offset and leftCorner is the y (v) offset.
+		  // boxLeft is the x (u) offset and boxTop is the y (v) offset.
 		  // The box is centred on the mark, and padding beyond the scan edge is left to
 		  // ExtractRectangle.
-		  int topCorner = (controlMarks[row,col].uImage) - adjustedThumbWidth/2;
-		  int leftCorner = (controlMarks[row,col].vImage) - adjustedThumbHeight/2;
+		  int boxLeft = (controlMarks[row,col].uImage) - adjustedThumbWidth/2;
+		  int boxTop = (controlMarks[row,col].vImage) - adjustedThumbHeight/2;
 
-		  Rectangle boundingbox = new Rectangle(topCorner,leftCorner,adjustedThumbWidth,adjustedThumbHeight);
+		  Rectangle boundingbox = new Rectangle(boxLeft,boxTop,adjustedThumbWidth,adjustedThumbHeight);
       thumbBoxArray[row,col].thisBoundingBoxStart = boundingbox;
       thumbBoxArray[row,col].thisBoundingBoxCurrent = boundingbox;
 
