@@ -191,7 +191,7 @@ public sealed partial class FRM_MainForm : Form
         PointD v_image3original = new PointD(controlMarks[totalThumbRows-1,totalThumbColumns-1].uImage,controlMarks[totalThumbRows-1,totalThumbColumns-1].vImage);
         PointD v_image4original = new PointD(controlMarks[0,totalThumbColumns-1].uImage,controlMarks[0,totalThumbColumns-1].vImage);
 
-        PointD v_data = new PointD((double)controlMarks[row,col].xTrue,(double)controlMarks[row,col].yTrue);
+        PointD v_data = new PointD(controlMarks[row,col].xTrue,controlMarks[row,col].yTrue);
         PointD oxy = ExactFit.UVatXY(v_data, v_image1original,v_image2original,v_image3original,v_image4original,
           v_data1original,v_data2original,v_data3original,v_data4original);
 
@@ -258,13 +258,13 @@ public sealed partial class FRM_MainForm : Form
   // if the thumbnail goes out of bounds of the scan image, then we need to pad it.
   private Bitmap CenterThumbImage(int row, int col)
 		{
-		  // Despite the names, topCorner is the x (u) offset and leftCorner is the y (v) offset.
+		  // boxLeft is the x (u) offset and boxTop is the y (v) offset.
 		  // The box is centred on the mark, and padding beyond the scan edge is left to
 		  // ExtractRectangle.
-		  int topCorner = (controlMarks[row,col].uImage) - adjustedThumbWidth/2;
-		  int leftCorner = (controlMarks[row,col].vImage) - adjustedThumbHeight/2;
+		  int boxLeft = (controlMarks[row,col].uImage) - adjustedThumbWidth/2;
+		  int boxTop = (controlMarks[row,col].vImage) - adjustedThumbHeight/2;
 
-		  Rectangle boundingbox = new Rectangle(topCorner,leftCorner,adjustedThumbWidth,adjustedThumbHeight);
+		  Rectangle boundingbox = new Rectangle(boxLeft,boxTop,adjustedThumbWidth,adjustedThumbHeight);
       thumbBoxArray[row,col].thisBoundingBoxStart = boundingbox;
       thumbBoxArray[row,col].thisBoundingBoxCurrent = boundingbox;
 
@@ -728,13 +728,13 @@ public sealed partial class FRM_MainForm : Form
     // Save the User Custom Coordinate System
     if (userSRS != null)
       {
-        string skdust = null;
-        userSRS.ExportToWkt(out skdust);
+        string sUserWkt = null;
+        userSRS.ExportToWkt(out sUserWkt);
         string proj4;
         userSRS.ExportToProj4(out proj4);
 
         using ( StreamWriter sw = new StreamWriter(UserPrjFile)) 
-          {sw.Write(skdust);sw.Close();}
+          {sw.Write(sUserWkt);sw.Close();}
       }
 
     
