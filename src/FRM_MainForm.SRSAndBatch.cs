@@ -49,10 +49,10 @@ namespace QUADG
 			dataset.GetMetadata("").ToList();
 			// Files ending in _GCP.tif carry their system in the ground control point projection
 			// rather than in the dataset projection.
-			string text = ((!savedMapFile.EndsWith("_GCP.tif")) ? dataset.GetProjection() : dataset.GetGCPProjection());
-			SpatialReference spatialReference = new SpatialReference(null);
-			spatialReference.ImportFromWkt(ref text);
-			if (ConsistentSRSs(spatialReference, srsWanted))
+			string fileWkt = ((!savedMapFile.EndsWith("_GCP.tif")) ? dataset.GetProjection() : dataset.GetGCPProjection());
+			SpatialReference fileSRS = new SpatialReference(null);
+			fileSRS.ImportFromWkt(ref fileWkt);
+			if (ConsistentSRSs(fileSRS, srsWanted))
 			{
 				// Closing writes the software tag and frees the file.
 				dataset.Dispose();
@@ -61,33 +61,33 @@ namespace QUADG
 			srsWanted.ExportToProj4(out string proj2);
 			// Round-tripping through a PROJ.4 string gives a simpler WKT to write back into the
 			// file.
-			SpatialReference spatialReference2 = new SpatialReference(null);
-			spatialReference2.ImportFromProj4(proj2);
-			spatialReference2.ExportToWkt(out var wkt);
+			SpatialReference rebuiltSRS = new SpatialReference(null);
+			rebuiltSRS.ImportFromProj4(proj2);
+			rebuiltSRS.ExportToWkt(out var wkt);
 			if (debugSRS)
 			{
-				spatialReference.ExportToPrettyWkt(out text, 1);
-				string text2 = "Output dataset SRS not consistent with requested. SRS found:\n" + text + "\n";
+				fileSRS.ExportToPrettyWkt(out fileWkt, 1);
+				string message = "Output dataset SRS not consistent with requested. SRS found:\n" + fileWkt + "\n";
 				srsWanted.ExportToPrettyWkt(out var pretty_dest, 1);
-				MessageBox.Show(text2 + "SRS Wanted:\n" + pretty_dest + "\n" + "\n" + "Replacing with:" + wkt);
+				MessageBox.Show(message + "SRS Wanted:\n" + pretty_dest + "\n" + "\n" + "Replacing with:" + wkt);
 			}
 			dataset.SetProjection(wkt);
 			// The dataset is disposed before reopening so that the new projection is written to
 			// disk and the second read sees it.
 			dataset.Dispose();
 			Application.DoEvents();
-			Dataset dataset2 = Gdal.Open(savedMapFile, Access.GA_ReadOnly);
-			text = ((!savedMapFile.EndsWith("_GCP.tif")) ? dataset2.GetProjection() : dataset2.GetGCPProjection());
-			spatialReference = new SpatialReference(null);
-			spatialReference.ImportFromWkt(ref text);
-			if (!ConsistentSRSs(spatialReference, srsWanted))
+			Dataset reopenedDataset = Gdal.Open(savedMapFile, Access.GA_ReadOnly);
+			fileWkt = ((!savedMapFile.EndsWith("_GCP.tif")) ? reopenedDataset.GetProjection() : reopenedDataset.GetGCPProjection());
+			fileSRS = new SpatialReference(null);
+			fileSRS.ImportFromWkt(ref fileWkt);
+			if (!ConsistentSRSs(fileSRS, srsWanted))
 			{
-				spatialReference.ExportToProj4(out proj2);
+				fileSRS.ExportToProj4(out proj2);
 				MessageBox.Show("Coordinate system problem: can't reconcile forced ouput SRS with input SRS.\nForced SRS:" + proj2);
-				dataset2.Dispose();
+				reopenedDataset.Dispose();
 				return false;
 			}
-			dataset2.Dispose();
+			reopenedDataset.Dispose();
 			return true;
 		}
 
@@ -608,38 +608,37 @@ namespace QUADG
 		{
 			xmax = (ymax = -1E+10);
 			xmin = (ymin = 1E+10);
-			SpatialReference spatialReference = new SpatialReference(null);
-			SpatialReference spatialReference2 = new SpatialReference(null);
-			spatialReference2.SetFromUserInput(SRSFile);
-			if (spatialReference2.IsProjected() == 0 && spatialReference2.IsGeographic() == 0)
+			SpatialReference geogSRS = new SpatialReference(null);
+			SpatialReference targetSRS = new SpatialReference(null);
+			targetSRS.SetFromUserInput(SRSFile);
+			if (targetSRS.IsProjected() == 0 && targetSRS.IsGeographic() == 0)
 			{
 				return false;
 			}
 			// The source is the geographic system of the target, so each mark's coordinates are
 			// taken as lon/lat on the same datum.
-			spatialReference.CopyGeogCSFrom(spatialReference2);
-			CoordinateTransformation coordinateTransformation = new CoordinateTransformation(spatialReference, spatialReference2);
-			CMark[,] array = controlMarks;
-			int upperBound = array.GetUpperBound(0);
-			int upperBound2 = array.GetUpperBound(1);
-			int lowerBound = array.GetLowerBound(0);
-			while (lowerBound <= upperBound)
+			geogSRS.CopyGeogCSFrom(targetSRS);
+			CoordinateTransformation coordinateTransformation = new CoordinateTransformation(geogSRS, targetSRS);
+			int lastRow = controlMarks.GetUpperBound(0);
+			int lastCol = controlMarks.GetUpperBound(1);
+			int row = controlMarks.GetLowerBound(0);
+			while (row <= lastRow)
 			{
-				for (int i = array.GetLowerBound(1); i <= upperBound2; i++)
+				for (int i = controlMarks.GetLowerBound(1); i <= lastCol; i++)
 				{
-					CMark cMark = array[lowerBound, i];
-					double[] array2 = new double[2]
+					CMark cMark = controlMarks[row, i];
+					double[] point = new double[2]
 					{
 						cMark.lonTrue,
 						cMark.latTrue
 					};
-					coordinateTransformation.TransformPoint(array2);
-					xmin = Math.Min(array2[0], xmin);
-					ymin = Math.Min(array2[1], ymin);
-					xmax = Math.Max(array2[0], xmax);
-					ymax = Math.Max(array2[1], ymax);
+					coordinateTransformation.TransformPoint(point);
+					xmin = Math.Min(point[0], xmin);
+					ymin = Math.Min(point[1], ymin);
+					xmax = Math.Max(point[0], xmax);
+					ymax = Math.Max(point[1], ymax);
 				}
-				lowerBound++;
+				row++;
 			}
 			return true;
 		}
@@ -647,8 +646,8 @@ namespace QUADG
 		private bool MakeSRSs(string SRSInputString)
 		{
 			bool failed = false;
-			string text = "";
-			SpatialReference spatialReference = new SpatialReference(null);
+			string message = "";
+			SpatialReference inputSRS = new SpatialReference(null);
 			polySRS = null;
 			utmSRS = null;
 			datumSRS = null;
@@ -667,30 +666,30 @@ namespace QUADG
 			{
 				SRSInputString = sourceImageDirectory + "\\" + SRSInputString;
 			}
-			if (spatialReference.SetFromUserInput(SRSInputString) != 0)
+			if (inputSRS.SetFromUserInput(SRSInputString) != 0)
 			{
 				failed = true;
 				// When OSR cannot read the input directly, it accepts the form "DATUM+utm" or
 				// "DATUM+poly", where the part before the plus sign must be a well-known
 				// geographic system name.
-				string[] array = SRSInputString.Trim().Split(new char[1]
+				string[] parts = SRSInputString.Trim().Split(new char[1]
 				{
 					'+'
 				});
-				if (array.Count() == 2 && spatialReference.SetWellKnownGeogCS(array[0].Trim().ToUpper()) == 0)
+				if (parts.Count() == 2 && inputSRS.SetWellKnownGeogCS(parts[0].Trim().ToUpper()) == 0)
 				{
-					if (array[1].ToLower().Contains("utm"))
+					if (parts[1].ToLower().Contains("utm"))
 					{
-						int south = 0;
+						int north = 0;
 						if (quadSouth >= 0.0)
 						{
-							south = 1;
+							north = 1;
 						}
-						failed = spatialReference.SetUTM(UTMzone, south) != 0;
+						failed = inputSRS.SetUTM(UTMzone, north) != 0;
 					}
-					else if (array[1].ToLower().Contains("poly"))
+					else if (parts[1].ToLower().Contains("poly"))
 					{
-						failed = spatialReference.SetPolyconic(quadSouth, lonMid, 0.0, 0.0) > 0;
+						failed = inputSRS.SetPolyconic(quadSouth, lonMid, 0.0, 0.0) > 0;
 					}
 				}
 				if (failed)
@@ -707,7 +706,7 @@ namespace QUADG
 					return false;
 				}
 			}
-			if (spatialReference.IsGeographic() == 0 && spatialReference.IsProjected() == 0)
+			if (inputSRS.IsGeographic() == 0 && inputSRS.IsProjected() == 0)
 			{
 				if (RBN_Manual.Checked)
 				{
@@ -723,34 +722,34 @@ namespace QUADG
 			// The datum, user, polyconic and UTM systems are all derived from the same parsed
 			// input, so they share one datum. A failed projection leaves only that entry null and
 			// is reported without stopping.
-			datumSRS = spatialReference.CloneGeogCS();
-			userSRS = spatialReference.Clone();
+			datumSRS = inputSRS.CloneGeogCS();
+			userSRS = inputSRS.Clone();
 			polySRS = datumSRS.CloneGeogCS();
 			failed = polySRS.SetPolyconic(quadSouth, lonMid, 0.0, 0.0) > 0;
 			if (failed)
 			{
 				polySRS = null;
-				text += "Datum ok, failed setting projection with:\n";
-				text = text + "SetPolyconic(" + quadSouth + "," + lonMid + ", 0, 0)";
+				message += "Datum ok, failed setting projection with:\n";
+				message = message + "SetPolyconic(" + quadSouth + "," + lonMid + ", 0, 0)";
 			}
 			utmSRS = datumSRS.CloneGeogCS();
-			int south2 = ((quadSouth >= 0.0) ? 1 : 0);
-			failed = utmSRS.SetUTM(UTMzone, south2) != 0;
+			int utmNorth = ((quadSouth >= 0.0) ? 1 : 0);
+			failed = utmSRS.SetUTM(UTMzone, utmNorth) != 0;
 			if (failed)
 			{
 				utmSRS = null;
-				text += "Datum ok, failed setting projection with:\n";
-				text = text + "SetUTM(" + UTMzone + "," + south2 + ")";
+				message += "Datum ok, failed setting projection with:\n";
+				message = message + "SetUTM(" + UTMzone + "," + utmNorth + ")";
 			}
-			if (text != "")
+			if (message != "")
 			{
 				if (RBN_Manual.Checked)
 				{
-					MessageBox.Show(text);
+					MessageBox.Show(message);
 				}
 				else
 				{
-					TBX_Errors.AppendText(text + Environment.NewLine);
+					TBX_Errors.AppendText(message + Environment.NewLine);
 					AppendErrorFile();
 				}
 			}
