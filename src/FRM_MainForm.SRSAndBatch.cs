@@ -510,36 +510,35 @@ namespace QUADG
 			int vMin = 100000000;
 			for (int i = 0; i < totalThumbRows; i++)
 			{
-				CMark[,] array = controlMarks;
-				int upperBound = array.GetUpperBound(0);
-				int upperBound2 = array.GetUpperBound(1);
-				int lowerBound = array.GetLowerBound(0);
-				while (lowerBound <= upperBound)
+				int lastRow = controlMarks.GetUpperBound(0);
+				int lastCol = controlMarks.GetUpperBound(1);
+				int row = controlMarks.GetLowerBound(0);
+				while (row <= lastRow)
 				{
-					for (int j = array.GetLowerBound(1); j <= upperBound2; j++)
+					for (int j = controlMarks.GetLowerBound(1); j <= lastCol; j++)
 					{
-						CMark cMark = array[lowerBound, j];
+						CMark cMark = controlMarks[row, j];
 						uMax = Math.Max(uMax, cMark.uImage);
 						vMax = Math.Max(vMax, cMark.vImage);
 						uMin = Math.Min(uMin, cMark.uImage);
 						vMin = Math.Min(vMin, cMark.vImage);
 					}
-					lowerBound++;
+					row++;
 				}
 			}
 			// -srcwin takes an offset and a size. The +1 makes the window include both edge marks,
 			// for example uMin 100 and uMax 199 give a width of 100.
-			string text = "Gdal_Translate -srcwin " + string.Format("{0} {1} {2} {3} ", new object[4]
+			string command = "Gdal_Translate -srcwin " + string.Format("{0} {1} {2} {3} ", new object[4]
 			{
 				uMin,
 				vMin,
 				uMax - uMin + 1,
 				vMax - vMin + 1
 			});
-			text = text + Quote(GCPfile) + Quote(NoCollarFile);
+			command = command + Quote(GCPfile) + Quote(NoCollarFile);
 			Writer.WriteLine("ECHO. ");
 			Writer.WriteLine("ECHO Extracting quad interior...");
-			Writer.WriteLine(text);
+			Writer.WriteLine(command);
 			Writer.WriteLine("ECHO Output file: " + NoCollarFile);
 			return true;
 		}
@@ -550,26 +549,26 @@ namespace QUADG
 			{
 				return false;
 			}
-			string text3;
-			string text2;
+			string resampling;
+			string warpCommand;
 			// Palette images use nearest-neighbour sampling because blending would create colour
 			// indices that are not in the palette. Other images use bilinear.
 			if (scanFile.PaletteFile)
 			{
-				text3 = " near ";
-				text2 = "gdalwarp -r" + text3 + "-multi -wm 500 -order " + degreeFit + " ";
+				resampling = " near ";
+				warpCommand = "gdalwarp -r" + resampling + "-multi -wm 500 -order " + degreeFit + " ";
 			}
 			else
 			{
-				text3 = " bilinear ";
-				text2 = "gdalwarp -r" + text3 + "-multi -wm 500 -order " + degreeFit + " ";
+				resampling = " bilinear ";
+				warpCommand = "gdalwarp -r" + resampling + "-multi -wm 500 -order " + degreeFit + " ";
 			}
 			if (OutputCollarFile != "")
 			{
-				string text = text2 + " -t_SRS " + Quote(OutputSRSfile) + Quote(InputGCPFile) + Quote(OutputCollarFile);
+				string command = warpCommand + " -t_SRS " + Quote(OutputSRSfile) + Quote(InputGCPFile) + Quote(OutputCollarFile);
 				Writer.WriteLine("ECHO. ");
 				Writer.WriteLine("ECHO Projecting image quadrangle and surrounding collar area...");
-				Writer.WriteLine(text);
+				Writer.WriteLine(command);
 				Writer.WriteLine("ECHO Output file: " + OutputCollarFile);
 			}
 			if (OutputNoCollarFile != "")
@@ -580,19 +579,19 @@ namespace QUADG
 				{
 					// -projwin takes the upper-left corner followed by the lower-right, hence the
 					// order xmin, ymax, xmax, ymin.
-					string text = "Gdal_Translate -projwin " + string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} {1} {2} {3} ", xmin, ymax, xmax, ymin);
-					text = text + Quote(OutputCollarFile) + Quote(OutputNoCollarFile);
+					string command = "Gdal_Translate -projwin " + string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} {1} {2} {3} ", xmin, ymax, xmax, ymin);
+					command = command + Quote(OutputCollarFile) + Quote(OutputNoCollarFile);
 					Writer.WriteLine("ECHO. ");
 					Writer.WriteLine("ECHO Extracting quad interior...");
-					Writer.WriteLine(text);
+					Writer.WriteLine(command);
 					Writer.WriteLine("ECHO Output file: " + OutputNoCollarFile);
 				}
 				else
 				{
-					string text = text2 + " -t_SRS " + Quote(OutputSRSfile) + Quote(InputGCP_NoCollarFile) + Quote(OutputNoCollarFile);
+					string command = warpCommand + " -t_SRS " + Quote(OutputSRSfile) + Quote(InputGCP_NoCollarFile) + Quote(OutputNoCollarFile);
 					Writer.WriteLine("ECHO. ");
 					Writer.WriteLine("ECHO Projecting quad interior...");
-					Writer.WriteLine(text);
+					Writer.WriteLine(command);
 					Writer.WriteLine("ECHO Output file: " + OutputNoCollarFile);
 				}
 			}
@@ -836,25 +835,25 @@ namespace QUADG
 				return "Process Stopped";
 			}
 			ExitCode = gdalProc.ExitCode;
-			string text = "";
+			string result = "";
 			if (!stoppedProcessing && gdalProc.StartInfo.RedirectStandardOutput)
 			{
-				text = text + output.Result + newLine;
+				result = result + output.Result + newLine;
 			}
 			if (ExitCode != 0)
 			{
-				text = text + "Batch exit code: " + ExitCode + newLine;
+				result = result + "Batch exit code: " + ExitCode + newLine;
 			}
 			if (!stoppedProcessing && gdalProc.StartInfo.RedirectStandardError)
 			{
-				string text2 = errors.Result;
+				string errorText = errors.Result;
 				// This message is removed before the length check, so that output holding only it
 				// is not reported as a GDAL error.
-				text2 = text2.Replace("The handle is invalid.\r\n", "");
+				errorText = errorText.Replace("The handle is invalid.\r\n", "");
 				// Error output of 20 characters or fewer is not reported.
-				if (text2.Length > 20)
+				if (errorText.Length > 20)
 				{
-					text = text + "GDAL Error(s):" + newLine + text2 + newLine;
+					result = result + "GDAL Error(s):" + newLine + errorText + newLine;
 				}
 			}
 			if (stoppedProcessing)
@@ -864,7 +863,7 @@ namespace QUADG
 			}
 			gdalProc.Dispose();
 			gdalProc = null;
-			return text;
+			return result;
 		}
 
 		private void GdalProcExited(object sender, EventArgs e)
