@@ -127,39 +127,39 @@ namespace QUADG
 		private bool CheckExtrapolation()
 		{
 			FitXY2UV();
-			UV2xy(scanFile.Width / 2, 0.0, out var _, out var y);
-			UV2xy(scanFile.Width / 2, scanFile.Height, out var _, out var y2);
-			UV2xy(0.0, scanFile.Height / 2, out var x, out var _);
-			UV2xy(scanFile.Width, scanFile.Height / 2, out var x2, out var _);
-			double ypoly = SlopeX0(y2);
-			XY2uv(ypoly, y2, out var u, out var v);
-			double ypoly2 = SlopeX0(y);
-			XY2uv(ypoly2, y, out var u2, out var v2);
-			double xpoly = SlopeY0(x);
-			XY2uv(x, xpoly, out var u3, out var v3);
-			double xpoly2 = SlopeY0(x2);
-			XY2uv(x2, xpoly2, out var u4, out var v4);
+			UV2xy(scanFile.Width / 2, 0.0, out var _, out var yMax);
+			UV2xy(scanFile.Width / 2, scanFile.Height, out var _, out var yMin);
+			UV2xy(0.0, scanFile.Height / 2, out var xMin, out var _);
+			UV2xy(scanFile.Width, scanFile.Height / 2, out var xMax, out var _);
+			double ypoly = SlopeX0(yMin);
+			XY2uv(ypoly, yMin, out var u, out var v);
+			double ypoly2 = SlopeX0(yMax);
+			XY2uv(ypoly2, yMax, out var u2, out var v2);
+			double xpoly = SlopeY0(xMin);
+			XY2uv(xMin, xpoly, out var u3, out var v3);
+			double xpoly2 = SlopeY0(xMax);
+			XY2uv(xMax, xpoly2, out var u4, out var v4);
 			string s = "";
 			// A fold is reported only when it lies strictly between the left and right edge x
 			// values. A fold outside the image does no harm to the output.
-			if (x < ypoly && ypoly < x2)
+			if (xMin < ypoly && ypoly < xMax)
 			{
-				s = s + "\nv-fold crosses bottom at x = " + ypoly + ",  (xmin = " + Math.Round(x, 2) + " xmax = " + Math.Round(x2, 2) + ")";
+				s = s + "\nv-fold crosses bottom at x = " + ypoly + ",  (xmin = " + Math.Round(xMin, 2) + " xmax = " + Math.Round(xMax, 2) + ")";
 				s = s + "\n (" + u + "," + v + ")\n";
 			}
-			if (x < ypoly2 && ypoly2 < x2)
+			if (xMin < ypoly2 && ypoly2 < xMax)
 			{
-				s = s + "\nv-fold crosses    top at x = " + ypoly2 + ",  (xmin = " + Math.Round(x, 2) + " xmax = " + Math.Round(x2, 2) + ")";
+				s = s + "\nv-fold crosses    top at x = " + ypoly2 + ",  (xmin = " + Math.Round(xMin, 2) + " xmax = " + Math.Round(xMax, 2) + ")";
 				s = s + "\n (" + u2 + "," + v2 + ")\n";
 			}
-			if (y2 < xpoly && xpoly < y)
+			if (yMin < xpoly && xpoly < yMax)
 			{
-				s = s + "\nu-fold crosses   left at y = " + xpoly + ",  (ymin = " + Math.Round(y2, 2) + " ymax = " + Math.Round(y, 2) + ")";
+				s = s + "\nu-fold crosses   left at y = " + xpoly + ",  (ymin = " + Math.Round(yMin, 2) + " ymax = " + Math.Round(yMax, 2) + ")";
 				s = s + "\n (" + u3 + "," + v3 + ")\n";
 			}
-			if (y2 < xpoly2 && xpoly2 < y)
+			if (yMin < xpoly2 && xpoly2 < yMax)
 			{
-				s = s + "\nu-fold crosses  right at y = " + xpoly2 + ",  (ymin = " + Math.Round(y2, 2) + " ymax = " + Math.Round(y, 2) + ")";
+				s = s + "\nu-fold crosses  right at y = " + xpoly2 + ",  (ymin = " + Math.Round(yMin, 2) + " ymax = " + Math.Round(yMax, 2) + ")";
 				s = s + "\n (" + u4 + "," + v4 + ")\n";
 			}
 			if (s.Length > 0)
@@ -367,29 +367,29 @@ namespace QUADG
 			Matrix residual = new Matrix(2, 1);
 			Matrix jacobian = new Matrix(2, 2);
 			Matrix inverse = new Matrix(2, 2);
-			double xScale = 0.5;
-			double yScale = 0.5;
+			double xNorm = 0.5;
+			double yNorm = 0.5;
 			double uNorm = uv2xyParms.uScale * (u - uv2xyParms.u0);
 			double vNorm = uv2xyParms.vScale * (v - uv2xyParms.v0);
 			if (uNorm < 0.5)
 			{
-				xScale = 0.0;
+				xNorm = 0.0;
 			}
 			else
 			{
-				xScale = 1.0;
+				xNorm = 1.0;
 			}
 			if (vNorm < 0.5)
 			{
-				yScale = 1.0;
+				yNorm = 1.0;
 			}
 			else
 			{
-				yScale = 0.0;
+				yNorm = 0.0;
 			}
 			UV2xy(u, v, out var xStart, out var yStart);
-			xScale = xy2uvParms.xScale * (xStart + 10.0 - xy2uvParms.x0);
-			yScale = xy2uvParms.yScale * (yStart + 10.0 - xy2uvParms.y0);
+			xNorm = xy2uvParms.xScale * (xStart + 10.0 - xy2uvParms.x0);
+			yNorm = xy2uvParms.yScale * (yStart + 10.0 - xy2uvParms.y0);
 			int iteration = 0;
 			double du;
 			double dv;
@@ -400,16 +400,16 @@ namespace QUADG
 				// du and dv are the residuals between the polynomial evaluated at the current
 				// normalised point and the target normalised pixel. The loop drives both towards
 				// zero.
-				du = uv2xyParms.a + uv2xyParms.b * xScale + uv2xyParms.c * yScale + uv2xyParms.d * xScale * xScale + uv2xyParms.e * yScale * yScale + uv2xyParms.f * xScale * yScale - uNorm;
-				dv = uv2xyParms.g + uv2xyParms.h * xScale + uv2xyParms.i * yScale + uv2xyParms.j * xScale * xScale + uv2xyParms.k * yScale * yScale + uv2xyParms.l * xScale * yScale - vNorm;
+				du = uv2xyParms.a + uv2xyParms.b * xNorm + uv2xyParms.c * yNorm + uv2xyParms.d * xNorm * xNorm + uv2xyParms.e * yNorm * yNorm + uv2xyParms.f * xNorm * yNorm - uNorm;
+				dv = uv2xyParms.g + uv2xyParms.h * xNorm + uv2xyParms.i * yNorm + uv2xyParms.j * xNorm * xNorm + uv2xyParms.k * yNorm * yNorm + uv2xyParms.l * xNorm * yNorm - vNorm;
 				residual[0, 0] = du;
 				residual[1, 0] = dv;
 				// These are the partial derivatives of the quadratic, so the Jacobian matches the
 				// terms used in du and dv exactly.
-				double dudxNorm = uv2xyParms.b + 2.0 * uv2xyParms.d * xScale + uv2xyParms.f * yScale;
-				double dudyNorm = uv2xyParms.c + 2.0 * uv2xyParms.e * yScale + uv2xyParms.f * xScale;
-				double dvdxNorm = uv2xyParms.h + 2.0 * uv2xyParms.j * xScale + uv2xyParms.l * yScale;
-				double dvdyNorm = uv2xyParms.i + 2.0 * uv2xyParms.k * yScale + uv2xyParms.l * xScale;
+				double dudxNorm = uv2xyParms.b + 2.0 * uv2xyParms.d * xNorm + uv2xyParms.f * yNorm;
+				double dudyNorm = uv2xyParms.c + 2.0 * uv2xyParms.e * yNorm + uv2xyParms.f * xNorm;
+				double dvdxNorm = uv2xyParms.h + 2.0 * uv2xyParms.j * xNorm + uv2xyParms.l * yNorm;
+				double dvdyNorm = uv2xyParms.i + 2.0 * uv2xyParms.k * yNorm + uv2xyParms.l * xNorm;
 				jacobian[0, 0] = dudxNorm;
 				jacobian[0, 1] = dudyNorm;
 				jacobian[1, 0] = dvdxNorm;
@@ -424,19 +424,19 @@ namespace QUADG
 					y = 0.5 / uv2xyParms.yScale + uv2xyParms.y0;
 					return false;
 				}
-				xPrev = xScale;
-				yPrev = yScale;
+				xPrev = xNorm;
+				yPrev = yNorm;
 				double xStep = 0.0 - (inverse[0, 0] * du + inverse[0, 1] * dv);
 				double yStep = 0.0 - (inverse[1, 0] * du + inverse[1, 1] * dv);
-				xScale += xStep;
-				yScale += yStep;
+				xNorm += xStep;
+				yNorm += yStep;
 				iteration++;
 			}
-			while (iteration < maxIterations && (!(Math.Abs(xPrev - xScale) <= tolerance) || !(Math.Abs(yPrev - yScale) <= tolerance)));
+			while (iteration < maxIterations && (!(Math.Abs(xPrev - xNorm) <= tolerance) || !(Math.Abs(yPrev - yNorm) <= tolerance)));
 			// Converts the normalised result back to ground units using the same scale and origin
 			// that normalised the input.
-			x = xScale / uv2xyParms.xScale + uv2xyParms.x0;
-			y = yScale / uv2xyParms.yScale + uv2xyParms.y0;
+			x = xNorm / uv2xyParms.xScale + uv2xyParms.x0;
+			y = yNorm / uv2xyParms.yScale + uv2xyParms.y0;
 			return true;
 		}
 
