@@ -52,10 +52,10 @@ namespace QUADG
                 }
             }
 
-            // The NW and SE corner marks span the whole sheet, so they give the pixel distance for
+            // The SW and NE corner marks span the whole sheet, so they give the pixel distance for
             // the fallback scale.
-            CMark cmNW = controlMarks[0, 0];
-            CMark cmSE = controlMarks[this.totalThumbRows - 1, this.totalThumbColumns - 1];
+            CMark cmSW = controlMarks[0, 0];
+            CMark cmNE = controlMarks[this.totalThumbRows - 1, this.totalThumbColumns - 1];
 
             if (this.inverseMapScale > 0.0)
             {
@@ -69,14 +69,14 @@ namespace QUADG
                 // For a north-up scan, the latitude span in metres is divided by the vertical
                 // pixel distance between the corner marks.
                 this.metersPerPixel = ((this.quadNorth - this.quadSouth) * this.mPerDegLat) /
-                    (cmNW.vImage - cmSE.vImage);
+                    (cmSW.vImage - cmNE.vImage);
             }
             else
             {
                 // For a rotated scan, latitude runs along the image's horizontal axis, so the
                 // horizontal pixel distance between the corner marks is used instead.
                 this.metersPerPixel = ((this.quadNorth - this.quadSouth) * this.mPerDegLat) /
-                    (cmSE.uImage - cmNW.uImage);
+                    (cmNE.uImage - cmSW.uImage);
             }
 
             int count = 0;
@@ -277,8 +277,8 @@ namespace QUADG
                 }
             }
 
-            CMark cmNW = controlMarks[0, 0];
-            CMark cmSE = controlMarks[this.totalThumbRows - 1, this.totalThumbColumns - 1];
+            CMark cmSW = controlMarks[0, 0];
+            CMark cmNE = controlMarks[this.totalThumbRows - 1, this.totalThumbColumns - 1];
 
             if (this.inverseMapScale > 0.0)
             {
@@ -287,12 +287,12 @@ namespace QUADG
             else if (!scanFileOld.rotatedScan)
             {
                 this.metersPerPixel = ((this.quadNorth - this.quadSouth) * this.mPerDegLat) /
-                    (cmNW.vImage - cmSE.vImage);
+                    (cmSW.vImage - cmNE.vImage);
             }
             else
             {
                 this.metersPerPixel = ((this.quadNorth - this.quadSouth) * this.mPerDegLat) /
-                    (cmSE.uImage - cmNW.uImage);
+                    (cmNE.uImage - cmSW.uImage);
             }
 
             string html_table_path = Path.GetDirectoryName(MapFileName) + @"\" + verifyCSVFilename;
