@@ -17,23 +17,23 @@ namespace QUADG
             // file being checked because other methods read scanFile.
             ImageFile holdScanFile = scanFile;
 
-            ImageFile scanFileOld = new ImageFile(this);
+            ImageFile mapFile = new ImageFile(this);
 
             // Returning here leaves scanFile unchanged, since the swap happens only after a
             // successful load.
-            if (!File.Exists(MapFileName) || !scanFileOld.LoadFile(MapFileName))
+            if (!File.Exists(MapFileName) || !mapFile.LoadFile(MapFileName))
             {
                 return;
             }
 
-            scanFile = scanFileOld;
+            scanFile = mapFile;
 
             // fix files with no GCPs (these are assumed to be north up)
             if (scanFile.GCPcount == 0)
             {
                 // A file without GCPs is treated as north up, which picks the vertical-span branch
                 // for the scale below.
-                scanFileOld.rotatedScan = false;
+                mapFile.rotatedScan = false;
             }
 
             TBX_Output.AppendText("Verifying " + Path.GetFileName(MapFileName) + newLine);
@@ -64,7 +64,7 @@ namespace QUADG
                 // per pixel.
                 this.metersPerPixel = (0.0254 / imageDPI) * this.inverseMapScale;
             }
-            else if (!scanFileOld.rotatedScan)
+            else if (!mapFile.rotatedScan)
             {
                 // For a north-up scan, the latitude span in metres is divided by the vertical
                 // pixel distance between the corner marks.
@@ -106,11 +106,11 @@ namespace QUADG
                     // a pure u offset of 50 and a v offset of 0 gives 0 degrees.
                     if (scanFile.GCPcount == 0) // correct the scaling for rotation
                     {
-                        scanFileOld.LL2UV(controlMarks[r, c].lonTrue, controlMarks[r, c].latTrue, out u_reference, out v_reference);
+                        mapFile.LL2UV(controlMarks[r, c].lonTrue, controlMarks[r, c].latTrue, out u_reference, out v_reference);
                         double lon2 = controlMarks[r, c].lonTrue + 100 / mPerDegLon;
                         double lat2 = controlMarks[r, c].latTrue;
                         double u2, v2;
-                        scanFileOld.LL2UV(lon2, lat2, out u2, out v2);
+                        mapFile.LL2UV(lon2, lat2, out u2, out v2);
                         double rot = Math.Atan2((v2 - v_reference), (u2 - u_reference));
                         rot *= (180 / Math.PI);
                         controlMarks[r, c].AddRotation(rot);
@@ -122,7 +122,7 @@ namespace QUADG
                         // tolerance.
                         u_reference = controlMarks[r, c].uHat;
                         v_reference = controlMarks[r, c].vHat;
-                        foreach (GCP gcp in scanFileOld.GCPs)
+                        foreach (GCP gcp in mapFile.GCPs)
                         {
                             if (AreClose(gcp.lon, controlMarks[r, c].lonTrue) && AreClose(gcp.lat, controlMarks[r, c].latTrue)
                                 || AreClose(gcp.x, controlMarks[r, c].xTrue) && AreClose(gcp.y, controlMarks[r, c].yTrue))
@@ -152,12 +152,12 @@ namespace QUADG
                     {
                         // The search radius is rounded up so the window is never smaller than the
                         // configured radius.
-                        p = controlMarks[r, c].MatchPattern((int)Math.Round(u_reference), (int)Math.Round(v_reference), (int)Math.Ceiling(this.searchRadius.Pixels), scanFileOld, tempFileBase);
+                        p = controlMarks[r, c].MatchPattern((int)Math.Round(u_reference), (int)Math.Round(v_reference), (int)Math.Ceiling(this.searchRadius.Pixels), mapFile, tempFileBase);
 
                         double xError = p.U - u_reference;
                         double yError = p.V - v_reference;
-                        double xErrorAbs = Math.Abs(scanFileOld.Xres);
-                        double yErrorAbs = Math.Abs(scanFileOld.Yres);
+                        double xPixelSize = Math.Abs(mapFile.Xres);
+                        double yPixelSize = Math.Abs(mapFile.Yres);
                         // Psi is the straight-line pixel distance between the matched mark and the
                         // reference position. For example, an offset of (3, 4) gives 5.
                         double psi = Math.Sqrt(Math.Pow(xError, 2.0) + Math.Pow(yError, 2.0));
@@ -217,9 +217,9 @@ namespace QUADG
             }
 
             // Close the checked file before restoring the original scan.
-            scanFileOld.CloseFiles();
+            mapFile.CloseFiles();
 
-            // done with scanFileOld
+            // done with mapFile
             scanFile = holdScanFile;
         }
 
@@ -247,20 +247,20 @@ namespace QUADG
         {
             ImageFile holdScanFile = scanFile;
 
-            ImageFile scanFileOld = new ImageFile(this);
+            ImageFile mapFile = new ImageFile(this);
             bool csvAppend = false; // always false
 
-            if (!File.Exists(MapFileName) || !scanFileOld.LoadFile(MapFileName))
+            if (!File.Exists(MapFileName) || !mapFile.LoadFile(MapFileName))
             {
                 return;
             }
 
-            scanFile = scanFileOld;
+            scanFile = mapFile;
 
             // fix files with no GCPs (these are assumed to be north up)
             if (scanFile.GCPcount == 0)
             {
-                scanFileOld.rotatedScan = false;
+                mapFile.rotatedScan = false;
             }
 
             TBX_Output.AppendText("Verifying " + Path.GetFileName(MapFileName) + newLine);
@@ -284,7 +284,7 @@ namespace QUADG
             {
                 this.metersPerPixel = (0.0254 / this.imageDPI) * this.inverseMapScale;
             }
-            else if (!scanFileOld.rotatedScan)
+            else if (!mapFile.rotatedScan)
             {
                 this.metersPerPixel = ((this.quadNorth - this.quadSouth) * this.mPerDegLat) /
                     (cmSW.vImage - cmNE.vImage);
@@ -295,7 +295,7 @@ namespace QUADG
                     (cmNE.uImage - cmSW.uImage);
             }
 
-            string html_table_path = Path.GetDirectoryName(MapFileName) + @"\" + verifyCSVFilename;
+            string csvPath = Path.GetDirectoryName(MapFileName) + @"\" + verifyCSVFilename;
 
             int count = 0;
             double e, sumsq, min, max;
@@ -312,11 +312,11 @@ namespace QUADG
                 {
                     if (scanFile.GCPcount == 0) // correct the scaling for rotation
                     {
-                        scanFileOld.LL2UV(controlMarks[r, c].lonTrue, controlMarks[r, c].latTrue, out u_reference, out v_reference);
+                        mapFile.LL2UV(controlMarks[r, c].lonTrue, controlMarks[r, c].latTrue, out u_reference, out v_reference);
                         double lon2 = controlMarks[r, c].lonTrue + 100 / mPerDegLon;
                         double lat2 = controlMarks[r, c].latTrue;
                         double u2, v2;
-                        scanFileOld.LL2UV(lon2, lat2, out u2, out v2);
+                        mapFile.LL2UV(lon2, lat2, out u2, out v2);
                         double rot = Math.Atan2((v2 - v_reference), (u2 - u_reference));
                         rot *= (180 / Math.PI);
                         controlMarks[r, c].AddRotation(rot);
@@ -325,7 +325,7 @@ namespace QUADG
                     {
                         u_reference = controlMarks[r, c].uHat;
                         v_reference = controlMarks[r, c].vHat;
-                        foreach (GCP gcp in scanFileOld.GCPs)
+                        foreach (GCP gcp in mapFile.GCPs)
                         {
                             // Exact equality, so the stored GCP coordinates must match the mark
                             // bit for bit or the fitted position is used.
@@ -352,12 +352,12 @@ namespace QUADG
                     PTuvval p = new PTuvval(0, 0, 999.0);
                     if (controlMarks[r, c].Type != MarkType.None)
                     {
-                        p = controlMarks[r, c].MatchPattern((int)Math.Round(u_reference), (int)Math.Round(v_reference), (int)Math.Ceiling(this.searchRadius.Pixels), scanFileOld, tempFileBase);
+                        p = controlMarks[r, c].MatchPattern((int)Math.Round(u_reference), (int)Math.Round(v_reference), (int)Math.Ceiling(this.searchRadius.Pixels), mapFile, tempFileBase);
 
                         xError = p.U - u_reference;
                         yError = p.V - v_reference;
-                        double xErrorAbs = Math.Abs(scanFileOld.Xres);
-                        double yErrorAbs = Math.Abs(scanFileOld.Yres);
+                        double xPixelSize = Math.Abs(mapFile.Xres);
+                        double yPixelSize = Math.Abs(mapFile.Yres);
                         double psi = Math.Sqrt(Math.Pow(xError, 2.0) + Math.Pow(yError, 2.0));
                         sumsq += (psi * psi);
                         e += psi;
@@ -398,11 +398,11 @@ namespace QUADG
             {
                 //save to text file
                 string tempStr;
-                StreamWriter csv = File.AppendText(html_table_path);
+                StreamWriter csv = File.AppendText(csvPath);
 
                 try
                 {
-                    FileInfo csvInfo = new FileInfo(html_table_path);
+                    FileInfo csvInfo = new FileInfo(csvPath);
                     // A file shorter than 10 bytes is taken as new or empty, and only then is the
                     // header written.
                     if (csvInfo.Length < 10)
@@ -432,9 +432,9 @@ namespace QUADG
                                             + @"\" + Path.GetFileNameWithoutExtension(MapFileName) + "_Verify.png");
             }
 
-            scanFileOld.CloseFiles();
+            mapFile.CloseFiles();
 
-            // done with scanFileOld
+            // done with mapFile
             scanFile = holdScanFile;
         }
 
