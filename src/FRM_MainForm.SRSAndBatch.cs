@@ -49,10 +49,10 @@ namespace QUADG
 			dataset.GetMetadata("").ToList();
 			// Files ending in _GCP.tif carry their system in the ground control point projection
 			// rather than in the dataset projection.
-			string text = ((!savedMapFile.EndsWith("_GCP.tif")) ? dataset.GetProjection() : dataset.GetGCPProjection());
-			SpatialReference spatialReference = new SpatialReference(null);
-			spatialReference.ImportFromWkt(ref text);
-			if (ConsistentSRSs(spatialReference, srsWanted))
+			string fileWkt = ((!savedMapFile.EndsWith("_GCP.tif")) ? dataset.GetProjection() : dataset.GetGCPProjection());
+			SpatialReference fileSRS = new SpatialReference(null);
+			fileSRS.ImportFromWkt(ref fileWkt);
+			if (ConsistentSRSs(fileSRS, srsWanted))
 			{
 				// Closing writes the software tag and frees the file.
 				dataset.Dispose();
@@ -61,33 +61,33 @@ namespace QUADG
 			srsWanted.ExportToProj4(out string proj2);
 			// Round-tripping through a PROJ.4 string gives a simpler WKT to write back into the
 			// file.
-			SpatialReference spatialReference2 = new SpatialReference(null);
-			spatialReference2.ImportFromProj4(proj2);
-			spatialReference2.ExportToWkt(out var wkt);
+			SpatialReference rebuiltSRS = new SpatialReference(null);
+			rebuiltSRS.ImportFromProj4(proj2);
+			rebuiltSRS.ExportToWkt(out var wkt);
 			if (debugSRS)
 			{
-				spatialReference.ExportToPrettyWkt(out text, 1);
-				string text2 = "Output dataset SRS not consistent with requested. SRS found:\n" + text + "\n";
+				fileSRS.ExportToPrettyWkt(out fileWkt, 1);
+				string message = "Output dataset SRS not consistent with requested. SRS found:\n" + fileWkt + "\n";
 				srsWanted.ExportToPrettyWkt(out var pretty_dest, 1);
-				MessageBox.Show(text2 + "SRS Wanted:\n" + pretty_dest + "\n" + "\n" + "Replacing with:" + wkt);
+				MessageBox.Show(message + "SRS Wanted:\n" + pretty_dest + "\n" + "\n" + "Replacing with:" + wkt);
 			}
 			dataset.SetProjection(wkt);
 			// The dataset is disposed before reopening so that the new projection is written to
 			// disk and the second read sees it.
 			dataset.Dispose();
 			Application.DoEvents();
-			Dataset dataset2 = Gdal.Open(savedMapFile, Access.GA_ReadOnly);
-			text = ((!savedMapFile.EndsWith("_GCP.tif")) ? dataset2.GetProjection() : dataset2.GetGCPProjection());
-			spatialReference = new SpatialReference(null);
-			spatialReference.ImportFromWkt(ref text);
-			if (!ConsistentSRSs(spatialReference, srsWanted))
+			Dataset reopenedDataset = Gdal.Open(savedMapFile, Access.GA_ReadOnly);
+			fileWkt = ((!savedMapFile.EndsWith("_GCP.tif")) ? reopenedDataset.GetProjection() : reopenedDataset.GetGCPProjection());
+			fileSRS = new SpatialReference(null);
+			fileSRS.ImportFromWkt(ref fileWkt);
+			if (!ConsistentSRSs(fileSRS, srsWanted))
 			{
-				spatialReference.ExportToProj4(out proj2);
+				fileSRS.ExportToProj4(out proj2);
 				MessageBox.Show("Coordinate system problem: can't reconcile forced ouput SRS with input SRS.\nForced SRS:" + proj2);
-				dataset2.Dispose();
+				reopenedDataset.Dispose();
 				return false;
 			}
-			dataset2.Dispose();
+			reopenedDataset.Dispose();
 			return true;
 		}
 
@@ -127,39 +127,39 @@ namespace QUADG
 		private bool CheckExtrapolation()
 		{
 			FitXY2UV();
-			UV2xy(scanFile.Width / 2, 0.0, out var _, out var y);
-			UV2xy(scanFile.Width / 2, scanFile.Height, out var _, out var y2);
-			UV2xy(0.0, scanFile.Height / 2, out var x, out var _);
-			UV2xy(scanFile.Width, scanFile.Height / 2, out var x2, out var _);
-			double ypoly = SlopeX0(y2);
-			XY2uv(ypoly, y2, out var u, out var v);
-			double ypoly2 = SlopeX0(y);
-			XY2uv(ypoly2, y, out var u2, out var v2);
-			double xpoly = SlopeY0(x);
-			XY2uv(x, xpoly, out var u3, out var v3);
-			double xpoly2 = SlopeY0(x2);
-			XY2uv(x2, xpoly2, out var u4, out var v4);
+			UV2xy(scanFile.Width / 2, 0.0, out var _, out var yMax);
+			UV2xy(scanFile.Width / 2, scanFile.Height, out var _, out var yMin);
+			UV2xy(0.0, scanFile.Height / 2, out var xMin, out var _);
+			UV2xy(scanFile.Width, scanFile.Height / 2, out var xMax, out var _);
+			double ypoly = SlopeX0(yMin);
+			XY2uv(ypoly, yMin, out var u, out var v);
+			double ypoly2 = SlopeX0(yMax);
+			XY2uv(ypoly2, yMax, out var u2, out var v2);
+			double xpoly = SlopeY0(xMin);
+			XY2uv(xMin, xpoly, out var u3, out var v3);
+			double xpoly2 = SlopeY0(xMax);
+			XY2uv(xMax, xpoly2, out var u4, out var v4);
 			string s = "";
 			// A fold is reported only when it lies strictly between the left and right edge x
 			// values. A fold outside the image does no harm to the output.
-			if (x < ypoly && ypoly < x2)
+			if (xMin < ypoly && ypoly < xMax)
 			{
-				s = s + "\nv-fold crosses bottom at x = " + ypoly + ",  (xmin = " + Math.Round(x, 2) + " xmax = " + Math.Round(x2, 2) + ")";
+				s = s + "\nv-fold crosses bottom at x = " + ypoly + ",  (xmin = " + Math.Round(xMin, 2) + " xmax = " + Math.Round(xMax, 2) + ")";
 				s = s + "\n (" + u + "," + v + ")\n";
 			}
-			if (x < ypoly2 && ypoly2 < x2)
+			if (xMin < ypoly2 && ypoly2 < xMax)
 			{
-				s = s + "\nv-fold crosses    top at x = " + ypoly2 + ",  (xmin = " + Math.Round(x, 2) + " xmax = " + Math.Round(x2, 2) + ")";
+				s = s + "\nv-fold crosses    top at x = " + ypoly2 + ",  (xmin = " + Math.Round(xMin, 2) + " xmax = " + Math.Round(xMax, 2) + ")";
 				s = s + "\n (" + u2 + "," + v2 + ")\n";
 			}
-			if (y2 < xpoly && xpoly < y)
+			if (yMin < xpoly && xpoly < yMax)
 			{
-				s = s + "\nu-fold crosses   left at y = " + xpoly + ",  (ymin = " + Math.Round(y2, 2) + " ymax = " + Math.Round(y, 2) + ")";
+				s = s + "\nu-fold crosses   left at y = " + xpoly + ",  (ymin = " + Math.Round(yMin, 2) + " ymax = " + Math.Round(yMax, 2) + ")";
 				s = s + "\n (" + u3 + "," + v3 + ")\n";
 			}
-			if (y2 < xpoly2 && xpoly2 < y)
+			if (yMin < xpoly2 && xpoly2 < yMax)
 			{
-				s = s + "\nu-fold crosses  right at y = " + xpoly2 + ",  (ymin = " + Math.Round(y2, 2) + " ymax = " + Math.Round(y, 2) + ")";
+				s = s + "\nu-fold crosses  right at y = " + xpoly2 + ",  (ymin = " + Math.Round(yMin, 2) + " ymax = " + Math.Round(yMax, 2) + ")";
 				s = s + "\n (" + u4 + "," + v4 + ")\n";
 			}
 			if (s.Length > 0)
@@ -367,29 +367,29 @@ namespace QUADG
 			Matrix residual = new Matrix(2, 1);
 			Matrix jacobian = new Matrix(2, 2);
 			Matrix inverse = new Matrix(2, 2);
-			double xScale = 0.5;
-			double yScale = 0.5;
+			double xNorm = 0.5;
+			double yNorm = 0.5;
 			double uNorm = uv2xyParms.uScale * (u - uv2xyParms.u0);
 			double vNorm = uv2xyParms.vScale * (v - uv2xyParms.v0);
 			if (uNorm < 0.5)
 			{
-				xScale = 0.0;
+				xNorm = 0.0;
 			}
 			else
 			{
-				xScale = 1.0;
+				xNorm = 1.0;
 			}
 			if (vNorm < 0.5)
 			{
-				yScale = 1.0;
+				yNorm = 1.0;
 			}
 			else
 			{
-				yScale = 0.0;
+				yNorm = 0.0;
 			}
 			UV2xy(u, v, out var xStart, out var yStart);
-			xScale = xy2uvParms.xScale * (xStart + 10.0 - xy2uvParms.x0);
-			yScale = xy2uvParms.yScale * (yStart + 10.0 - xy2uvParms.y0);
+			xNorm = xy2uvParms.xScale * (xStart + 10.0 - xy2uvParms.x0);
+			yNorm = xy2uvParms.yScale * (yStart + 10.0 - xy2uvParms.y0);
 			int iteration = 0;
 			double du;
 			double dv;
@@ -400,16 +400,16 @@ namespace QUADG
 				// du and dv are the residuals between the polynomial evaluated at the current
 				// normalised point and the target normalised pixel. The loop drives both towards
 				// zero.
-				du = uv2xyParms.a + uv2xyParms.b * xScale + uv2xyParms.c * yScale + uv2xyParms.d * xScale * xScale + uv2xyParms.e * yScale * yScale + uv2xyParms.f * xScale * yScale - uNorm;
-				dv = uv2xyParms.g + uv2xyParms.h * xScale + uv2xyParms.i * yScale + uv2xyParms.j * xScale * xScale + uv2xyParms.k * yScale * yScale + uv2xyParms.l * xScale * yScale - vNorm;
+				du = uv2xyParms.a + uv2xyParms.b * xNorm + uv2xyParms.c * yNorm + uv2xyParms.d * xNorm * xNorm + uv2xyParms.e * yNorm * yNorm + uv2xyParms.f * xNorm * yNorm - uNorm;
+				dv = uv2xyParms.g + uv2xyParms.h * xNorm + uv2xyParms.i * yNorm + uv2xyParms.j * xNorm * xNorm + uv2xyParms.k * yNorm * yNorm + uv2xyParms.l * xNorm * yNorm - vNorm;
 				residual[0, 0] = du;
 				residual[1, 0] = dv;
 				// These are the partial derivatives of the quadratic, so the Jacobian matches the
 				// terms used in du and dv exactly.
-				double dudxNorm = uv2xyParms.b + 2.0 * uv2xyParms.d * xScale + uv2xyParms.f * yScale;
-				double dudyNorm = uv2xyParms.c + 2.0 * uv2xyParms.e * yScale + uv2xyParms.f * xScale;
-				double dvdxNorm = uv2xyParms.h + 2.0 * uv2xyParms.j * xScale + uv2xyParms.l * yScale;
-				double dvdyNorm = uv2xyParms.i + 2.0 * uv2xyParms.k * yScale + uv2xyParms.l * xScale;
+				double dudxNorm = uv2xyParms.b + 2.0 * uv2xyParms.d * xNorm + uv2xyParms.f * yNorm;
+				double dudyNorm = uv2xyParms.c + 2.0 * uv2xyParms.e * yNorm + uv2xyParms.f * xNorm;
+				double dvdxNorm = uv2xyParms.h + 2.0 * uv2xyParms.j * xNorm + uv2xyParms.l * yNorm;
+				double dvdyNorm = uv2xyParms.i + 2.0 * uv2xyParms.k * yNorm + uv2xyParms.l * xNorm;
 				jacobian[0, 0] = dudxNorm;
 				jacobian[0, 1] = dudyNorm;
 				jacobian[1, 0] = dvdxNorm;
@@ -424,19 +424,19 @@ namespace QUADG
 					y = 0.5 / uv2xyParms.yScale + uv2xyParms.y0;
 					return false;
 				}
-				xPrev = xScale;
-				yPrev = yScale;
+				xPrev = xNorm;
+				yPrev = yNorm;
 				double xStep = 0.0 - (inverse[0, 0] * du + inverse[0, 1] * dv);
 				double yStep = 0.0 - (inverse[1, 0] * du + inverse[1, 1] * dv);
-				xScale += xStep;
-				yScale += yStep;
+				xNorm += xStep;
+				yNorm += yStep;
 				iteration++;
 			}
-			while (iteration < maxIterations && (!(Math.Abs(xPrev - xScale) <= tolerance) || !(Math.Abs(yPrev - yScale) <= tolerance)));
+			while (iteration < maxIterations && (!(Math.Abs(xPrev - xNorm) <= tolerance) || !(Math.Abs(yPrev - yNorm) <= tolerance)));
 			// Converts the normalised result back to ground units using the same scale and origin
 			// that normalised the input.
-			x = xScale / uv2xyParms.xScale + uv2xyParms.x0;
-			y = yScale / uv2xyParms.yScale + uv2xyParms.y0;
+			x = xNorm / uv2xyParms.xScale + uv2xyParms.x0;
+			y = yNorm / uv2xyParms.yScale + uv2xyParms.y0;
 			return true;
 		}
 
@@ -510,36 +510,35 @@ namespace QUADG
 			int vMin = 100000000;
 			for (int i = 0; i < totalThumbRows; i++)
 			{
-				CMark[,] array = controlMarks;
-				int upperBound = array.GetUpperBound(0);
-				int upperBound2 = array.GetUpperBound(1);
-				int lowerBound = array.GetLowerBound(0);
-				while (lowerBound <= upperBound)
+				int lastRow = controlMarks.GetUpperBound(0);
+				int lastCol = controlMarks.GetUpperBound(1);
+				int row = controlMarks.GetLowerBound(0);
+				while (row <= lastRow)
 				{
-					for (int j = array.GetLowerBound(1); j <= upperBound2; j++)
+					for (int j = controlMarks.GetLowerBound(1); j <= lastCol; j++)
 					{
-						CMark cMark = array[lowerBound, j];
+						CMark cMark = controlMarks[row, j];
 						uMax = Math.Max(uMax, cMark.uImage);
 						vMax = Math.Max(vMax, cMark.vImage);
 						uMin = Math.Min(uMin, cMark.uImage);
 						vMin = Math.Min(vMin, cMark.vImage);
 					}
-					lowerBound++;
+					row++;
 				}
 			}
 			// -srcwin takes an offset and a size. The +1 makes the window include both edge marks,
 			// for example uMin 100 and uMax 199 give a width of 100.
-			string text = "Gdal_Translate -srcwin " + string.Format("{0} {1} {2} {3} ", new object[4]
+			string command = "Gdal_Translate -srcwin " + string.Format("{0} {1} {2} {3} ", new object[4]
 			{
 				uMin,
 				vMin,
 				uMax - uMin + 1,
 				vMax - vMin + 1
 			});
-			text = text + Quote(GCPfile) + Quote(NoCollarFile);
+			command = command + Quote(GCPfile) + Quote(NoCollarFile);
 			Writer.WriteLine("ECHO. ");
 			Writer.WriteLine("ECHO Extracting quad interior...");
-			Writer.WriteLine(text);
+			Writer.WriteLine(command);
 			Writer.WriteLine("ECHO Output file: " + NoCollarFile);
 			return true;
 		}
@@ -550,26 +549,26 @@ namespace QUADG
 			{
 				return false;
 			}
-			string text3;
-			string text2;
+			string resampling;
+			string warpCommand;
 			// Palette images use nearest-neighbour sampling because blending would create colour
 			// indices that are not in the palette. Other images use bilinear.
 			if (scanFile.PaletteFile)
 			{
-				text3 = " near ";
-				text2 = "gdalwarp -r" + text3 + "-multi -wm 500 -order " + degreeFit + " ";
+				resampling = " near ";
+				warpCommand = "gdalwarp -r" + resampling + "-multi -wm 500 -order " + degreeFit + " ";
 			}
 			else
 			{
-				text3 = " bilinear ";
-				text2 = "gdalwarp -r" + text3 + "-multi -wm 500 -order " + degreeFit + " ";
+				resampling = " bilinear ";
+				warpCommand = "gdalwarp -r" + resampling + "-multi -wm 500 -order " + degreeFit + " ";
 			}
 			if (OutputCollarFile != "")
 			{
-				string text = text2 + " -t_SRS " + Quote(OutputSRSfile) + Quote(InputGCPFile) + Quote(OutputCollarFile);
+				string command = warpCommand + " -t_SRS " + Quote(OutputSRSfile) + Quote(InputGCPFile) + Quote(OutputCollarFile);
 				Writer.WriteLine("ECHO. ");
 				Writer.WriteLine("ECHO Projecting image quadrangle and surrounding collar area...");
-				Writer.WriteLine(text);
+				Writer.WriteLine(command);
 				Writer.WriteLine("ECHO Output file: " + OutputCollarFile);
 			}
 			if (OutputNoCollarFile != "")
@@ -580,19 +579,19 @@ namespace QUADG
 				{
 					// -projwin takes the upper-left corner followed by the lower-right, hence the
 					// order xmin, ymax, xmax, ymin.
-					string text = "Gdal_Translate -projwin " + string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} {1} {2} {3} ", xmin, ymax, xmax, ymin);
-					text = text + Quote(OutputCollarFile) + Quote(OutputNoCollarFile);
+					string command = "Gdal_Translate -projwin " + string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} {1} {2} {3} ", xmin, ymax, xmax, ymin);
+					command = command + Quote(OutputCollarFile) + Quote(OutputNoCollarFile);
 					Writer.WriteLine("ECHO. ");
 					Writer.WriteLine("ECHO Extracting quad interior...");
-					Writer.WriteLine(text);
+					Writer.WriteLine(command);
 					Writer.WriteLine("ECHO Output file: " + OutputNoCollarFile);
 				}
 				else
 				{
-					string text = text2 + " -t_SRS " + Quote(OutputSRSfile) + Quote(InputGCP_NoCollarFile) + Quote(OutputNoCollarFile);
+					string command = warpCommand + " -t_SRS " + Quote(OutputSRSfile) + Quote(InputGCP_NoCollarFile) + Quote(OutputNoCollarFile);
 					Writer.WriteLine("ECHO. ");
 					Writer.WriteLine("ECHO Projecting quad interior...");
-					Writer.WriteLine(text);
+					Writer.WriteLine(command);
 					Writer.WriteLine("ECHO Output file: " + OutputNoCollarFile);
 				}
 			}
@@ -608,38 +607,37 @@ namespace QUADG
 		{
 			xmax = (ymax = -1E+10);
 			xmin = (ymin = 1E+10);
-			SpatialReference spatialReference = new SpatialReference(null);
-			SpatialReference spatialReference2 = new SpatialReference(null);
-			spatialReference2.SetFromUserInput(SRSFile);
-			if (spatialReference2.IsProjected() == 0 && spatialReference2.IsGeographic() == 0)
+			SpatialReference geogSRS = new SpatialReference(null);
+			SpatialReference targetSRS = new SpatialReference(null);
+			targetSRS.SetFromUserInput(SRSFile);
+			if (targetSRS.IsProjected() == 0 && targetSRS.IsGeographic() == 0)
 			{
 				return false;
 			}
 			// The source is the geographic system of the target, so each mark's coordinates are
 			// taken as lon/lat on the same datum.
-			spatialReference.CopyGeogCSFrom(spatialReference2);
-			CoordinateTransformation coordinateTransformation = new CoordinateTransformation(spatialReference, spatialReference2);
-			CMark[,] array = controlMarks;
-			int upperBound = array.GetUpperBound(0);
-			int upperBound2 = array.GetUpperBound(1);
-			int lowerBound = array.GetLowerBound(0);
-			while (lowerBound <= upperBound)
+			geogSRS.CopyGeogCSFrom(targetSRS);
+			CoordinateTransformation coordinateTransformation = new CoordinateTransformation(geogSRS, targetSRS);
+			int lastRow = controlMarks.GetUpperBound(0);
+			int lastCol = controlMarks.GetUpperBound(1);
+			int row = controlMarks.GetLowerBound(0);
+			while (row <= lastRow)
 			{
-				for (int i = array.GetLowerBound(1); i <= upperBound2; i++)
+				for (int i = controlMarks.GetLowerBound(1); i <= lastCol; i++)
 				{
-					CMark cMark = array[lowerBound, i];
-					double[] array2 = new double[2]
+					CMark cMark = controlMarks[row, i];
+					double[] point = new double[2]
 					{
 						cMark.lonTrue,
 						cMark.latTrue
 					};
-					coordinateTransformation.TransformPoint(array2);
-					xmin = Math.Min(array2[0], xmin);
-					ymin = Math.Min(array2[1], ymin);
-					xmax = Math.Max(array2[0], xmax);
-					ymax = Math.Max(array2[1], ymax);
+					coordinateTransformation.TransformPoint(point);
+					xmin = Math.Min(point[0], xmin);
+					ymin = Math.Min(point[1], ymin);
+					xmax = Math.Max(point[0], xmax);
+					ymax = Math.Max(point[1], ymax);
 				}
-				lowerBound++;
+				row++;
 			}
 			return true;
 		}
@@ -647,8 +645,8 @@ namespace QUADG
 		private bool MakeSRSs(string SRSInputString)
 		{
 			bool failed = false;
-			string text = "";
-			SpatialReference spatialReference = new SpatialReference(null);
+			string message = "";
+			SpatialReference inputSRS = new SpatialReference(null);
 			polySRS = null;
 			utmSRS = null;
 			datumSRS = null;
@@ -667,30 +665,30 @@ namespace QUADG
 			{
 				SRSInputString = sourceImageDirectory + "\\" + SRSInputString;
 			}
-			if (spatialReference.SetFromUserInput(SRSInputString) != 0)
+			if (inputSRS.SetFromUserInput(SRSInputString) != 0)
 			{
 				failed = true;
 				// When OSR cannot read the input directly, it accepts the form "DATUM+utm" or
 				// "DATUM+poly", where the part before the plus sign must be a well-known
 				// geographic system name.
-				string[] array = SRSInputString.Trim().Split(new char[1]
+				string[] parts = SRSInputString.Trim().Split(new char[1]
 				{
 					'+'
 				});
-				if (array.Count() == 2 && spatialReference.SetWellKnownGeogCS(array[0].Trim().ToUpper()) == 0)
+				if (parts.Count() == 2 && inputSRS.SetWellKnownGeogCS(parts[0].Trim().ToUpper()) == 0)
 				{
-					if (array[1].ToLower().Contains("utm"))
+					if (parts[1].ToLower().Contains("utm"))
 					{
-						int south = 0;
+						int north = 0;
 						if (quadSouth >= 0.0)
 						{
-							south = 1;
+							north = 1;
 						}
-						failed = spatialReference.SetUTM(UTMzone, south) != 0;
+						failed = inputSRS.SetUTM(UTMzone, north) != 0;
 					}
-					else if (array[1].ToLower().Contains("poly"))
+					else if (parts[1].ToLower().Contains("poly"))
 					{
-						failed = spatialReference.SetPolyconic(quadSouth, lonMid, 0.0, 0.0) > 0;
+						failed = inputSRS.SetPolyconic(quadSouth, lonMid, 0.0, 0.0) > 0;
 					}
 				}
 				if (failed)
@@ -707,7 +705,7 @@ namespace QUADG
 					return false;
 				}
 			}
-			if (spatialReference.IsGeographic() == 0 && spatialReference.IsProjected() == 0)
+			if (inputSRS.IsGeographic() == 0 && inputSRS.IsProjected() == 0)
 			{
 				if (RBN_Manual.Checked)
 				{
@@ -723,34 +721,34 @@ namespace QUADG
 			// The datum, user, polyconic and UTM systems are all derived from the same parsed
 			// input, so they share one datum. A failed projection leaves only that entry null and
 			// is reported without stopping.
-			datumSRS = spatialReference.CloneGeogCS();
-			userSRS = spatialReference.Clone();
+			datumSRS = inputSRS.CloneGeogCS();
+			userSRS = inputSRS.Clone();
 			polySRS = datumSRS.CloneGeogCS();
 			failed = polySRS.SetPolyconic(quadSouth, lonMid, 0.0, 0.0) > 0;
 			if (failed)
 			{
 				polySRS = null;
-				text += "Datum ok, failed setting projection with:\n";
-				text = text + "SetPolyconic(" + quadSouth + "," + lonMid + ", 0, 0)";
+				message += "Datum ok, failed setting projection with:\n";
+				message = message + "SetPolyconic(" + quadSouth + "," + lonMid + ", 0, 0)";
 			}
 			utmSRS = datumSRS.CloneGeogCS();
-			int south2 = ((quadSouth >= 0.0) ? 1 : 0);
-			failed = utmSRS.SetUTM(UTMzone, south2) != 0;
+			int utmNorth = ((quadSouth >= 0.0) ? 1 : 0);
+			failed = utmSRS.SetUTM(UTMzone, utmNorth) != 0;
 			if (failed)
 			{
 				utmSRS = null;
-				text += "Datum ok, failed setting projection with:\n";
-				text = text + "SetUTM(" + UTMzone + "," + south2 + ")";
+				message += "Datum ok, failed setting projection with:\n";
+				message = message + "SetUTM(" + UTMzone + "," + utmNorth + ")";
 			}
-			if (text != "")
+			if (message != "")
 			{
 				if (RBN_Manual.Checked)
 				{
-					MessageBox.Show(text);
+					MessageBox.Show(message);
 				}
 				else
 				{
-					TBX_Errors.AppendText(text + Environment.NewLine);
+					TBX_Errors.AppendText(message + Environment.NewLine);
 					AppendErrorFile();
 				}
 			}
@@ -837,25 +835,25 @@ namespace QUADG
 				return "Process Stopped";
 			}
 			ExitCode = gdalProc.ExitCode;
-			string text = "";
+			string result = "";
 			if (!stoppedProcessing && gdalProc.StartInfo.RedirectStandardOutput)
 			{
-				text = text + output.Result + newLine;
+				result = result + output.Result + newLine;
 			}
 			if (ExitCode != 0)
 			{
-				text = text + "Batch exit code: " + ExitCode + newLine;
+				result = result + "Batch exit code: " + ExitCode + newLine;
 			}
 			if (!stoppedProcessing && gdalProc.StartInfo.RedirectStandardError)
 			{
-				string text2 = errors.Result;
+				string errorText = errors.Result;
 				// This message is removed before the length check, so that output holding only it
 				// is not reported as a GDAL error.
-				text2 = text2.Replace("The handle is invalid.\r\n", "");
+				errorText = errorText.Replace("The handle is invalid.\r\n", "");
 				// Error output of 20 characters or fewer is not reported.
-				if (text2.Length > 20)
+				if (errorText.Length > 20)
 				{
-					text = text + "GDAL Error(s):" + newLine + text2 + newLine;
+					result = result + "GDAL Error(s):" + newLine + errorText + newLine;
 				}
 			}
 			if (stoppedProcessing)
@@ -865,7 +863,7 @@ namespace QUADG
 			}
 			gdalProc.Dispose();
 			gdalProc = null;
-			return text;
+			return result;
 		}
 
 		private void GdalProcExited(object sender, EventArgs e)
