@@ -162,7 +162,7 @@ namespace QUADG
 			// and false is returned.
 			if (!File.Exists(preferenceFile))
 			{
-				int num1 = (int)MessageBox.Show("Preferences.xml does not exist.  A new preferences XML file will be created.");
+				MessageBox.Show("Preferences.xml does not exist.  A new preferences XML file will be created.");
 				this.WritePreferences();
 				return false;
 			}
@@ -232,9 +232,10 @@ namespace QUADG
 			{
 				// The dialog is shown modally from here, unless it is already showing, so the user
 				// can fix the settings and save them.
-				int num1 = (int)MessageBox.Show("Error reading preference XML file. \nFile:" + preferenceFile + "\n\n" + "Most likely your preference file is incompatible with this program version." + "\n\n" + "Save your preferences to prevent this from happening again.");
+				MessageBox.Show("Error reading preference XML file. \nFile:" + preferenceFile + "\n\n" + "Most likely your preference file is incompatible with this program version." + "\n\n" + "Save your preferences to prevent this from happening again.");
 				this.BTN_Save.Focus();
-				int num2 = this.Visible ? 0 : (int)this.ShowDialog();
+				if (!this.Visible)
+					this.ShowDialog();
 				return false;
 			}
 		}
@@ -371,7 +372,7 @@ namespace QUADG
 			// the other checks.
 			if (!this.DirectoriesOK())
 			{
-				int num = (int)MessageBox.Show("One or more directories does not exist. Can't save.");
+				MessageBox.Show("One or more directories does not exist. Can't save.");
 			}
 			else
 			{
@@ -398,7 +399,7 @@ namespace QUADG
 			// Only tests for empty strings. Whether the values can be parsed is left to SizesOK.
 			if (this.TBX_ThumbWidth.Text != "" && this.TBX_ThumbHeight.Text != "" && (this.TBX_SearchRadius.Text != "" && this.TBX_Threshold1.Text != "") && (this.TBX_Threshold2.Text != "" && this.TBX_Threshold3.Text != "" && (this.TBX_SourceImageDirectory.Text != "" && this.TBX_GCP_Directory.Text != "")) && this.TBX_OutputImageDirectory.Text != "" && this.TBX_ErrorDirectory.Text != "")
 				return true;
-			int num = (int)MessageBox.Show("Preferences contain empty fields.");
+			MessageBox.Show("Preferences contain empty fields.");
 			return false;
 		}
 
@@ -503,12 +504,12 @@ namespace QUADG
 			// a size box can be left to fix it. OK, Save and Save As check the order themselves.
 			if (this.thresh1.Value >= this.thresh2.Value)
 			{
-				int num = (int)MessageBox.Show("Threshold 2 must be greater than threshold 1. Change one of them.");
+				MessageBox.Show("Threshold 2 must be greater than threshold 1. Change one of them.");
 				this.TBX_Threshold2.Focus();
 			}
 			if (this.thresh2.Value >= this.thresh3.Value)
 			{
-				int num = (int)MessageBox.Show("Threshold 3 must be greater than threshold 2. Change one of them.");
+				MessageBox.Show("Threshold 3 must be greater than threshold 2. Change one of them.");
 				this.TBX_Threshold3.Focus();
 			}
 			// Any empty or non-positive entry fails the whole check, and all the problems are
@@ -516,7 +517,7 @@ namespace QUADG
 			// negative.
 			if (str.Length > 0)
 			{
-				int num = (int)MessageBox.Show(str + "Provide positive value in pixels, inches or mm.  Examples:\n        200\n     2.5in\n   50mm");
+				MessageBox.Show(str + "Provide positive value in pixels, inches or mm.  Examples:\n        200\n     2.5in\n   50mm");
 				if (this.thresh1.Value < 0.0)
 					this.TBX_Threshold1.Text = "";
 				if (this.thresh2.Value < 0.0)
@@ -550,7 +551,7 @@ namespace QUADG
 				str = str + "Error directory doesn't exist" + Environment.NewLine;
 			if (str.Length <= 0)
 				return true;
-			int num = (int)MessageBox.Show(str);
+			MessageBox.Show(str);
 			return false;
 		}
 
@@ -646,11 +647,11 @@ namespace QUADG
 				// Closes <PreferencesList>. Close then ends the document and flushes the file.
 				xmlTextWriter.WriteEndElement();
 				xmlTextWriter.Close();
-				int num = (int)MessageBox.Show("Preferences saved to:\n" + this.thisParent.preferencesXMLFile);
+				MessageBox.Show("Preferences saved to:\n" + this.thisParent.preferencesXMLFile);
 			}
 			catch (Exception ex)
 			{
-				int num = (int)MessageBox.Show("Could not write preferences file.+\n" + (object)ex);
+				MessageBox.Show("Could not write preferences file.+\n" + (object)ex);
 			}
 		}
 
@@ -738,7 +739,7 @@ namespace QUADG
 			// disposed.
 			if (!this.DirectoriesOK())
 			{
-				int num1 = (int)MessageBox.Show("One or more directories does not exist. Can't save.");
+				MessageBox.Show("One or more directories does not exist. Can't save.");
 			}
 			else if (this.TextFieldsOK() && this.SizesOK() && this.thresh1.Value < this.thresh2.Value && this.thresh2.Value < this.thresh3.Value && saveFileDialog.ShowDialog() == DialogResult.OK)
 			{
