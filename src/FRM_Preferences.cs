@@ -82,13 +82,9 @@ namespace QUADG
 			// OK is set to 60 pixels and Cancel, Save and Defaults are given the same width, so
 			// all four buttons match.
 			this.BTN_OK.Width = 60;
-			Button button2 = this.BTN_Defaults;
-			Button button3 = this.BTN_Save;
-			int num1 = this.BTN_Cancel.Width = this.BTN_OK.Width;
-			int num2 = num1;
-			button3.Width = num2;
-			int num3 = num2;
-			button2.Width = num3;
+			this.BTN_Cancel.Width = this.BTN_OK.Width;
+			this.BTN_Save.Width = this.BTN_OK.Width;
+			this.BTN_Defaults.Width = this.BTN_OK.Width;
 			this.thresh1 = new MapLength("1");
 			this.thresh2 = new MapLength("2");
 			this.thresh3 = new MapLength("3");
@@ -270,18 +266,9 @@ namespace QUADG
 			// Each range label starts at the previous threshold's numeric Value and ends at the
 			// next threshold's Text. For example, with thresholds 2 and 5 the label reads "2 - 5".
 			this.LBL_Level1.Text = "0 - " + this.thisParent.threshold1.Text;
-			Label lblLevel2 = this.LBL_Level2;
-			double num = this.thisParent.threshold1.Value;
-			string str1 = num.ToString() + " - " + this.thisParent.threshold2.Text;
-			lblLevel2.Text = str1;
-			Label lblLevel3 = this.LBL_Level3;
-			num = this.thisParent.threshold2.Value;
-			string str2 = num.ToString() + " - " + this.thisParent.threshold3.Text;
-			lblLevel3.Text = str2;
-			Label lblLevel4 = this.LBL_Level4;
-			num = this.thisParent.threshold3.Value;
-			string str3 = "> " + num.ToString();
-			lblLevel4.Text = str3;
+			this.LBL_Level2.Text = this.thisParent.threshold1.Value.ToString() + " - " + this.thisParent.threshold2.Text;
+			this.LBL_Level3.Text = this.thisParent.threshold2.Value.ToString() + " - " + this.thisParent.threshold3.Text;
+			this.LBL_Level4.Text = "> " + this.thisParent.threshold3.Value.ToString();
 			this.TBX_SourceImageDirectory.Text = this.thisParent.sourceImageDirectory;
 			this.TBX_GCP_Directory.Text = this.thisParent.GCPtextDirectory;
 			this.TBX_OutputImageDirectory.Text = this.thisParent.outputImageDirectory;
@@ -448,21 +435,11 @@ namespace QUADG
 				str1 = "in";
 			else if (Units == UnitType.mm)
 				str1 = "mm";
-			TextBox text344 = this.TBX_Threshold1;
-			string str2;
-			string str3;
 			// The chained assignment writes the same string "<value><suffix>" to both the
 			// MapLength and the text box. Setting TBX_Threshold1.Text raises TextChanged again.
-			string str4 = str3 = (str2 = this.thresh1.Value.ToString()) + str1;
-			this.thresh1.Text = str3;
-			string str5 = str4;
-			text344.Text = str5;
-			string str6;
-			this.TBX_Threshold2.Text = (str6 = this.thresh2.Value.ToString() + str1);
-			this.thresh2.Text = str6;
-			string str7;
-			this.TBX_Threshold3.Text = (str7 = this.thresh3.Value.ToString() + str1);
-			this.thresh3.Text = str7;
+			this.TBX_Threshold1.Text = this.thresh1.Text = this.thresh1.Value.ToString() + str1;
+			this.thresh2.Text = this.TBX_Threshold2.Text = this.thresh2.Value.ToString() + str1;
+			this.thresh3.Text = this.TBX_Threshold3.Text = this.thresh3.Value.ToString() + str1;
 			this.LBL_Level1.Text = "0 - " + this.TBX_Threshold1.Text;
 			this.LBL_Level2.Text = this.thresh1.Value.ToString() + " - " + this.TBX_Threshold2.Text;
 			this.LBL_Level3.Text = this.thresh2.Value.ToString() + " - " + this.TBX_Threshold3.Text;
