@@ -174,7 +174,7 @@ namespace QUADG
 				// return null, and the resulting exception is handled by the catch below.
 				foreach (object elementsByTagName in xmlDocument.GetElementsByTagName("Preferences"))
 				{
-					XmlElement xmlElement = (XmlElement)(XmlNode)elementsByTagName;
+					XmlElement xmlElement = (XmlElement)elementsByTagName;
 					this.thisParent.thumbWidth.Text = xmlElement.SelectSingleNode("ThumbWidth").InnerText;
 					this.thisParent.thumbHeight.Text = xmlElement.SelectSingleNode("ThumbHeight").InnerText;
 					this.thisParent.searchRadius.Text = xmlElement.SelectSingleNode("SearchWindowSize").InnerText;
@@ -414,11 +414,11 @@ namespace QUADG
 			// value.
 			if (this.lastThresh.Value < 0.0)
 				return;
-			if (sender == (object)this.TBX_Threshold1)
+			if (sender == this.TBX_Threshold1)
 				this.thresh1.Text = this.lastThresh.Text;
-			else if (sender == (object)this.TBX_Threshold2)
+			else if (sender == this.TBX_Threshold2)
 				this.thresh2.Text = this.lastThresh.Text;
-			else if (sender == (object)this.TBX_Threshold3)
+			else if (sender == this.TBX_Threshold3)
 				this.thresh3.Text = this.lastThresh.Text;
 			// Every threshold is rewritten with the units of the box just edited, so all three
 			// always share one unit suffix. For example, typing "3mm" in box 2 turns "2" and "10"
@@ -537,7 +537,7 @@ namespace QUADG
 			try
 			{
 				// A null encoding makes XmlTextWriter write UTF-8.
-				XmlTextWriter xmlTextWriter = new XmlTextWriter(this.thisParent.preferencesXMLFile, (Encoding)null);
+				XmlTextWriter xmlTextWriter = new XmlTextWriter(this.thisParent.preferencesXMLFile, null);
 				xmlTextWriter.Formatting = Formatting.Indented;
 				xmlTextWriter.WriteStartDocument();
 				xmlTextWriter.WriteStartElement("PreferencesList");
@@ -562,10 +562,10 @@ namespace QUADG
 				xmlTextWriter.WriteStartElement("CrosshairColor", "");
 				// Colours are written as "R,G,B" without alpha, which is the format ParseRBGValues
 				// reads back.
-				xmlTextWriter.WriteString(Convert.ToString((object)crosshairColor.R + "," + (object)crosshairColor.G + "," + (object)crosshairColor.B));
+				xmlTextWriter.WriteString(Convert.ToString(crosshairColor.R + "," + crosshairColor.G + "," + crosshairColor.B));
 				xmlTextWriter.WriteEndElement();
 				xmlTextWriter.WriteStartElement("PredictionColor", "");
-				xmlTextWriter.WriteString(Convert.ToString((object)predictionColor.R + "," + (object)predictionColor.G + "," + (object)predictionColor.B));
+				xmlTextWriter.WriteString(Convert.ToString(predictionColor.R + "," + predictionColor.G + "," + predictionColor.B));
 				xmlTextWriter.WriteEndElement();
 				xmlTextWriter.WriteStartElement("ThresholdLevel1", "");
 				xmlTextWriter.WriteString(this.thisParent.threshold1.Text);
@@ -577,16 +577,16 @@ namespace QUADG
 				xmlTextWriter.WriteString(this.thisParent.threshold3.Text);
 				xmlTextWriter.WriteEndElement();
 				xmlTextWriter.WriteStartElement("ThresholdColor1", "");
-				xmlTextWriter.WriteString(Convert.ToString((object)threshold1Color.R + "," + (object)threshold1Color.G + "," + (object)threshold1Color.B));
+				xmlTextWriter.WriteString(Convert.ToString(threshold1Color.R + "," + threshold1Color.G + "," + threshold1Color.B));
 				xmlTextWriter.WriteEndElement();
 				xmlTextWriter.WriteStartElement("ThresholdColor2", "");
-				xmlTextWriter.WriteString(Convert.ToString((object)threshold2Color.R + "," + (object)threshold2Color.G + "," + (object)threshold2Color.B));
+				xmlTextWriter.WriteString(Convert.ToString(threshold2Color.R + "," + threshold2Color.G + "," + threshold2Color.B));
 				xmlTextWriter.WriteEndElement();
 				xmlTextWriter.WriteStartElement("ThresholdColor3", "");
-				xmlTextWriter.WriteString(Convert.ToString((object)threshold3Color.R + "," + (object)threshold3Color.G + "," + (object)threshold3Color.B));
+				xmlTextWriter.WriteString(Convert.ToString(threshold3Color.R + "," + threshold3Color.G + "," + threshold3Color.B));
 				xmlTextWriter.WriteEndElement();
 				xmlTextWriter.WriteStartElement("ThresholdColor4", "");
-				xmlTextWriter.WriteString(Convert.ToString((object)threshold4Color.R + "," + (object)threshold4Color.G + "," + (object)threshold4Color.B));
+				xmlTextWriter.WriteString(Convert.ToString(threshold4Color.R + "," + threshold4Color.G + "," + threshold4Color.B));
 				xmlTextWriter.WriteEndElement();
 				xmlTextWriter.WriteStartElement("GCPtextDirectory", "");
 				xmlTextWriter.WriteString(Convert.ToString(this.thisParent.GCPtextDirectory));
@@ -619,7 +619,7 @@ namespace QUADG
 				xmlTextWriter.WriteString(Convert.ToString(this.thisParent.sparseTemplates));
 				xmlTextWriter.WriteEndElement();
 				xmlTextWriter.WriteStartElement("TransformFormat", "");
-				xmlTextWriter.WriteString(Convert.ToString((object)this.thisParent.transformFormat));
+				xmlTextWriter.WriteString(Convert.ToString(this.thisParent.transformFormat));
 				xmlTextWriter.WriteEndElement();
 				// Closes <PreferencesList>. Close then ends the document and flushes the file.
 				xmlTextWriter.WriteEndElement();
@@ -628,7 +628,7 @@ namespace QUADG
 			}
 			catch (Exception ex)
 			{
-				MessageBox.Show("Could not write preferences file.+\n" + (object)ex);
+				MessageBox.Show("Could not write preferences file.+\n" + ex);
 			}
 		}
 
