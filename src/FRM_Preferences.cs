@@ -172,27 +172,27 @@ namespace QUADG
 				// Each <Preferences> element is applied in turn, so when there are several, the
 				// last one wins. Every field is required. A missing node makes SelectSingleNode
 				// return null, and the resulting exception is handled by the catch below.
-				foreach (object elementsByTagName in xmlDocument.GetElementsByTagName("Preferences"))
+				foreach (object preferencesNode in xmlDocument.GetElementsByTagName("Preferences"))
 				{
-					XmlElement xmlElement = (XmlElement)elementsByTagName;
+					XmlElement xmlElement = (XmlElement)preferencesNode;
 					this.thisParent.thumbWidth.Text = xmlElement.SelectSingleNode("ThumbWidth").InnerText;
 					this.thisParent.thumbHeight.Text = xmlElement.SelectSingleNode("ThumbHeight").InnerText;
 					this.thisParent.searchRadius.Text = xmlElement.SelectSingleNode("SearchWindowSize").InnerText;
-					string colorField1 = xmlElement.SelectSingleNode("CrosshairColor").InnerText;
-					this.thisParent.crosshairColor = Color.FromArgb(this.ParseRBGValues(colorField1, 0), this.ParseRBGValues(colorField1, 1), this.ParseRBGValues(colorField1, 2));
-					string colorField2 = xmlElement.SelectSingleNode("PredictionColor").InnerText;
-					this.thisParent.predictionColor = Color.FromArgb(this.ParseRBGValues(colorField2, 0), this.ParseRBGValues(colorField2, 1), this.ParseRBGValues(colorField2, 2));
+					string crosshairColorField = xmlElement.SelectSingleNode("CrosshairColor").InnerText;
+					this.thisParent.crosshairColor = Color.FromArgb(this.ParseRBGValues(crosshairColorField, 0), this.ParseRBGValues(crosshairColorField, 1), this.ParseRBGValues(crosshairColorField, 2));
+					string predictionColorField = xmlElement.SelectSingleNode("PredictionColor").InnerText;
+					this.thisParent.predictionColor = Color.FromArgb(this.ParseRBGValues(predictionColorField, 0), this.ParseRBGValues(predictionColorField, 1), this.ParseRBGValues(predictionColorField, 2));
 					this.thisParent.threshold1.Text = xmlElement.SelectSingleNode("ThresholdLevel1").InnerText;
 					this.thisParent.threshold2.Text = xmlElement.SelectSingleNode("ThresholdLevel2").InnerText;
 					this.thisParent.threshold3.Text = xmlElement.SelectSingleNode("ThresholdLevel3").InnerText;
-					string colorField3 = xmlElement.SelectSingleNode("ThresholdColor1").InnerText;
-					this.thisParent.threshold1Color = Color.FromArgb(this.ParseRBGValues(colorField3, 0), this.ParseRBGValues(colorField3, 1), this.ParseRBGValues(colorField3, 2));
-					string colorField4 = xmlElement.SelectSingleNode("ThresholdColor2").InnerText;
-					this.thisParent.threshold2Color = Color.FromArgb(this.ParseRBGValues(colorField4, 0), this.ParseRBGValues(colorField4, 1), this.ParseRBGValues(colorField4, 2));
-					string colorField5 = xmlElement.SelectSingleNode("ThresholdColor3").InnerText;
-					this.thisParent.threshold3Color = Color.FromArgb(this.ParseRBGValues(colorField5, 0), this.ParseRBGValues(colorField5, 1), this.ParseRBGValues(colorField5, 2));
-					string colorField6 = xmlElement.SelectSingleNode("ThresholdColor4").InnerText;
-					this.thisParent.threshold4Color = Color.FromArgb(this.ParseRBGValues(colorField6, 0), this.ParseRBGValues(colorField6, 1), this.ParseRBGValues(colorField6, 2));
+					string threshold1ColorField = xmlElement.SelectSingleNode("ThresholdColor1").InnerText;
+					this.thisParent.threshold1Color = Color.FromArgb(this.ParseRBGValues(threshold1ColorField, 0), this.ParseRBGValues(threshold1ColorField, 1), this.ParseRBGValues(threshold1ColorField, 2));
+					string threshold2ColorField = xmlElement.SelectSingleNode("ThresholdColor2").InnerText;
+					this.thisParent.threshold2Color = Color.FromArgb(this.ParseRBGValues(threshold2ColorField, 0), this.ParseRBGValues(threshold2ColorField, 1), this.ParseRBGValues(threshold2ColorField, 2));
+					string threshold3ColorField = xmlElement.SelectSingleNode("ThresholdColor3").InnerText;
+					this.thisParent.threshold3Color = Color.FromArgb(this.ParseRBGValues(threshold3ColorField, 0), this.ParseRBGValues(threshold3ColorField, 1), this.ParseRBGValues(threshold3ColorField, 2));
+					string threshold4ColorField = xmlElement.SelectSingleNode("ThresholdColor4").InnerText;
+					this.thisParent.threshold4Color = Color.FromArgb(this.ParseRBGValues(threshold4ColorField, 0), this.ParseRBGValues(threshold4ColorField, 1), this.ParseRBGValues(threshold4ColorField, 2));
 					this.thisParent.GCPtextDirectory = xmlElement.SelectSingleNode("GCPtextDirectory").InnerText;
 					this.thisParent.outputImageDirectory = xmlElement.SelectSingleNode("OutputImageDirectory").InnerText;
 					this.thisParent.errorDirectory = xmlElement.SelectSingleNode("ErrorDirectory").InnerText;
@@ -428,18 +428,18 @@ namespace QUADG
 
 		private bool UpdateThreshUnitsAndLabels(UnitType Units)
 		{
-			string str1 = "";
+			string unitSuffix = "";
 			if (Units == UnitType.pixels)
-				str1 = "";
+				unitSuffix = "";
 			else if (Units == UnitType.inches)
-				str1 = "in";
+				unitSuffix = "in";
 			else if (Units == UnitType.mm)
-				str1 = "mm";
+				unitSuffix = "mm";
 			// The chained assignment writes the same string "<value><suffix>" to both the
 			// MapLength and the text box. Setting TBX_Threshold1.Text raises TextChanged again.
-			this.TBX_Threshold1.Text = this.thresh1.Text = this.thresh1.Value.ToString() + str1;
-			this.thresh2.Text = this.TBX_Threshold2.Text = this.thresh2.Value.ToString() + str1;
-			this.thresh3.Text = this.TBX_Threshold3.Text = this.thresh3.Value.ToString() + str1;
+			this.TBX_Threshold1.Text = this.thresh1.Text = this.thresh1.Value.ToString() + unitSuffix;
+			this.thresh2.Text = this.TBX_Threshold2.Text = this.thresh2.Value.ToString() + unitSuffix;
+			this.thresh3.Text = this.TBX_Threshold3.Text = this.thresh3.Value.ToString() + unitSuffix;
 			this.LBL_Level1.Text = "0 - " + this.TBX_Threshold1.Text;
 			this.LBL_Level2.Text = this.thresh1.Value.ToString() + " - " + this.TBX_Threshold2.Text;
 			this.LBL_Level3.Text = this.thresh2.Value.ToString() + " - " + this.TBX_Threshold3.Text;
@@ -456,28 +456,28 @@ namespace QUADG
 		private bool SizesOK()
 		{
 			// One MapLength is reused, and its Text is set before each value is read.
-			string str = "";
+			string invalidEntries = "";
 			MapLength mapLength = new MapLength(this.TBX_ThumbWidth.Text);
 			if (mapLength.Value <= 0.0)
-				str = str + "Invalid Thumb Width: \"" + this.TBX_ThumbWidth.Text + "\"\n";
+				invalidEntries = invalidEntries + "Invalid Thumb Width: \"" + this.TBX_ThumbWidth.Text + "\"\n";
 			mapLength.Text = this.TBX_ThumbHeight.Text;
 			if (mapLength.Value <= 0.0)
-				str = str + "Invalid Thumb Height: \"" + this.TBX_ThumbHeight.Text + "\"\n";
+				invalidEntries = invalidEntries + "Invalid Thumb Height: \"" + this.TBX_ThumbHeight.Text + "\"\n";
 			mapLength.Text = this.TBX_SearchRadius.Text;
 			if (mapLength.Value <= 0.0)
-				str = str + "Invalid Search Radius Size: \"" + this.TBX_SearchRadius.Text + "\"\n";
+				invalidEntries = invalidEntries + "Invalid Search Radius Size: \"" + this.TBX_SearchRadius.Text + "\"\n";
 			mapLength.Text = this.TBX_Threshold1.Text;
 			if (mapLength.Value <= 0.0)
-				str = str + "Invalid Threshold 1: \"" + this.TBX_Threshold1.Text + "\"\n";
+				invalidEntries = invalidEntries + "Invalid Threshold 1: \"" + this.TBX_Threshold1.Text + "\"\n";
 			mapLength.Text = this.TBX_Threshold2.Text;
 			if (mapLength.Value <= 0.0)
-				str = str + "Invalid Threshold 2: \"" + this.TBX_Threshold2.Text + "\"\n";
+				invalidEntries = invalidEntries + "Invalid Threshold 2: \"" + this.TBX_Threshold2.Text + "\"\n";
 			mapLength.Text = this.TBX_Threshold3.Text;
 			if (mapLength.Value <= 0.0)
-				str = str + "Invalid Threshold 3: \"" + this.TBX_Threshold3.Text + "\"\n";
+				invalidEntries = invalidEntries + "Invalid Threshold 3: \"" + this.TBX_Threshold3.Text + "\"\n";
 			// The ordering checks use the thresh fields, which follow the text boxes as they are
 			// edited, not the MapLength built above. They show messages and move focus but do not
-			// add to str, so a wrong order on its own does not make this method return false and
+			// add to invalidEntries, so a wrong order on its own does not make this method return false and
 			// a size box can be left to fix it. OK, Save and Save As check the order themselves.
 			if (this.thresh1.Value >= this.thresh2.Value)
 			{
@@ -492,9 +492,9 @@ namespace QUADG
 			// Any empty or non-positive entry fails the whole check, and all the problems are
 			// listed in one message. A threshold box is cleared only when its parsed value is
 			// negative.
-			if (str.Length > 0)
+			if (invalidEntries.Length > 0)
 			{
-				MessageBox.Show(str + "Provide positive value in pixels, inches or mm.  Examples:\n        200\n     2.5in\n   50mm");
+				MessageBox.Show(invalidEntries + "Provide positive value in pixels, inches or mm.  Examples:\n        200\n     2.5in\n   50mm");
 				if (this.thresh1.Value < 0.0)
 					this.TBX_Threshold1.Text = "";
 				if (this.thresh2.Value < 0.0)
@@ -517,18 +517,18 @@ namespace QUADG
 		/// </summary>
 		private bool DirectoriesOK()
 		{
-			string str = "";
+			string missingDirectories = "";
 			if (!Directory.Exists(this.TBX_SourceImageDirectory.Text))
-				str = str + "Source directory doesn't exist" + Environment.NewLine;
+				missingDirectories = missingDirectories + "Source directory doesn't exist" + Environment.NewLine;
 			if (!Directory.Exists(this.TBX_GCP_Directory.Text))
-				str = str + "Transformation directory doesn't exist" + Environment.NewLine;
+				missingDirectories = missingDirectories + "Transformation directory doesn't exist" + Environment.NewLine;
 			if (!Directory.Exists(this.TBX_OutputImageDirectory.Text))
-				str = str + "Transformed image directory doesn't exist" + Environment.NewLine;
+				missingDirectories = missingDirectories + "Transformed image directory doesn't exist" + Environment.NewLine;
 			if (!Directory.Exists(this.TBX_ErrorDirectory.Text))
-				str = str + "Error directory doesn't exist" + Environment.NewLine;
-			if (str.Length <= 0)
+				missingDirectories = missingDirectories + "Error directory doesn't exist" + Environment.NewLine;
+			if (missingDirectories.Length <= 0)
 				return true;
-			MessageBox.Show(str);
+			MessageBox.Show(missingDirectories);
 			return false;
 		}
 
@@ -641,7 +641,7 @@ namespace QUADG
 			// Recorded before the parent fields are overwritten, because the comparison needs the
 			// old sizes. A change in either thumb dimension means the mark windows are built
 			// again; otherwise they are only redrawn.
-			bool flag = this.thisParent.thumbWidth.Text != this.TBX_ThumbWidth.Text || this.thisParent.thumbHeight.Text != this.TBX_ThumbHeight.Text;
+			bool thumbSizeChanged = this.thisParent.thumbWidth.Text != this.TBX_ThumbWidth.Text || this.thisParent.thumbHeight.Text != this.TBX_ThumbHeight.Text;
 			this.thisParent.thumbWidth.Text = this.TBX_ThumbWidth.Text;
 			this.thisParent.thumbHeight.Text = this.TBX_ThumbHeight.Text;
 			this.thisParent.searchRadius.Text = this.TBX_SearchRadius.Text;
@@ -664,7 +664,7 @@ namespace QUADG
 			this.thisParent.sparseTemplates = this.CB_SparseTemplates.Checked;
 			this.thisParent.UpdateOutputLabel();
 			this.thisParent.UpdateMarkAppearances();
-			if (flag && this.thisParent.thumbBoxesCreated)
+			if (thumbSizeChanged && this.thisParent.thumbBoxesCreated)
 				this.thisParent.CreateThumbBoxes();
 			else
 				this.thisParent.RedrawThumbBoxes();
