@@ -82,13 +82,9 @@ namespace QUADG
 			// OK is set to 60 pixels and Cancel, Save and Defaults are given the same width, so
 			// all four buttons match.
 			this.BTN_OK.Width = 60;
-			Button button2 = this.BTN_Defaults;
-			Button button3 = this.BTN_Save;
-			int num1 = this.BTN_Cancel.Width = this.BTN_OK.Width;
-			int num2 = num1;
-			button3.Width = num2;
-			int num3 = num2;
-			button2.Width = num3;
+			this.BTN_Cancel.Width = this.BTN_OK.Width;
+			this.BTN_Save.Width = this.BTN_OK.Width;
+			this.BTN_Defaults.Width = this.BTN_OK.Width;
 			this.thresh1 = new MapLength("1");
 			this.thresh2 = new MapLength("2");
 			this.thresh3 = new MapLength("3");
@@ -102,30 +98,30 @@ namespace QUADG
 			this.ReadPreferences(this.thisParent.preferencesXMLFile);
 			this.GatherParentValues();
 			ToolTip toolTip = new ToolTip();
-			toolTip.SetToolTip((Control)this.GBX_ThumbDimensions, "Express in pixels, inches or mm");
-			toolTip.SetToolTip((Control)this.TBX_SearchRadius, "Scan area used for pattern matching");
-			toolTip.SetToolTip((Control)this.TBX_ThumbHeight, "Mark display height (scan region)");
-			toolTip.SetToolTip((Control)this.TBX_ThumbWidth, "Mark display width (scan region)");
-			toolTip.SetToolTip((Control)this.GBX_Thresholds, "Express in pixels, inches or mm");
-			toolTip.SetToolTip((Control)this.LBL_ActualCrosshairColor, "Mark locations as set or found by pattern search");
-			toolTip.SetToolTip((Control)this.LBL_PredictionCrosshairColor, "Mark locations predicted by model");
-			toolTip.SetToolTip((Control)this.GBX_Crosshair, "Click sample to change color");
-			toolTip.SetToolTip((Control)this.BTN_Thresh1Color, "Click to change color");
-			toolTip.SetToolTip((Control)this.BTN_Thresh2Color, "Click to change color");
-			toolTip.SetToolTip((Control)this.BTN_Thresh3Color, "Click to change color");
-			toolTip.SetToolTip((Control)this.BTN_Thresh4Color, "Click to change color");
-			toolTip.SetToolTip((Control)this.LBL_SearchWindow, toolTip.GetToolTip((Control)this.TBX_SearchRadius));
-			toolTip.SetToolTip((Control)this.LBL_Height, toolTip.GetToolTip((Control)this.TBX_ThumbHeight));
-			toolTip.SetToolTip((Control)this.LBL_Width, toolTip.GetToolTip((Control)this.TBX_ThumbWidth));
-			toolTip.SetToolTip((Control)this.CB_NoSaveQA_Images, "Examine output images, but don't save screen shots");
-			toolTip.SetToolTip((Control)this.CB_NoRotation, "Assume all images scanned north-up");
-			toolTip.SetToolTip((Control)this.CB_LinearOnly, "Don't fit quadratic models, always use affine transformation");
-			toolTip.SetToolTip((Control)this.TBX_SourceImageDirectory, "Scanned map files");
-			toolTip.SetToolTip((Control)this.TBX_GCP_Directory, "Control mark coordinates and model errors");
-			toolTip.SetToolTip((Control)this.LBL_GCP_Directory, "Control mark coordinates and model errors");
-			toolTip.SetToolTip((Control)this.LBL_ErrorDirectory, "Scan batch file for failed scans");
-			toolTip.SetToolTip((Control)this.TBX_ErrorDirectory, "Scan batch file for failed scans");
-			toolTip.SetToolTip((Control)this.CB_SparseTemplates, "Use only critical pixels in templates for faster searches");
+			toolTip.SetToolTip(this.GBX_ThumbDimensions, "Express in pixels, inches or mm");
+			toolTip.SetToolTip(this.TBX_SearchRadius, "Scan area used for pattern matching");
+			toolTip.SetToolTip(this.TBX_ThumbHeight, "Mark display height (scan region)");
+			toolTip.SetToolTip(this.TBX_ThumbWidth, "Mark display width (scan region)");
+			toolTip.SetToolTip(this.GBX_Thresholds, "Express in pixels, inches or mm");
+			toolTip.SetToolTip(this.LBL_ActualCrosshairColor, "Mark locations as set or found by pattern search");
+			toolTip.SetToolTip(this.LBL_PredictionCrosshairColor, "Mark locations predicted by model");
+			toolTip.SetToolTip(this.GBX_Crosshair, "Click sample to change color");
+			toolTip.SetToolTip(this.BTN_Thresh1Color, "Click to change color");
+			toolTip.SetToolTip(this.BTN_Thresh2Color, "Click to change color");
+			toolTip.SetToolTip(this.BTN_Thresh3Color, "Click to change color");
+			toolTip.SetToolTip(this.BTN_Thresh4Color, "Click to change color");
+			toolTip.SetToolTip(this.LBL_SearchWindow, toolTip.GetToolTip(this.TBX_SearchRadius));
+			toolTip.SetToolTip(this.LBL_Height, toolTip.GetToolTip(this.TBX_ThumbHeight));
+			toolTip.SetToolTip(this.LBL_Width, toolTip.GetToolTip(this.TBX_ThumbWidth));
+			toolTip.SetToolTip(this.CB_NoSaveQA_Images, "Examine output images, but don't save screen shots");
+			toolTip.SetToolTip(this.CB_NoRotation, "Assume all images scanned north-up");
+			toolTip.SetToolTip(this.CB_LinearOnly, "Don't fit quadratic models, always use affine transformation");
+			toolTip.SetToolTip(this.TBX_SourceImageDirectory, "Scanned map files");
+			toolTip.SetToolTip(this.TBX_GCP_Directory, "Control mark coordinates and model errors");
+			toolTip.SetToolTip(this.LBL_GCP_Directory, "Control mark coordinates and model errors");
+			toolTip.SetToolTip(this.LBL_ErrorDirectory, "Scan batch file for failed scans");
+			toolTip.SetToolTip(this.TBX_ErrorDirectory, "Scan batch file for failed scans");
+			toolTip.SetToolTip(this.CB_SparseTemplates, "Use only critical pixels in templates for faster searches");
 		}
 
 		public void AssignDefaults()
@@ -162,7 +158,7 @@ namespace QUADG
 			// and false is returned.
 			if (!File.Exists(preferenceFile))
 			{
-				int num1 = (int)MessageBox.Show("Preferences.xml does not exist.  A new preferences XML file will be created.");
+				MessageBox.Show("Preferences.xml does not exist.  A new preferences XML file will be created.");
 				this.WritePreferences();
 				return false;
 			}
@@ -176,27 +172,27 @@ namespace QUADG
 				// Each <Preferences> element is applied in turn, so when there are several, the
 				// last one wins. Every field is required. A missing node makes SelectSingleNode
 				// return null, and the resulting exception is handled by the catch below.
-				foreach (object elementsByTagName in xmlDocument.GetElementsByTagName("Preferences"))
+				foreach (object preferencesNode in xmlDocument.GetElementsByTagName("Preferences"))
 				{
-					XmlElement xmlElement = (XmlElement)(XmlNode)elementsByTagName;
+					XmlElement xmlElement = (XmlElement)preferencesNode;
 					this.thisParent.thumbWidth.Text = xmlElement.SelectSingleNode("ThumbWidth").InnerText;
 					this.thisParent.thumbHeight.Text = xmlElement.SelectSingleNode("ThumbHeight").InnerText;
 					this.thisParent.searchRadius.Text = xmlElement.SelectSingleNode("SearchWindowSize").InnerText;
-					string colorField1 = xmlElement.SelectSingleNode("CrosshairColor").InnerText;
-					this.thisParent.crosshairColor = Color.FromArgb(this.ParseRBGValues(colorField1, 0), this.ParseRBGValues(colorField1, 1), this.ParseRBGValues(colorField1, 2));
-					string colorField2 = xmlElement.SelectSingleNode("PredictionColor").InnerText;
-					this.thisParent.predictionColor = Color.FromArgb(this.ParseRBGValues(colorField2, 0), this.ParseRBGValues(colorField2, 1), this.ParseRBGValues(colorField2, 2));
+					string crosshairColorField = xmlElement.SelectSingleNode("CrosshairColor").InnerText;
+					this.thisParent.crosshairColor = Color.FromArgb(this.ParseRBGValues(crosshairColorField, 0), this.ParseRBGValues(crosshairColorField, 1), this.ParseRBGValues(crosshairColorField, 2));
+					string predictionColorField = xmlElement.SelectSingleNode("PredictionColor").InnerText;
+					this.thisParent.predictionColor = Color.FromArgb(this.ParseRBGValues(predictionColorField, 0), this.ParseRBGValues(predictionColorField, 1), this.ParseRBGValues(predictionColorField, 2));
 					this.thisParent.threshold1.Text = xmlElement.SelectSingleNode("ThresholdLevel1").InnerText;
 					this.thisParent.threshold2.Text = xmlElement.SelectSingleNode("ThresholdLevel2").InnerText;
 					this.thisParent.threshold3.Text = xmlElement.SelectSingleNode("ThresholdLevel3").InnerText;
-					string colorField3 = xmlElement.SelectSingleNode("ThresholdColor1").InnerText;
-					this.thisParent.threshold1Color = Color.FromArgb(this.ParseRBGValues(colorField3, 0), this.ParseRBGValues(colorField3, 1), this.ParseRBGValues(colorField3, 2));
-					string colorField4 = xmlElement.SelectSingleNode("ThresholdColor2").InnerText;
-					this.thisParent.threshold2Color = Color.FromArgb(this.ParseRBGValues(colorField4, 0), this.ParseRBGValues(colorField4, 1), this.ParseRBGValues(colorField4, 2));
-					string colorField5 = xmlElement.SelectSingleNode("ThresholdColor3").InnerText;
-					this.thisParent.threshold3Color = Color.FromArgb(this.ParseRBGValues(colorField5, 0), this.ParseRBGValues(colorField5, 1), this.ParseRBGValues(colorField5, 2));
-					string colorField6 = xmlElement.SelectSingleNode("ThresholdColor4").InnerText;
-					this.thisParent.threshold4Color = Color.FromArgb(this.ParseRBGValues(colorField6, 0), this.ParseRBGValues(colorField6, 1), this.ParseRBGValues(colorField6, 2));
+					string threshold1ColorField = xmlElement.SelectSingleNode("ThresholdColor1").InnerText;
+					this.thisParent.threshold1Color = Color.FromArgb(this.ParseRBGValues(threshold1ColorField, 0), this.ParseRBGValues(threshold1ColorField, 1), this.ParseRBGValues(threshold1ColorField, 2));
+					string threshold2ColorField = xmlElement.SelectSingleNode("ThresholdColor2").InnerText;
+					this.thisParent.threshold2Color = Color.FromArgb(this.ParseRBGValues(threshold2ColorField, 0), this.ParseRBGValues(threshold2ColorField, 1), this.ParseRBGValues(threshold2ColorField, 2));
+					string threshold3ColorField = xmlElement.SelectSingleNode("ThresholdColor3").InnerText;
+					this.thisParent.threshold3Color = Color.FromArgb(this.ParseRBGValues(threshold3ColorField, 0), this.ParseRBGValues(threshold3ColorField, 1), this.ParseRBGValues(threshold3ColorField, 2));
+					string threshold4ColorField = xmlElement.SelectSingleNode("ThresholdColor4").InnerText;
+					this.thisParent.threshold4Color = Color.FromArgb(this.ParseRBGValues(threshold4ColorField, 0), this.ParseRBGValues(threshold4ColorField, 1), this.ParseRBGValues(threshold4ColorField, 2));
 					this.thisParent.GCPtextDirectory = xmlElement.SelectSingleNode("GCPtextDirectory").InnerText;
 					this.thisParent.outputImageDirectory = xmlElement.SelectSingleNode("OutputImageDirectory").InnerText;
 					this.thisParent.errorDirectory = xmlElement.SelectSingleNode("ErrorDirectory").InnerText;
@@ -232,9 +228,10 @@ namespace QUADG
 			{
 				// The dialog is shown modally from here, unless it is already showing, so the user
 				// can fix the settings and save them.
-				int num1 = (int)MessageBox.Show("Error reading preference XML file. \nFile:" + preferenceFile + "\n\n" + "Most likely your preference file is incompatible with this program version." + "\n\n" + "Save your preferences to prevent this from happening again.");
+				MessageBox.Show("Error reading preference XML file. \nFile:" + preferenceFile + "\n\n" + "Most likely your preference file is incompatible with this program version." + "\n\n" + "Save your preferences to prevent this from happening again.");
 				this.BTN_Save.Focus();
-				int num2 = this.Visible ? 0 : (int)this.ShowDialog();
+				if (!this.Visible)
+					this.ShowDialog();
 				return false;
 			}
 		}
@@ -269,18 +266,9 @@ namespace QUADG
 			// Each range label starts at the previous threshold's numeric Value and ends at the
 			// next threshold's Text. For example, with thresholds 2 and 5 the label reads "2 - 5".
 			this.LBL_Level1.Text = "0 - " + this.thisParent.threshold1.Text;
-			Label lblLevel2 = this.LBL_Level2;
-			double num = this.thisParent.threshold1.Value;
-			string str1 = num.ToString() + " - " + this.thisParent.threshold2.Text;
-			lblLevel2.Text = str1;
-			Label lblLevel3 = this.LBL_Level3;
-			num = this.thisParent.threshold2.Value;
-			string str2 = num.ToString() + " - " + this.thisParent.threshold3.Text;
-			lblLevel3.Text = str2;
-			Label lblLevel4 = this.LBL_Level4;
-			num = this.thisParent.threshold3.Value;
-			string str3 = "> " + num.ToString();
-			lblLevel4.Text = str3;
+			this.LBL_Level2.Text = this.thisParent.threshold1.Value.ToString() + " - " + this.thisParent.threshold2.Text;
+			this.LBL_Level3.Text = this.thisParent.threshold2.Value.ToString() + " - " + this.thisParent.threshold3.Text;
+			this.LBL_Level4.Text = "> " + this.thisParent.threshold3.Value.ToString();
 			this.TBX_SourceImageDirectory.Text = this.thisParent.sourceImageDirectory;
 			this.TBX_GCP_Directory.Text = this.thisParent.GCPtextDirectory;
 			this.TBX_OutputImageDirectory.Text = this.thisParent.outputImageDirectory;
@@ -371,7 +359,7 @@ namespace QUADG
 			// the other checks.
 			if (!this.DirectoriesOK())
 			{
-				int num = (int)MessageBox.Show("One or more directories does not exist. Can't save.");
+				MessageBox.Show("One or more directories does not exist. Can't save.");
 			}
 			else
 			{
@@ -398,7 +386,7 @@ namespace QUADG
 			// Only tests for empty strings. Whether the values can be parsed is left to SizesOK.
 			if (this.TBX_ThumbWidth.Text != "" && this.TBX_ThumbHeight.Text != "" && (this.TBX_SearchRadius.Text != "" && this.TBX_Threshold1.Text != "") && (this.TBX_Threshold2.Text != "" && this.TBX_Threshold3.Text != "" && (this.TBX_SourceImageDirectory.Text != "" && this.TBX_GCP_Directory.Text != "")) && this.TBX_OutputImageDirectory.Text != "" && this.TBX_ErrorDirectory.Text != "")
 				return true;
-			int num = (int)MessageBox.Show("Preferences contain empty fields.");
+			MessageBox.Show("Preferences contain empty fields.");
 			return false;
 		}
 
@@ -426,11 +414,11 @@ namespace QUADG
 			// value.
 			if (this.lastThresh.Value < 0.0)
 				return;
-			if (sender == (object)this.TBX_Threshold1)
+			if (sender == this.TBX_Threshold1)
 				this.thresh1.Text = this.lastThresh.Text;
-			else if (sender == (object)this.TBX_Threshold2)
+			else if (sender == this.TBX_Threshold2)
 				this.thresh2.Text = this.lastThresh.Text;
-			else if (sender == (object)this.TBX_Threshold3)
+			else if (sender == this.TBX_Threshold3)
 				this.thresh3.Text = this.lastThresh.Text;
 			// Every threshold is rewritten with the units of the box just edited, so all three
 			// always share one unit suffix. For example, typing "3mm" in box 2 turns "2" and "10"
@@ -440,28 +428,18 @@ namespace QUADG
 
 		private bool UpdateThreshUnitsAndLabels(UnitType Units)
 		{
-			string str1 = "";
+			string unitSuffix = "";
 			if (Units == UnitType.pixels)
-				str1 = "";
+				unitSuffix = "";
 			else if (Units == UnitType.inches)
-				str1 = "in";
+				unitSuffix = "in";
 			else if (Units == UnitType.mm)
-				str1 = "mm";
-			TextBox text344 = this.TBX_Threshold1;
-			string str2;
-			string str3;
+				unitSuffix = "mm";
 			// The chained assignment writes the same string "<value><suffix>" to both the
 			// MapLength and the text box. Setting TBX_Threshold1.Text raises TextChanged again.
-			string str4 = str3 = (str2 = this.thresh1.Value.ToString()) + str1;
-			this.thresh1.Text = str3;
-			string str5 = str4;
-			text344.Text = str5;
-			string str6;
-			this.TBX_Threshold2.Text = (str6 = this.thresh2.Value.ToString() + str1);
-			this.thresh2.Text = str6;
-			string str7;
-			this.TBX_Threshold3.Text = (str7 = this.thresh3.Value.ToString() + str1);
-			this.thresh3.Text = str7;
+			this.TBX_Threshold1.Text = this.thresh1.Text = this.thresh1.Value.ToString() + unitSuffix;
+			this.thresh2.Text = this.TBX_Threshold2.Text = this.thresh2.Value.ToString() + unitSuffix;
+			this.thresh3.Text = this.TBX_Threshold3.Text = this.thresh3.Value.ToString() + unitSuffix;
 			this.LBL_Level1.Text = "0 - " + this.TBX_Threshold1.Text;
 			this.LBL_Level2.Text = this.thresh1.Value.ToString() + " - " + this.TBX_Threshold2.Text;
 			this.LBL_Level3.Text = this.thresh2.Value.ToString() + " - " + this.TBX_Threshold3.Text;
@@ -478,45 +456,45 @@ namespace QUADG
 		private bool SizesOK()
 		{
 			// One MapLength is reused, and its Text is set before each value is read.
-			string str = "";
+			string invalidEntries = "";
 			MapLength mapLength = new MapLength(this.TBX_ThumbWidth.Text);
 			if (mapLength.Value <= 0.0)
-				str = str + "Invalid Thumb Width: \"" + this.TBX_ThumbWidth.Text + "\"\n";
+				invalidEntries = invalidEntries + "Invalid Thumb Width: \"" + this.TBX_ThumbWidth.Text + "\"\n";
 			mapLength.Text = this.TBX_ThumbHeight.Text;
 			if (mapLength.Value <= 0.0)
-				str = str + "Invalid Thumb Height: \"" + this.TBX_ThumbHeight.Text + "\"\n";
+				invalidEntries = invalidEntries + "Invalid Thumb Height: \"" + this.TBX_ThumbHeight.Text + "\"\n";
 			mapLength.Text = this.TBX_SearchRadius.Text;
 			if (mapLength.Value <= 0.0)
-				str = str + "Invalid Search Radius Size: \"" + this.TBX_SearchRadius.Text + "\"\n";
+				invalidEntries = invalidEntries + "Invalid Search Radius Size: \"" + this.TBX_SearchRadius.Text + "\"\n";
 			mapLength.Text = this.TBX_Threshold1.Text;
 			if (mapLength.Value <= 0.0)
-				str = str + "Invalid Threshold 1: \"" + this.TBX_Threshold1.Text + "\"\n";
+				invalidEntries = invalidEntries + "Invalid Threshold 1: \"" + this.TBX_Threshold1.Text + "\"\n";
 			mapLength.Text = this.TBX_Threshold2.Text;
 			if (mapLength.Value <= 0.0)
-				str = str + "Invalid Threshold 2: \"" + this.TBX_Threshold2.Text + "\"\n";
+				invalidEntries = invalidEntries + "Invalid Threshold 2: \"" + this.TBX_Threshold2.Text + "\"\n";
 			mapLength.Text = this.TBX_Threshold3.Text;
 			if (mapLength.Value <= 0.0)
-				str = str + "Invalid Threshold 3: \"" + this.TBX_Threshold3.Text + "\"\n";
+				invalidEntries = invalidEntries + "Invalid Threshold 3: \"" + this.TBX_Threshold3.Text + "\"\n";
 			// The ordering checks use the thresh fields, which follow the text boxes as they are
 			// edited, not the MapLength built above. They show messages and move focus but do not
-			// add to str, so a wrong order on its own does not make this method return false and
+			// add to invalidEntries, so a wrong order on its own does not make this method return false and
 			// a size box can be left to fix it. OK, Save and Save As check the order themselves.
 			if (this.thresh1.Value >= this.thresh2.Value)
 			{
-				int num = (int)MessageBox.Show("Threshold 2 must be greater than threshold 1. Change one of them.");
+				MessageBox.Show("Threshold 2 must be greater than threshold 1. Change one of them.");
 				this.TBX_Threshold2.Focus();
 			}
 			if (this.thresh2.Value >= this.thresh3.Value)
 			{
-				int num = (int)MessageBox.Show("Threshold 3 must be greater than threshold 2. Change one of them.");
+				MessageBox.Show("Threshold 3 must be greater than threshold 2. Change one of them.");
 				this.TBX_Threshold3.Focus();
 			}
 			// Any empty or non-positive entry fails the whole check, and all the problems are
 			// listed in one message. A threshold box is cleared only when its parsed value is
 			// negative.
-			if (str.Length > 0)
+			if (invalidEntries.Length > 0)
 			{
-				int num = (int)MessageBox.Show(str + "Provide positive value in pixels, inches or mm.  Examples:\n        200\n     2.5in\n   50mm");
+				MessageBox.Show(invalidEntries + "Provide positive value in pixels, inches or mm.  Examples:\n        200\n     2.5in\n   50mm");
 				if (this.thresh1.Value < 0.0)
 					this.TBX_Threshold1.Text = "";
 				if (this.thresh2.Value < 0.0)
@@ -539,18 +517,18 @@ namespace QUADG
 		/// </summary>
 		private bool DirectoriesOK()
 		{
-			string str = "";
+			string missingDirectories = "";
 			if (!Directory.Exists(this.TBX_SourceImageDirectory.Text))
-				str = str + "Source directory doesn't exist" + Environment.NewLine;
+				missingDirectories = missingDirectories + "Source directory doesn't exist" + Environment.NewLine;
 			if (!Directory.Exists(this.TBX_GCP_Directory.Text))
-				str = str + "Transformation directory doesn't exist" + Environment.NewLine;
+				missingDirectories = missingDirectories + "Transformation directory doesn't exist" + Environment.NewLine;
 			if (!Directory.Exists(this.TBX_OutputImageDirectory.Text))
-				str = str + "Transformed image directory doesn't exist" + Environment.NewLine;
+				missingDirectories = missingDirectories + "Transformed image directory doesn't exist" + Environment.NewLine;
 			if (!Directory.Exists(this.TBX_ErrorDirectory.Text))
-				str = str + "Error directory doesn't exist" + Environment.NewLine;
-			if (str.Length <= 0)
+				missingDirectories = missingDirectories + "Error directory doesn't exist" + Environment.NewLine;
+			if (missingDirectories.Length <= 0)
 				return true;
-			int num = (int)MessageBox.Show(str);
+			MessageBox.Show(missingDirectories);
 			return false;
 		}
 
@@ -559,7 +537,7 @@ namespace QUADG
 			try
 			{
 				// A null encoding makes XmlTextWriter write UTF-8.
-				XmlTextWriter xmlTextWriter = new XmlTextWriter(this.thisParent.preferencesXMLFile, (Encoding)null);
+				XmlTextWriter xmlTextWriter = new XmlTextWriter(this.thisParent.preferencesXMLFile, null);
 				xmlTextWriter.Formatting = Formatting.Indented;
 				xmlTextWriter.WriteStartDocument();
 				xmlTextWriter.WriteStartElement("PreferencesList");
@@ -584,10 +562,10 @@ namespace QUADG
 				xmlTextWriter.WriteStartElement("CrosshairColor", "");
 				// Colours are written as "R,G,B" without alpha, which is the format ParseRBGValues
 				// reads back.
-				xmlTextWriter.WriteString(Convert.ToString((object)crosshairColor.R + "," + (object)crosshairColor.G + "," + (object)crosshairColor.B));
+				xmlTextWriter.WriteString(Convert.ToString(crosshairColor.R + "," + crosshairColor.G + "," + crosshairColor.B));
 				xmlTextWriter.WriteEndElement();
 				xmlTextWriter.WriteStartElement("PredictionColor", "");
-				xmlTextWriter.WriteString(Convert.ToString((object)predictionColor.R + "," + (object)predictionColor.G + "," + (object)predictionColor.B));
+				xmlTextWriter.WriteString(Convert.ToString(predictionColor.R + "," + predictionColor.G + "," + predictionColor.B));
 				xmlTextWriter.WriteEndElement();
 				xmlTextWriter.WriteStartElement("ThresholdLevel1", "");
 				xmlTextWriter.WriteString(this.thisParent.threshold1.Text);
@@ -599,16 +577,16 @@ namespace QUADG
 				xmlTextWriter.WriteString(this.thisParent.threshold3.Text);
 				xmlTextWriter.WriteEndElement();
 				xmlTextWriter.WriteStartElement("ThresholdColor1", "");
-				xmlTextWriter.WriteString(Convert.ToString((object)threshold1Color.R + "," + (object)threshold1Color.G + "," + (object)threshold1Color.B));
+				xmlTextWriter.WriteString(Convert.ToString(threshold1Color.R + "," + threshold1Color.G + "," + threshold1Color.B));
 				xmlTextWriter.WriteEndElement();
 				xmlTextWriter.WriteStartElement("ThresholdColor2", "");
-				xmlTextWriter.WriteString(Convert.ToString((object)threshold2Color.R + "," + (object)threshold2Color.G + "," + (object)threshold2Color.B));
+				xmlTextWriter.WriteString(Convert.ToString(threshold2Color.R + "," + threshold2Color.G + "," + threshold2Color.B));
 				xmlTextWriter.WriteEndElement();
 				xmlTextWriter.WriteStartElement("ThresholdColor3", "");
-				xmlTextWriter.WriteString(Convert.ToString((object)threshold3Color.R + "," + (object)threshold3Color.G + "," + (object)threshold3Color.B));
+				xmlTextWriter.WriteString(Convert.ToString(threshold3Color.R + "," + threshold3Color.G + "," + threshold3Color.B));
 				xmlTextWriter.WriteEndElement();
 				xmlTextWriter.WriteStartElement("ThresholdColor4", "");
-				xmlTextWriter.WriteString(Convert.ToString((object)threshold4Color.R + "," + (object)threshold4Color.G + "," + (object)threshold4Color.B));
+				xmlTextWriter.WriteString(Convert.ToString(threshold4Color.R + "," + threshold4Color.G + "," + threshold4Color.B));
 				xmlTextWriter.WriteEndElement();
 				xmlTextWriter.WriteStartElement("GCPtextDirectory", "");
 				xmlTextWriter.WriteString(Convert.ToString(this.thisParent.GCPtextDirectory));
@@ -641,16 +619,16 @@ namespace QUADG
 				xmlTextWriter.WriteString(Convert.ToString(this.thisParent.sparseTemplates));
 				xmlTextWriter.WriteEndElement();
 				xmlTextWriter.WriteStartElement("TransformFormat", "");
-				xmlTextWriter.WriteString(Convert.ToString((object)this.thisParent.transformFormat));
+				xmlTextWriter.WriteString(Convert.ToString(this.thisParent.transformFormat));
 				xmlTextWriter.WriteEndElement();
 				// Closes <PreferencesList>. Close then ends the document and flushes the file.
 				xmlTextWriter.WriteEndElement();
 				xmlTextWriter.Close();
-				int num = (int)MessageBox.Show("Preferences saved to:\n" + this.thisParent.preferencesXMLFile);
+				MessageBox.Show("Preferences saved to:\n" + this.thisParent.preferencesXMLFile);
 			}
 			catch (Exception ex)
 			{
-				int num = (int)MessageBox.Show("Could not write preferences file.+\n" + (object)ex);
+				MessageBox.Show("Could not write preferences file.+\n" + ex);
 			}
 		}
 
@@ -663,7 +641,7 @@ namespace QUADG
 			// Recorded before the parent fields are overwritten, because the comparison needs the
 			// old sizes. A change in either thumb dimension means the mark windows are built
 			// again; otherwise they are only redrawn.
-			bool flag = this.thisParent.thumbWidth.Text != this.TBX_ThumbWidth.Text || this.thisParent.thumbHeight.Text != this.TBX_ThumbHeight.Text;
+			bool thumbSizeChanged = this.thisParent.thumbWidth.Text != this.TBX_ThumbWidth.Text || this.thisParent.thumbHeight.Text != this.TBX_ThumbHeight.Text;
 			this.thisParent.thumbWidth.Text = this.TBX_ThumbWidth.Text;
 			this.thisParent.thumbHeight.Text = this.TBX_ThumbHeight.Text;
 			this.thisParent.searchRadius.Text = this.TBX_SearchRadius.Text;
@@ -686,7 +664,7 @@ namespace QUADG
 			this.thisParent.sparseTemplates = this.CB_SparseTemplates.Checked;
 			this.thisParent.UpdateOutputLabel();
 			this.thisParent.UpdateMarkAppearances();
-			if (flag && this.thisParent.thumbBoxesCreated)
+			if (thumbSizeChanged && this.thisParent.thumbBoxesCreated)
 				this.thisParent.CreateThumbBoxes();
 			else
 				this.thisParent.RedrawThumbBoxes();
@@ -738,7 +716,7 @@ namespace QUADG
 			// disposed.
 			if (!this.DirectoriesOK())
 			{
-				int num1 = (int)MessageBox.Show("One or more directories does not exist. Can't save.");
+				MessageBox.Show("One or more directories does not exist. Can't save.");
 			}
 			else if (this.TextFieldsOK() && this.SizesOK() && this.thresh1.Value < this.thresh2.Value && this.thresh2.Value < this.thresh3.Value && saveFileDialog.ShowDialog() == DialogResult.OK)
 			{
