@@ -967,10 +967,10 @@ namespace QUADG
             xmin = ymin = 10000;
             for (int ii = 0; ii < npts; ii++)
             {
-                xmin = (int)Math.Min(xmin, pts[ii].x);
-                ymin = (int)Math.Min(ymin, pts[ii].y);
-                xmax = (int)Math.Max(xmax, pts[ii].x);
-                ymax = (int)Math.Max(ymax, pts[ii].y);
+                xmin = Math.Min(xmin, pts[ii].x);
+                ymin = Math.Min(ymin, pts[ii].y);
+                xmax = Math.Max(xmax, pts[ii].x);
+                ymax = Math.Max(ymax, pts[ii].y);
             }
             // blackPoints lists the template's black offsets after rotation, for use when drawing
             // or antialiasing the mark.
@@ -1240,10 +1240,10 @@ namespace QUADG
             xmin = ymin = 10000;
             for (int ii = 0; ii < npts; ii++)
             {
-                xmin = (int)Math.Min(xmin, pts[ii].x);
-                ymin = (int)Math.Min(ymin, pts[ii].y);
-                xmax = (int)Math.Max(xmax, pts[ii].x);
-                ymax = (int)Math.Max(ymax, pts[ii].y);
+                xmin = Math.Min(xmin, pts[ii].x);
+                ymin = Math.Min(ymin, pts[ii].y);
+                xmax = Math.Max(xmax, pts[ii].x);
+                ymax = Math.Max(ymax, pts[ii].y);
             }
 
             foreach (PTrgb pt in pts)
