@@ -197,7 +197,7 @@ namespace QUADG
         {
             for (int k = 0; k < this.propertysuites.Count; k++)
             {
-                PropertySuite ps = (PropertySuite)this.propertysuites[k];
+                PropertySuite ps = this.propertysuites[k];
                 if ((ps.compression == Ps.compression)
                     && (ps.outputType == Ps.outputType)
                     && (ps.overviews == Ps.overviews)
