@@ -164,17 +164,17 @@ namespace QUADG
                     if (p.rbNoOverviews.Checked) { thisPs.overviews = false; }
 
                     //Now there's a check to see if this exact propertty suite has already been used.
-                    int k2 = this.DupWith(thisPs);
+                    int dupIndex = this.DupWith(thisPs);
 
                     //Either use, or debug about not usingthis suite.
-                    if (k2 < 0)
+                    if (dupIndex < 0)
                     {
                         propertysuites.Add(thisPs);
                         boxNumbers.Add(k);
                     }
                     else
                     {
-                        MessageBox.Show("Suite " + k + " duplicates suite " + boxNumbers[k2] + ", won't include.");
+                        MessageBox.Show("Suite " + k + " duplicates suite " + boxNumbers[dupIndex] + ", won't include.");
                     }
 
                 }
