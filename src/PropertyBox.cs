@@ -136,16 +136,16 @@ namespace QUADG
             this.gbSRS = new GroupBox();
 
             //make it visible, initialize with the argument parent and give it a header name
-            GroupBox thisParent = this.gbSRS;
-            thisParent.Visible = true;
+            GroupBox thisBox = this.gbSRS;
+            thisBox.Visible = true;
             // Assigning Parent already puts the box inside the PropertyBox. The constructor's
             // Controls.Add then finds it already present.
-            thisParent.Parent = parent;
-            thisParent.Text = "Output SRS";
+            thisBox.Parent = parent;
+            thisBox.Text = "Output SRS";
 
             //locate it
-            thisParent.Top = 2 * this.subBoxVGap;
-            thisParent.Left = this.subBoxMargin;
+            thisBox.Top = 2 * this.subBoxVGap;
+            thisBox.Left = this.subBoxMargin;
 
             //add options within it
             rbUtm = new System.Windows.Forms.RadioButton();
@@ -156,7 +156,7 @@ namespace QUADG
             RadioButton poly = rbPoly;
             RadioButton inputSRS = rbInput;
 
-            // The buttons are first parented to the outer box and then moved into thisParent by
+            // The buttons are first parented to the outer box and then moved into thisBox by
             // Controls.Add. A control has only one parent, so they end up in the SRS box. That box
             // is their radio group, which keeps these three exclusive of the buttons in the other
             // sub boxes.
@@ -164,9 +164,9 @@ namespace QUADG
             poly.Parent = parent;
             inputSRS.Parent = parent;
 
-            thisParent.Controls.Add(utm);
-            thisParent.Controls.Add(poly);
-            thisParent.Controls.Add(inputSRS);
+            thisBox.Controls.Add(utm);
+            thisBox.Controls.Add(poly);
+            thisBox.Controls.Add(inputSRS);
 
             utm.Text = "UTM + Input Datum";
             poly.Text = "Polyconic + Input Datum";
@@ -191,10 +191,10 @@ namespace QUADG
             this.propertySuite.srsType = SRStype.userSRS;
 
             //resize and return the widget
-            thisParent.Width = subBoxWidth;
+            thisBox.Width = subBoxWidth;
             // The height leaves topButtonVgap (20 px) of padding below the last button.
-            thisParent.Height = inputSRS.Bottom + topButtonVgap;
-            return thisParent;
+            thisBox.Height = inputSRS.Bottom + topButtonVgap;
+            return thisBox;
         }
 
         /// <summary>
