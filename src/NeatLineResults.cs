@@ -42,18 +42,18 @@ namespace QUADG
 
             if (LBL_SearchReport.Text.Contains("Drag"))
             {
-                LBL_CollarColor.Top = (int)((double)0.55 * ClientSize.Height);
+                LBL_CollarColor.Top = (int)(0.55 * ClientSize.Height);
             }
             else
             {
-                LBL_CollarColor.Top = (int)((double)0.5 * ClientSize.Height);
+                LBL_CollarColor.Top = (int)(0.5 * ClientSize.Height);
             }
-            LBL_CollarColor.Left = (int)((double)0.5 * ClientSize.Width);
+            LBL_CollarColor.Left = (int)(0.5 * ClientSize.Width);
 
             LBL_CollarColor.Text = "Collar Color: (" + PB_CollarColor.BackColor.R.ToString() + "," + PB_CollarColor.BackColor.G.ToString() + "," + PB_CollarColor.BackColor.B.ToString() + ")";
 
             PB_CollarColor.Top = LBL_CollarColor.Bottom + Pad;
-            PB_CollarColor.Left = (int)((double)0.6 * ClientSize.Width);
+            PB_CollarColor.Left = (int)(0.6 * ClientSize.Width);
         }
 
         private void BTN_OK_Click(object sender, EventArgs e)
