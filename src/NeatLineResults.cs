@@ -25,7 +25,6 @@ namespace QUADG
         {
             int Pad = 15;
 
-            string[] SearchResults = LBL_SearchReport.Text.Split('\n');
             Size SZ = TextRenderer.MeasureText(LBL_SearchReport.Text, this.Font);
             // MeasureText counts every line break, so a multi-line report sizes the label to its
             // full height before the controls below are stacked from its Bottom.
