@@ -34,16 +34,16 @@ namespace QUADG {
         }
         //=====================================================================
         public static bool FindGDALtools() {
-            bool TryGDAL = false;
+            bool FoundGDAL = false;
             // Scans drives C through Z and stops at the first drive whose search succeeds.
-            for (int i = Convert.ToInt16('C'); i <= Convert.ToInt16('Z') && !TryGDAL; i++) {
+            for (int i = Convert.ToInt16('C'); i <= Convert.ToInt16('Z') && !FoundGDAL; i++) {
                 string drive = Convert.ToChar(i).ToString() + ":";
                 if (CheckDriveForGDAL(drive)) {
-                    TryGDAL = true;
+                    FoundGDAL = true;
                     break;
                 }
             }
-            if (!TryGDAL) {
+            if (!FoundGDAL) {
                 MessageBox.Show("Can't find GDAL parent (see www.gdal.org).", "GDAL is Required");
                 Dir = "";
                 // The process exits here, so the return value below is never observed.
