@@ -193,7 +193,7 @@ namespace QUADG
         /// Every template-shaping setter below re-runs SetPoints. That keeps pts, npts, the bounds
         /// and maxError consistent with the new setting.
         /// </summary>
-        public Color CollarCollar
+        public Color CollarColor
         {
             get { return collarColor; }
             set { collarColor = value; SetPoints(); }

@@ -76,7 +76,7 @@ namespace QUADG {
                      RightMidEdgePoints= new List<PTxyval>  (),
                      BotMidEdgePoints= new List<PTxyval>  ();
          mark.TicWidth= markTicWidth;
-         mark.CollarCollar = scanFile.CollarColor ;
+         mark.CollarColor = scanFile.CollarColor ;
          mark.IgnoreCollarColor = ignoreCollarColor;
          System.Drawing.Point LB_WestBot= Image2PNL(new PT (WestBot.Left, WestBot.Bottom ));
          System.Drawing.Point LT_BotWest= Image2PNL(new PT(BotWest.Left, BotWest.Top));

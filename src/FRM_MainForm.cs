@@ -869,7 +869,7 @@ public sealed partial class FRM_MainForm : Form
                     // pixels. For example, 600 DPI and 0.01 in give 6 pixels.
                     controlMarks[row, col].LineThickness = (int)Math.Round(imageDPI * neatLineThicknessIN);
                     
-                    controlMarks[row, col].CollarCollar = scanFile.CollarColor;
+                    controlMarks[row, col].CollarColor = scanFile.CollarColor;
                    
                 }
             }
