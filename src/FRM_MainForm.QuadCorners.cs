@@ -776,7 +776,6 @@ namespace QUADG
             // Here f is reused to hold the squared eccentricity, e² = 1 - r²/R², not the
             // flattening.
             f = 1.0 - (r * r) / (R * R);
-            // sinSqLat holds sin²(latitude).
             double sinSqLat = System.Math.Pow(System.Math.Sin(System.Math.PI * Lat / 180.0), 2.0);
             // dum is the meridional radius of curvature, a(1 - e²)/(1 - e² sin²φ)^1.5, and dlm is
             // the prime-vertical radius. At the equator on Clarke 1866 this gives about 110,570 m

@@ -258,7 +258,6 @@ public sealed partial class FRM_MainForm : Form
   // if the thumbnail goes out of bounds of the scan image, then we need to pad it.
   private Bitmap CenterThumbImage(int row, int col)
 		{
-		  // boxLeft is the x (u) offset and boxTop is the y (v) offset.
 		  // The box is centred on the mark, and padding beyond the scan edge is left to
 		  // ExtractRectangle.
 		  int boxLeft = (controlMarks[row,col].uImage) - adjustedThumbWidth/2;

@@ -805,9 +805,8 @@ public sealed partial class FRM_MainForm : Form
             double y0 = DMSDD.ToDD(xmlScanNode.south);
             double x0 = DMSDD.ToDD(xmlScanNode.west);
 
-            // lonStep holds the longitude step and latStep the latitude step. With only
-            // 2 columns or rows, the step is the full span, so the corner marks land exactly on
-            // the bounds whatever spacing is stored.
+            // With only 2 columns or rows, the step is the full span, so the corner marks land
+            // exactly on the bounds whatever spacing is stored.
             double lonStep;
             if (totalThumbColumns == 2)
                 lonStep = DMSDD.ToDD(xmlScanNode.east) - DMSDD.ToDD(xmlScanNode.west);

@@ -468,7 +468,7 @@ namespace QUADG
 						// The error is kept in pixels. Inches divide by imageDPI, and millimetres
 						// multiply that by 25.4. For example, 6 pixels at 300 DPI is 0.020 inches,
 						// or 0.51 mm.
-						S = thisParent.wantCVErrors ? S = "CV Error: " : "Error: ";
+						S = thisParent.wantCVErrors ? "CV Error: " : "Error: ";
 						
 						if (thisParent.threshold3.Units == UnitType.pixels)
 							S += String.Format("{0:f1} pixels", error); // 1 decimal
